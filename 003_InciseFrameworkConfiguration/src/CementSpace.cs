@@ -11,6 +11,8 @@ namespace Incise.FrameworkConfiguration
       /// Values are fixed by the note above; renumbering changes what any stored number maps to.
       /// </summary>
       Tight = 0,
+      VeryTight = Tight,
+      mm4 = Tight,
       Medium = 1,
       Loose = 2
    }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Incise.FrameworkConfiguration
 {
-    internal class ImplantBridgeConfiguration : FrameworkConfiguration
+    public class ImplantBridgeConfiguration : FrameworkConfiguration
     {
         /// <summary>
         /// This is the least number of non-pontic units a bridge span must contain to be valid.

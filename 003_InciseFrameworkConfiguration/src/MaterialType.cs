@@ -12,11 +12,17 @@ namespace Incise.FrameworkConfiguration
       /// shifts every later value.
       /// </summary>
       Zirconia0 = 0,
+      ZirconiaShadeCount0 = Zirconia0,
       Zirconia1,
+      ZirconiaShadeCount1 = Zirconia1,
       Zirconia2,
+      ZirconiaShadeCount2 = Zirconia2,
       Zirconia3,
+      ZirconiaShadeCount3 = Zirconia3,
       Zirconia4,
+      ZirconiaShadeCount4 = Zirconia4,
       Zirconia5,
+      ZirconiaShadeCount5 = Zirconia5,
       CobaltChrome,
       Wax,
       Titanium,

@@ -11,6 +11,8 @@ namespace Incise.FrameworkConfiguration
       /// directly.
       /// </summary>
       Thin = 0,
+      VeryLight = Thin,
+      mm5 = Thin,
       Medium = 1,
       Thick = 2
    }

@@ -465,6 +465,14 @@ namespace Incise.LabClient.Common
             /// Started machining.
             /// </summary>
             Machining,
+
+            /// <summary>
+            /// The lab client's names for the stages above, in the same order.
+            /// </summary>
+            FRAMEWORK_STAGE_CREATE = Definition,
+            FRAMEWORK_STAGE_SCAN = Scanning,
+            FRAMEWORK_STAGE_INVERTED_FW = CAD,
+            FRAMEWORK_STAGE_COMPLETE = Machining
         }
 
         /// <summary>

@@ -910,7 +910,96 @@ namespace Incise.LabClient.Common
             StraumannBoneLevel48RCImplantPin,
             StraumannBoneLevel48RCBridgePin,
             SynOcta65WNAbutmentImplantPin,
-            SynOcta65WNAbutmentBridgePin
+            SynOcta65WNAbutmentBridgePin,
+            Full,
+            OpOcclusalAntagonist,
+            LabialSurface,
+            LabialSurfaceAntagonist,
+            FrameworkConnector,
+            Cutback,
+            CutbackAntagonist,
+            MesialOpLabialSurface,
+            MesialOpOcclusalAntagonist,
+            RetainerPIC,
+            RetainerPICM,
+            RetainerPICMD,
+            RetainerD,
+            RetainerMD,
+            RetainerML,
+            Pic1stPontic,
+            Pic2ndPontic,
+            PreMolarPontic,
+            MolarPontic,
+            Pic1stCutback,
+            Pic2ndCutback,
+            PreMolarCutback,
+            MolarCutback,
+            Pic1st3Quarters,
+            Pic2nd3Quarters,
+            PreMolar3Quarters,
+            Molar3Quarters,
+            Pic1stComplete,
+            Pic2ndComplete,
+            PreMolarComplete,
+            MolarComplete,
+            Pic1stLabial3Quarters,
+            Pic2ndLabial3Quarters,
+            PreMolarLabial3Quarters,
+            MolarLabial3Quarters,
+            PreMolarPinRetainer,
+            MolarPinRetainer,
+            Pic1stLabial3QuartersCutback,
+            Pic2ndLabial3QuartersCutback,
+            PreMolarLabial3QuartersCutback,
+            MolarLabial3QuartersCutback,
+            Pic1stPinRetainer,
+            Pic2ndPinRetainer,
+            CaninePontic,
+            Canine3Quarters,
+            CanineComplete,
+            CanineCutback,
+            CanineLabial3Quarters,
+            CanineLabial3QuartersCutback,
+            CutbackPIC,
+            CutbackPICM,
+            CutbackPICMD,
+            CutbackD,
+            CutbackMD,
+            CutbackML,
+            PicPonticPIC1,
+            PicPonticPIC2,
+            PreMolarPonticPM,
+            MolarPonticPM,
+            CutbackPIC1_Pin,
+            CutbackPIC2_Pin,
+            PreMolarPonticPM_Pin,
+            MolarPonticPM_Pin,
+            PicPonticPIC1BL,
+            PicPonticPIC2BL,
+            PreMolarBL,
+            MolarBL,
+            PicPonticPIC1F,
+            PicPonticPIC2F,
+            PreMolarF,
+            MolarF,
+            PicPonticPIC1L,
+            PicPonticPIC2L,
+            PreMolarPonticPM_BL,
+            MolarPonticPM_BL,
+            PreMolarPin,
+            MolarPin,
+            CutbackPIC1_BL,
+            CutbackPIC2_BL,
+            PreMolarPonticPM_BLPin,
+            MolarPonticPM_BLPin,
+            CutbackPIC1_PinRetainer,
+            CutbackPIC2_PinRetainer,
+            CaninePonticPin,
+            CanineBL,
+            CanineF,
+            CanineCutback_Pin,
+            CaninePontic_BL,
+            CaninePontic_BLPin
         }
 
         public enum ScanStage
@@ -1302,6 +1391,47 @@ namespace Incise.LabClient.Common
                     case ScanUnitType.NobelBranemarkWPAbut60BridgePin:
                     case ScanUnitType.StraumannBoneLevel48RCBridgePin:
                     case ScanUnitType.SynOcta65WNAbutmentBridgePin:         //END NEW TYPES
+                    // The implant bridge pin scans the define stage adds beside a unit's own scan.
+                    case ScanUnitType.CutbackPIC:
+                    case ScanUnitType.CutbackPICM:
+                    case ScanUnitType.CutbackPICMD:
+                    case ScanUnitType.CutbackD:
+                    case ScanUnitType.CutbackMD:
+                    case ScanUnitType.CutbackML:
+                    case ScanUnitType.PicPonticPIC1:
+                    case ScanUnitType.PicPonticPIC2:
+                    case ScanUnitType.PreMolarPonticPM:
+                    case ScanUnitType.MolarPonticPM:
+                    case ScanUnitType.CutbackPIC1_Pin:
+                    case ScanUnitType.CutbackPIC2_Pin:
+                    case ScanUnitType.PreMolarPonticPM_Pin:
+                    case ScanUnitType.MolarPonticPM_Pin:
+                    case ScanUnitType.PicPonticPIC1BL:
+                    case ScanUnitType.PicPonticPIC2BL:
+                    case ScanUnitType.PreMolarBL:
+                    case ScanUnitType.MolarBL:
+                    case ScanUnitType.PicPonticPIC1F:
+                    case ScanUnitType.PicPonticPIC2F:
+                    case ScanUnitType.PreMolarF:
+                    case ScanUnitType.MolarF:
+                    case ScanUnitType.PicPonticPIC1L:
+                    case ScanUnitType.PicPonticPIC2L:
+                    case ScanUnitType.PreMolarPonticPM_BL:
+                    case ScanUnitType.MolarPonticPM_BL:
+                    case ScanUnitType.PreMolarPin:
+                    case ScanUnitType.MolarPin:
+                    case ScanUnitType.CutbackPIC1_BL:
+                    case ScanUnitType.CutbackPIC2_BL:
+                    case ScanUnitType.PreMolarPonticPM_BLPin:
+                    case ScanUnitType.MolarPonticPM_BLPin:
+                    case ScanUnitType.CutbackPIC1_PinRetainer:
+                    case ScanUnitType.CutbackPIC2_PinRetainer:
+                    case ScanUnitType.CaninePonticPin:
+                    case ScanUnitType.CanineBL:
+                    case ScanUnitType.CanineF:
+                    case ScanUnitType.CanineCutback_Pin:
+                    case ScanUnitType.CaninePontic_BL:
+                    case ScanUnitType.CaninePontic_BLPin:
                         IsBridge = true;
                         break;
                 }

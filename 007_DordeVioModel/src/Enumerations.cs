@@ -33,7 +33,15 @@ namespace DordeVio.Model
        [XmlEnum("4")]
        CustomWaxAbutmentFile   = 4,
        [XmlEnum("5")]
-       CustomCADAbutmentFile   = 5
+       CustomCADAbutmentFile   = 5,
+       [XmlEnum("6")]
+       PROSTHETIC_JOB          = 6,
+       // The helpers' names for the kinds above
+       STANDARD                = DentalFrameworkFile,
+       RIB                     = RIBFrameworkFile,
+       FULL_WAX_DENTURE        = FullWaxFrameworkFile,
+       ANATOMICAL              = AnatomicalFrameworkFile,
+       CUSTOM_ABUTMENT         = CustomWaxAbutmentFile
    }
 
    /// <summary>
@@ -99,7 +107,32 @@ namespace DordeVio.Model
         [XmlEnum("18")]
         CustomWaxAbutment = 18,
         [XmlEnum("19")]
-        Framework = 19
+        Framework = 19,
+        [XmlEnum("20")]
+        CORE = 20,
+        [XmlEnum("21")]
+        ePerformedOn = 21,
+        // The helpers' names for the elements above
+        NONE = InvalidElement,
+        BITE_INDEX = BiteIndex,
+        CONNECTOR = Connector,
+        PROSTHETIC_UNIT = Coping,
+        PONTIC = Pontic,
+        BASE_PREP = Preparation,
+        NEIGHBOURING_TEETH = ReferenceTooth,
+        RIDGE = Ridge,
+        WAX_PREP = WaxPreparation,
+        eIMPLANT_BASE = Implant,
+        WAXUP = FullWaxup,
+        ePartitionSet = PartitionSet,
+        VALIDATION_MACRO = ImplantBridge,
+        eIMPLANT_SCREW = ImplantPegs,
+        INNER_SURFACE = AnatomicalPrepSurface,
+        ONLAY_SURFACES = AnatomicalPonticSurface,
+        OUTER_SURFACE = OuterSurface,
+        CUSTOM_ABUTMENT = CustomWaxAbutment,
+        eCASTABLE_WAXUP = CustomWaxAbutment,
+        SERVICE_PROCESS = Framework
     }
 
     /// <summary>
@@ -151,7 +184,33 @@ namespace DordeVio.Model
         [XmlEnum("Bridge")]
         Bridge,
         [XmlEnum("Invalid")]
-        Invalid
+        Invalid,
+        [XmlEnum("GLOBAL_PROSTHETIC_UNIT")]
+        GLOBAL_PROSTHETIC_UNIT,
+        // The helpers' names for the types above
+        ePrep = Coping,
+        PREP = Coping,
+        eSTD_CROWN = Coping,
+        ePrepWax = WaxupCoping,
+        PREP_CANTILEVER_PONTIC = WaxupCoping,
+        eW_TBI = WaxupCoping,
+        ePonticArch = Pontic,
+        PONTIC = Pontic,
+        ePonticFullWax = WaxupPontic,
+        CONTOURED_PONTIC = WaxupPontic,
+        eW_PONTICS = WaxupPontic,
+        ePrepAnatomical = AnatomicalCoping,
+        IMPLANT_CORONNA = AnatomicalCoping,
+        eW_M_TBI = AnatomicalCoping,
+        ePonticAnatomical = AnatomicalPontic,
+        ANATOMICAL_PONTIC = AnatomicalPontic,
+        ePrepHollowHybrid = ImplantLinkAbutment,
+        CORE_UNIT = ImplantLinkAbutment,
+        ePrepWaxAbutment = CustomWaxAbutment,
+        CUSTOM_ABUTMENT_UNIT = CustomWaxAbutment,
+        ePrepAbutment = CustomCADAbutment,
+        IMPLANT_UNIT = ImplantBridgeAbutment,
+        PROSTHETIC_UNIT = Bridge
     }
 
     public enum eUnitStatus
@@ -181,7 +240,45 @@ namespace DordeVio.Model
         [XmlEnum("Pontic")]
         Pontic,
         [XmlEnum("CustomAbutment")]
-        CustomAbutment
+        CustomAbutment,
+        [XmlEnum("BITE_INDEX")]
+        BITE_INDEX,
+        [XmlEnum("eCOPING_REJECTED")]
+        eCOPING_REJECTED,
+        [XmlEnum("eEditing")]
+        eEditing,
+        // The helpers' names for the stages above
+        BASE_PREP = SinglePrep,
+        eUnit_NotLoaded = SinglePrep,
+        eEMPTY = SinglePrep,
+        eNone = SinglePrep,
+        MARGIN_LINE = SinglePrepWithMargin,
+        eUnit_LoadedInColour = SinglePrepWithMargin,
+        eMARGINLINE_LOADED = SinglePrepWithMargin,
+        ePunched = SinglePrepWithMargin,
+        WAX_PREP = DualPrep,
+        eUnit_FullWaxAdded = DualPrep,
+        CORE_MARGIN_LINE = DualPrepWithPriMargin,
+        eUnit_SecondaryCreated = DualPrepWithPriMargin,
+        ePRIMARY_MARGINLINE_LOADED = DualPrepWithPriMargin,
+        eWaxupDone = DualPrepWithPriMargin,
+        eUnit_CoronalWaxAdded = DualPrepWithSecMargin,
+        WAX_PREP_MARGIN_LINE = DualPrepWithDualMargin,
+        eUnit_ChewingSurfaceAdded = DualPrepWithDualMargin,
+        ePRIMARY_SECONDARY_MARGINLINE_LOADED = DualPrepWithDualMargin,
+        ePunchRejected = DualPrepWithDualMargin,
+        COMPLETE = Coping,
+        eUnit_CopingPlaced = Coping,
+        eCOPING_DEFINED = Coping,
+        ePrepDone = Coping,
+        RIDGE = Rigde,
+        WAX_PONTIC = RidgeWithPonticTop,
+        eBridgeDummy = RidgeWithPonticTop,
+        ANATOMICAL_FINAL = Pontic,
+        eUnit_PonticDegenerated = Pontic,
+        ePonticDone = Pontic,
+        eUnit_CopingCustomised = CustomAbutment,
+        eCUSTOM_CUT_DEFINED = CustomAbutment
     }
 
     #endregion
@@ -213,7 +310,21 @@ namespace DordeVio.Model
        [XmlEnum("8")]
        BiteIndex = 8,
        [XmlEnum("9")]
-       Invalid = 9
+       Invalid = 9,
+       [XmlEnum("10")]
+       CORE = 10,
+       [XmlEnum("11")]
+       SECONDARY_MARGIN_LINE = 11,
+       // The helpers' names for the surfaces above
+       MARGIN_LINE = Preparation,
+       SECOND_PART = WaxupPreparation,
+       eChewingSurface = WaxupPreparation,
+       eSecondaryMarginLine = WaxupPreparation,
+       INNER_SURFACE_PONTIC = Ridge,
+       OUTER_SURFACE_PONTIC = WaxPontic,
+       CUSTOM_ABUTMENT = WaxupImplantLinkAbutment,
+       OUTER_SURFACE_WAXUP = FullWax,
+       BITE_INDEX = BiteIndex
    }
 
     #endregion

@@ -1005,6 +1005,99 @@ namespace DordeVio.Model
             }
         }      
 
+        private static void ParseUnits(ref XElement dataSetXML, ref InciseFile returnFile)
+        {
+            IEnumerable<XElement> ele = dataSetXML.Elements().Where(row => row.Name == "Units");
+            if (ele.Count() > 0 && ele.First().HasElements)
+            {
+                IFormatProvider numberFormat = CultureInfo.CreateSpecificCulture("en");
+                foreach (XElement child in ele.First().Elements())
+                {
+                    Unit unit = new Unit();
+                    // Type has to come before File, since CreateFilePath decides from the type.
+                    foreach (XElement elem in child.Elements())
+                    {
+                        switch (elem.Name.ToString())
+                        {
+                            case "ToothNumber":
+                                unit.ToothNumber = int.Parse(elem.Value, numberFormat);
+                                break;
+                            case "Type":
+                            case "UnitType":
+                                unit.Type = ParseUnitType(elem.Value);
+                                break;
+                            case "Surfaces":
+                                foreach (XElement surfaceElem in elem.Elements())
+                                {
+                                    Surface surface = new Surface();
+                                    foreach (XElement surfaceChild in surfaceElem.Elements())
+                                    {
+                                        switch (surfaceChild.Name.ToString())
+                                        {
+                                            case "Type":
+                                            case "SurfaceType":
+                                                surface.SurfaceType = ParseSurfaceType(surfaceChild.Value);
+                                                break;
+                                            case "SurfaceFile":
+                                                surface.SurfaceFilePath = CombineWithDataDirectory(returnFile.DataDirectory, surfaceChild.Value);
+                                                break;
+                                        }
+                                    }
+                                    unit.Surfaces.Add(surface);
+                                }
+                                break;
+                            case "CementSpacing":
+                                unit.CementSpacing = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "ContactDistance":
+                                unit.ContactDistance = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "MarginCementSpace":
+                                unit.MarginCementSpace = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "WallThickness":
+                                unit.WallThickness = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "BaseThickness":
+                                unit.BaseThickness = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "AccessHoleDiameter":
+                                unit.AccessHoleDiameter = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "PinLocationX":
+                                unit.PinLocationX = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "PinLocationY":
+                                unit.PinLocationY = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "PinLocationZ":
+                                unit.PinLocationZ = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "PinDirectionI":
+                                unit.PinDirectionI = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "PinDirectionJ":
+                                unit.PinDirectionJ = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "PinDirectionK":
+                                unit.PinDirectionK = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "VerticalOffset":
+                                unit.VerticalOffset = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "PlatformOffset":
+                                unit.PlatformOffset = Convert.ToSingle(elem.Value, numberFormat);
+                                break;
+                            case "File":
+                                unit.FilePath = CreateFilePath(unit, elem);
+                                break;
+                        }
+                    }
+                    returnFile.Units.Add(unit);
+                }
+            }
+        }
+
         private static void ParseNeighbours(ref XElement dataSetXML, ref InciseFile returnFile)
         {
             IEnumerable<XElement> ele = dataSetXML.Elements().Where(row => row.Name == "Neighbours");
