@@ -140,12 +140,10 @@ namespace Incise.FrameworkConfiguration
       ImplantBridgeCanineLabial3QuartersRetainer,
       ImplantBridgeCanineLabial3QuartersCutback,
       /// <summary>
-      /// Names the lab client's define stage uses for members above; each is the same value.
+      /// Names the lab client's define stage uses for an empty or a blocked position.
       /// </summary>
       NoUnit = None,
       EmptySpots = None,
-      NotDefined = Unavailable,
-      Copings = Coping,
-      BridgePontic = Pontic
+      NotDefined = Unavailable
    }
 }

@@ -65,7 +65,7 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void* _getFiberPtrId();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void _amsg_exit(int p0);
@@ -74,72 +74,72 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void __security_init_cookie();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void Sleep(uint p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcm80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowModuleLoadException(string p0, Exception p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcm80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowModuleLoadException(string p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcm80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowModuleLoadFailure();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcm80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowCleanupException(Exception p0, Exception p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcm80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void RegisterDomainUnload(EventHandler p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void _cexit();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void terminate();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void __CxxUnregisterExceptionObject(void* p0, int p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int __CxxQueryExceptionSize();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int __CxxDetectRethrow(void* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int __CxxRegisterExceptionObject(void* p0, void* p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
@@ -156,17 +156,17 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void DestroyVertex(CVertex* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void delete(void* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void GetErrorMessage(CErrorImpl* p0, char** p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern SBox* ConstructBox(SBox* p0);
@@ -187,127 +187,127 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern CTriangle* ConstructTriangle(CTriangle* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void* memmove(void* p0, void* p1, uint p2);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter1(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter2(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter3(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter4(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter5(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter6(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter7(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter8(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter9(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter10(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter11(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter12(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter13(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter14(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter15(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter16(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter17(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter18(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter19(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter20(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanDoubleParameter21(CScanDefinition* p0, double p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanUIntParameter1(CScanDefinition* p0, uint p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetDataReductionType(CScanDefinition* p0, DataReductionType p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanUIntParameter2(CScanDefinition* p0, uint p1);
@@ -329,22 +329,22 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void SetSurfaceValue(CSurface* p0, uint p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double GetNativeValue1();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double GetNativeValue2();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double GetNativeValue3();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double GetNativeValue4();
@@ -529,12 +529,12 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int GetScanSetBounds(CScanSet* p0, m* p1, m* p2);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError SetScanType(CScanDefinition* p0, ScanType p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern CScanDefinition* ConstructScanDefinition(CScanDefinition* p0);
@@ -563,12 +563,12 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void DestroySectionBlockScanSet(CSectionBlockScanSet* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void* __RTDynamicCast(void* p0, int p1, void* p2, void* p3, int p4);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern char* GetVersionString();
@@ -577,12 +577,12 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void SetScanSetSpacing(CScanSet* p0, float* p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint GetScanCount(CScanDefinition* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void DestroyScanDefinition(CScanDefinition* p0);
@@ -619,108 +619,108 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern CSpiralScanSet* ConstructSpiralScanSet(CSpiralScanSet* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void* @new(uint p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MeltazoGraphics.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int CreateRenderer(CRenderer** p0, char* p1);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern IScannerController* GetScannerController();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double sqrt(double p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double fabs(double p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint GetScanUIntParameter(CScanDefinition* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScanType GetScanType(CScanDefinition* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double GetScanDoubleParameter(CScanDefinition* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern ScannerControllerError GetPickPointPosition(CPickPoint* p0, double* p1, double* p2, double* p3);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint GetPickPointIndex(CPickPoint* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern PickPointType GetPickPointType(CPickPoint* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void DestroyStateObserver(IScannerControllerStateObserver* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern IScannerControllerStateObserver* ConstructStateObserver(IScannerControllerStateObserver* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void DestroyOpObserver(IScannerControllerOpObserver* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern IScannerControllerOpObserver* ConstructOpObserver(IScannerControllerOpObserver* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void DestroyStylusDetails(CStylusDetails* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool IsStylusDetailsValid(CStylusDetails* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern char* GetStylusName(CStylusDetails* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR80.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int _purecall();
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern CErrorImpl* ConstructErrorImpl(CErrorImpl* p0);
 	
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void DestroyErrorImpl(CErrorImpl* p0);

@@ -1,8 +1,8 @@
 using System;
 
-using Bribefen.LabClient.Common;
+using Incise.LabClient.Common;
 
-namespace Bribefen.LabClient.API
+namespace Incise.LabClient.API
 {
     /// <summary>
     /// Observer a long surfacing job polls to learn whether to keep running. Setting ContinueThread

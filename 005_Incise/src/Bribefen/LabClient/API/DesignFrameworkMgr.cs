@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Bribefen.LabClient.Common;
-using Bribefen.LabClient.Common.Exceptions;
-using Bribefen.LabClient.Data;
+using Incise.LabClient.Common;
+using BribefenException = Incise.LabClient.Common.Exceptions.InciseException;
+using Incise.LabClient.Data;
 
-namespace Bribefen.LabClient.API
+namespace Incise.LabClient.API
 {
     /// <summary>
     /// Event data handed to FrameworkStageEntered listeners; carries the manager for the stage that

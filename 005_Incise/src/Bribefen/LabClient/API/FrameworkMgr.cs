@@ -2,16 +2,16 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 
-using Bribefen.LabClient.Common;
-using Bribefen.LabClient.CADComms;
-using Bribefen.LabClient.CADComms.Output;
-using Bribefen.LabClient.Data;
-using Bribefen.LabClient.BribefenDataStructureWrapper;
+using Incise.LabClient.Common;
+using Incise.LabClient.CADComms;
+using Incise.LabClient.CADComms.Output;
+using Incise.LabClient.Data;
+using Incise.LabClient.BribefenDataStructureWrapper;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-namespace Bribefen.LabClient.API
+namespace Incise.LabClient.API
 {
     //Base Class for Framework Managers
     //Emits events when data is loaded to/from the database

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Bribefen.LabClient.Common;
+using Incise.LabClient.Common;
 
-namespace Bribefen.LabClient.API
+namespace Incise.LabClient.API
 {
     /// <summary>
     /// Event data for a change of scan stage; Options is the list passed in, held by reference.

@@ -229,14 +229,14 @@ namespace Incise.LabClient.API
                 {
                     case (int)Incise.FrameworkConfiguration.UnitType.FullCrown:
                     case (int)Incise.FrameworkConfiguration.UnitType.GCPMetalCeramicComplete:
-                    case (int)Incise.FrameworkConfiguration.UnitType.BridgePontic:
+                    case (int)Incise.FrameworkConfiguration.UnitType.Pontic:
                         gcpUnit.ScanUnits.Add(new ScanUnit(gcpUnit.FrameworkUnitId, gcpToothType, 
                             Incise.LabClient.Common.ScanUnit.ScanUnitType.Full));
                         break;
 
                     // Copings need two scans, a full one and an occlusal antagonist, in that
                     // order.
-                    case (int)Incise.FrameworkConfiguration.UnitType.Copings:
+                    case (int)Incise.FrameworkConfiguration.UnitType.Coping:
                         gcpUnit.ScanUnits.Add(new ScanUnit(gcpUnit.FrameworkUnitId, gcpToothType,
                             Incise.LabClient.Common.ScanUnit.ScanUnitType.Full));
                         gcpUnit.ScanUnits.Add(new ScanUnit(gcpUnit.FrameworkUnitId, gcpToothType,

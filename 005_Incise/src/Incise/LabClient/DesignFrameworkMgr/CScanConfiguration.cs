@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using Incise.LabClient.Common.Drs;
 
-using Incise.LabClient.Common.ScanUnit;
 
 namespace Incise.LabClient.DesignFrameworkMgr
 {

@@ -1,0 +1,129 @@
+// Stand-in for the Visual C++ runtime and mixed-mode (C++/CLI) start-up plumbing that 006's
+// Module1.cs names: the native CRT and std types it points at, and the compiler-generated Module1
+// members it uses but no source file holds. Nothing here runs the C runtime; the few members that
+// the CAD kernel stand-in reaches (rz, sa, uc, ud) pass its reports on to the facade.
+using System;
+using System.Runtime.InteropServices;
+using DordeVio.Framework;
+using DordeVio.Mixed;
+using DordeVio.Model;
+
+internal struct LanguageSupport { }
+internal struct _EXCEPTION_POINTERS { }
+internal struct g { }
+
+/// <summary>The CRT's progress of a start-up step.</summary>
+internal struct Progress
+{
+    internal enum State
+    {
+        None,
+        Started,
+        Completed
+    }
+}
+
+/// <summary>The CRT's native start-up state.</summary>
+internal enum __enative_startup_state
+{
+    uninitialized,
+    initializing,
+    initialized
+}
+
+/// <summary>A native character buffer.</summary>
+internal struct c
+{
+    internal struct cv { }
+}
+
+namespace d
+{
+    /// <summary>Marks this module for GetModuleHandle.</summary>
+    internal class ThisModule { }
+}
+
+namespace std
+{
+    internal struct locale
+    {
+        internal struct facet { }
+    }
+    internal struct ad { }
+    internal struct ay { }
+    internal struct exception { }
+    internal struct logic_error { }
+    internal struct runtime_error { }
+    internal struct _Container_base_aux { }
+    internal struct _Fac_node { }
+}
+
+internal static unsafe partial class Module1
+{
+    internal static uint __native_dllmain_reason = uint.MaxValue;
+    internal static uint __native_vcclrit_reason = uint.MaxValue;
+    internal static __enative_startup_state __native_startup_state;
+    internal static bool gb, gc, gd, gm;
+    internal static int ge;
+    internal static std._Fac_node* ik;
+    internal static delegate*<void>* jz, ka;
+    internal static uint jy;
+    private static eExceptionReason s_PendingReason;
+
+    internal static bool pe() { return __native_dllmain_reason != uint.MaxValue; }
+    internal static bool pg() { return __native_vcclrit_reason != uint.MaxValue; }
+    internal static void pj() { }
+    internal static void px(LanguageSupport* A_0) { }
+    internal static void qa() { }
+    internal static void _app_exit_callback() { }
+    internal static void _exit_callback() { }
+    internal static int _atexit_m_appdomain(delegate*<void> pf) { return 0; }
+    internal static void rd(std._Fac_node* node) { }
+
+    /// <summary>The lock object is kept behind a GCHandle in __lock_handle.</summary>
+    internal static void rk(object value)
+    {
+        __lock_handle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+    }
+
+    internal static object rl()
+    {
+        return __lock_handle == null ? null : GCHandle.FromIntPtr(new IntPtr(__lock_handle)).Target;
+    }
+
+    internal static void rm()
+    {
+        GCHandle.FromIntPtr(new IntPtr(__lock_handle)).Free();
+        __lock_handle = null;
+    }
+
+    /// <summary>A kernel operation started: the CAD facade reports it.</summary>
+    internal static void rz(eCurrentOperation* operation)
+    {
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
+        if (cad.m_CaptureOperationStarted != null)
+        {
+            cad.m_CaptureOperationStarted((eOperationInProgress) (int) *operation);
+        }
+    }
+
+    internal static void sa()
+    {
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
+        if (cad.m_CaptureOperationEnded != null)
+        {
+            cad.m_CaptureOperationEnded();
+        }
+    }
+
+    /// <summary>uc records the reason, ud throws it as the facade's exception.</summary>
+    internal static void uc(eExceptionReason reason)
+    {
+        s_PendingReason = reason;
+    }
+
+    internal static void ud()
+    {
+        throw new InciseException(s_PendingReason);
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for the Visual C++ runtime and mixed-mode (C++/CLI) start-up plumbing that 005's
+// module1.cs names: the native CRT types it points at and the compiler-generated Module1 members
+// it uses but no source file holds. Types only; nothing here is called by the lab client's jobs.
+using System.Runtime.InteropServices;
+
+internal struct LanguageSupport { }
+internal struct _LanguageSupportHandle { }
+internal struct _EXCEPTION_POINTERS { }
+
+/// <summary>The CRT's progress of a start-up step.</summary>
+internal struct Progress
+{
+	internal enum State
+	{
+		None,
+		Started,
+		Completed
+	}
+}
+
+/// <summary>The CRT's native start-up state.</summary>
+internal enum __enative_startup_state
+{
+	uninitialized,
+	initializing,
+	initialized
+}
+
+/// <summary>Marks this module for GetThisModuleHandle.</summary>
+internal class ThisModule { }
+
+/// <summary>
+/// The start-up state and helpers of the mixed-mode runtime that module1.cs uses and no file holds.
+/// </summary>
+internal unsafe partial class Module1
+{
+	internal static uint __native_dllmain_reason;
+	internal static uint __native_vcclrit_reason;
+	internal static __enative_startup_state __native_startup_state;
+	internal static int dk;
+	internal static bool dh;
+	internal static bool di;
+	internal static bool dj;
+	internal static bool dt;
+	internal static uint dx;
+	internal static void* dy;
+	internal static void* dz;
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern bool iw();
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern bool ix();
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern void ja();
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern void jo(LanguageSupport* p0);
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern void jr();
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern void ke(object p0);
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern object kf();
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern void kg();
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern void _app_exit_callback();
+
+	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern void _exit_callback();
+}

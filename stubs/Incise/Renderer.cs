@@ -1,0 +1,6 @@
+// Stand-in for the Meltazo renderer (Meltazo.Incise.Graphics) that 005's module1.cs names.
+// Types only; the renderer cannot be had here.
+namespace Meltazo.Incise.Graphics
+{
+	internal struct CRenderer { }
+}
