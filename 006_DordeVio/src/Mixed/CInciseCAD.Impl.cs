@@ -182,6 +182,10 @@ namespace DordeVio.Mixed
                 case eSurfaceType.ImplantLink:
                     tooth.Load(eElementType.Value.Platform, surface.SurfaceFilePath);
                     if (m_CaptureLoadPlatform != null) m_CaptureLoadPlatform(n);
+                    // The platform's edge is the abutment's primary margin line; only the
+                    // secondary one is sketched
+                    tooth.Load(eElementType.Value.MarginLine, surface.SurfaceFilePath);
+                    if (m_CaptureCreateMarginLine != null) m_CaptureCreateMarginLine(n, true);
                     break;
             }
         }

@@ -57,6 +57,24 @@ namespace DordeVio.Mixed
         eSameFullWaxReInsert = 40,
         eOutdatedPonticFolder = 41,
         eToDoFeature = 42,
+        LIC_NOT_LOADED = 43,
+        LIC_PROS_JOB_PROCESSING = 44,
+        NOT_INITIALISED = 45,
+        NonPartitionSetDefinition = 46,
+        // The helpers' names for the reasons above
+        eGeneralException = eUnknownError,
+        eInvalidUnit = eInvalidToothNumber,
+        NullUnit = eInvalidToothNumber,
+        LIC_NO_UNIT = eInvalidToothNumber,
+        eInvalidWorkFlowSelection = eInvalidFramework,
+        ProcessMisMatch = eInvalidSituation,
+        eProcessHelperStatusErr = eInvalidSituation,
+        FailedPartitionSetDefinition = ePartitionSetInvalid,
+        eNoInciseCAD = LIC_NOT_LOADED,
+        eNoInciseFile = NOT_INITIALISED,
+        eNoIMarginProcess = NOT_INITIALISED,
+        eNoIDesignProcess = NOT_INITIALISED,
+        NullProcess = NOT_INITIALISED,
     }
 
     public enum eGridState
@@ -76,6 +94,13 @@ namespace DordeVio.Mixed
         eSTATE_DESIGN_PROCESS = 1,
         eSTATE_ELEMENT_PROCESS = 2,
         eSTATE_RIB_PROCESS = 3,
+        Proctor = 4,
+        // The helpers' names for the processes above
+        None = eSTATE_NO_PROCESS,
+        Margin = eSTATE_MARGIN_PROCESS,
+        Design = eSTATE_DESIGN_PROCESS,
+        ePROCESS_DESIGN = eSTATE_DESIGN_PROCESS,
+        RIB = eSTATE_RIB_PROCESS,
     }
 
     /// <summary>

@@ -42,7 +42,7 @@ namespace Incise.LabClient.Data
             connection.Open();
             using (SqliteCommand command = connection.CreateCommand())
             {
-                command.CommandText = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SCHEMA_FILE_NAME));
+                command.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(InciseDatabase).Assembly.Location), SCHEMA_FILE_NAME));
                 command.ExecuteNonQuery();
             }
             return connection;

@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using DordeVio.Helper;
+using DordeVio.Mixed;
+using DordeVio.Model;
+using Xunit;
+
+namespace Incise.Tests
+{
+    // 001: the helper ProcessDordeVio opens for each file type, driven as the CAD designer drives it.
+    // The helper works on the facade singletons, so it shares their collection.
+    [Collection("CAD facade")]
+    public class HelperTests : IDisposable
+    {
+        private readonly string m_parent = Path.Combine(Path.GetTempPath(), "incise-helper-" + Guid.NewGuid().ToString("N"));
+        private readonly string m_dir;
+        private ControlProperty m_next, m_generateFramework, m_save;
+
+        public HelperTests()
+        {
+            m_dir = Path.Combine(m_parent, "job");
+            Directory.CreateDirectory(m_dir);
+        }
+
+        public void Dispose()
+        {
+            IProcessHelper.ReleaseHelper();
+            InciseCAD cad = InciseCAD.InciseCADInterface();
+            InciseRIB rib = InciseRIB.InciseRIBInterface();
+            cad.ClearInciseCAD();
+            rib.ClearInciseCAD();
+            foreach (var field in typeof(InciseCAD).GetFields())
+                field.SetValue(cad, null);
+            foreach (var field in typeof(InciseRIB).GetFields())
+                field.SetValue(rib, null);
+            Directory.Delete(m_parent, true);
+        }
+
+        private static string Unit(int tooth, string type, string surfaces = "")
+        {
+            return "<Unit><ToothNumber>" + tooth + "</ToothNumber><Type>" + type + "</Type><Surfaces>" + surfaces + "</Surfaces></Unit>";
+        }
+
+        private static string Surface(string type, string file)
+        {
+            return "<Surface><Type>" + type + "</Type><SurfaceFile>" + file + "</SurfaceFile></Surface>";
+        }
+
+        private IProcessHelper Open(string extra, string surfaces, string units)
+        {
+            string path = Path.Combine(m_dir, "InciseFrameworkOutput.xml");
+            File.WriteAllText(path, "<Framework FileTemplateVersion=\"1\">" + extra + "<DataDirectory>" + m_dir +
+                "</DataDirectory><ReturnFile>InciseFrameworkInput.xml</ReturnFile><Surfaces>" + surfaces + "</Surfaces><Units>" + units + "</Units></Framework>");
+            IProcessHelper.ProcessDordeVio(path);
+            return IProcessHelper.GetProcessHelper();
+        }
+
+        // As DordeVioCAD starts a case: the helper's view and control events, then the suggested process.
+        private void Start(IProcessHelper helper)
+        {
+            helper.ParentControl = new PictureBox();
+            helper.NextControlProps += p => { if (p != ControlProperty.Visible) m_next = p; };
+            helper.GenerateFrameworkControlProps += p => { if (p != ControlProperty.Visible) m_generateFramework = p; };
+            helper.SaveControlProps += p => { if (p != ControlProperty.Visible) m_save = p; };
+            helper.LoadMixedInterface();
+            int nToothNum = -1;
+            Assert.Equal(eISTProcess.eSTATE_MARGIN_PROCESS, InciseCAD.InciseCADInterface().SuggestProcess(ref nToothNum));
+            InciseCAD.InciseCADInterface().ActivateMarginProcess(nToothNum);
+        }
+
+        // Next, as long as it is offered, until the framework can be generated.
+        private void NextUntilFrameworkOffered(IProcessHelper helper)
+        {
+            for (int i = 0; i < 6 && m_next == ControlProperty.Enable && m_generateFramework != ControlProperty.Enable; i++)
+                helper.PerformNextOperation();
+            Assert.Equal(ControlProperty.Enable, m_generateFramework);
+            Assert.Equal(ControlProperty.Disable, m_next);
+        }
+
+        [Fact]
+        public void StandardBridgeRunsWithNextToASavedFrameworkAndItsReturnFile()
+        {
+            IProcessHelper helper = Open("", "", Unit(3, "Coping", Surface("Preparation", "P_3.stl")) +
+                Unit(4, "Pontic", Surface("Ridge", "R_4.stl")) + Unit(5, "Coping", Surface("Preparation", "P_5.stl")));
+            Assert.Equal(eHelperType.StandardHelper, helper.Type);
+            Start(helper);
+
+            NextUntilFrameworkOffered(helper);
+            InciseCAD cad = InciseCAD.InciseCADInterface();
+            Assert.True(cad.GetInciseFile().Units.All(u => u.Details.IsComplete));
+            cad.GetDesignProcess().CreateFinalFramework();
+            Assert.Equal(ControlProperty.Disable, m_generateFramework);
+            Assert.Equal(ControlProperty.Enable, m_save);
+            Assert.True(cad.SaveFramework());
+
+            Assert.Equal(ControlProperty.Disable, m_save);
+            XElement returned = XElement.Load(cad.GetInciseFile().SaveFilePath);
+            Assert.Equal(new[] { "3", "4", "5" }, returned.Element("Units").Elements("Unit").Select(u => u.Element("ToothNumber").Value));
+        }
+
+        // The abutment's primary margin line comes with its platform; Next sketches the secondary
+        // one, makes the abutment and leaves the margin view.
+        [Fact]
+        public void CustomWaxAbutmentRunsWithNextToItsFramework()
+        {
+            IProcessHelper helper = Open("<Type>CustomAbutment</Type>", "",
+                Unit(3, "WaxupAbutment", Surface("Adaptor", "A_3.stl") + Surface("WaxupAbutment", "W_3.stl")));
+            Assert.Equal(eHelperType.CustomWaxAbutmentHelper, helper.Type);
+            Start(helper);
+
+            NextUntilFrameworkOffered(helper);
+            Assert.Equal(eUnitStatus.CustomAbutment, InciseCAD.InciseCADInterface().GetInciseFile().Units[0].Details.Status);
+        }
+
+        [Theory]
+        [InlineData("", "", "Coping", eHelperType.StandardHelper)]
+        [InlineData("", "<Surface><Type>WaxBridge</Type><SurfaceFile>Wax.stl</SurfaceFile></Surface>", "WaxupCoping", eHelperType.FullWaxHelper)]
+        [InlineData("<Type>CustomAbutment</Type>", "", "WaxupAbutment", eHelperType.CustomWaxAbutmentHelper)]
+        [InlineData("<Type>ImplantBridge</Type>", "<Surface><Type>WaxImplantBridge</Type><SurfaceFile>Rib.stl</SurfaceFile></Surface>", "ImplantBridgeAbutment", eHelperType.ImplantHelper)]
+        [InlineData("<Type>CustomCADAbutment</Type>", "", "Coping", eHelperType.InvalidHelper)]
+        public void EachFileTypeOpensItsHelper(string extra, string surfaces, string unitType, eHelperType expected)
+        {
+            if (expected == eHelperType.InvalidHelper)
+            {
+                InciseException e = Assert.Throws<InciseException>(() => Open(extra, surfaces, Unit(3, unitType)));
+                Assert.Equal(eExceptionReason.LIC_NOT_LOADED, e.GetReason());
+                Assert.Null(IProcessHelper.GetProcessHelper());
+            }
+            else
+            {
+                Assert.Equal(expected, Open(extra, surfaces, Unit(3, unitType)).Type);
+            }
+        }
+    }
+}
