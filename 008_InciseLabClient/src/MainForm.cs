@@ -19,7 +19,6 @@ namespace Incise.LabClient
         private Panel m_stagePanel = new Panel();
         private Button m_backButton;
         private Button m_nextButton;
-        private Button m_saveButton;
 
         public MainForm()
         {
@@ -30,7 +29,7 @@ namespace Incise.LabClient
             buttonPanel.Dock = DockStyle.Bottom;
             buttonPanel.AutoSize = true;
             m_backButton = AddButton(buttonPanel, "Back", delegate { m_designFrameworkMgr.Back(); });
-            m_saveButton = AddButton(buttonPanel, "Save", delegate { m_designFrameworkMgr.SaveCurrentManager(); });
+            AddButton(buttonPanel, "Save", delegate { m_designFrameworkMgr.SaveCurrentManager(); });
             m_nextButton = AddButton(buttonPanel, "Next", delegate { m_designFrameworkMgr.Next(); });
             Controls.Add(m_stagePanel);
             Controls.Add(buttonPanel);
@@ -41,11 +40,6 @@ namespace Incise.LabClient
                 MessageBox.Show(this, "The framework could not be loaded or saved.", Text);
             };
             m_designFrameworkMgr.Load(new Framework(Guid.NewGuid(), string.Empty, FrameworkType.StandardBridge));
-        }
-
-        public API.DesignFrameworkMgr DesignFrameworkMgr
-        {
-            get { return m_designFrameworkMgr; }
         }
 
         private static Button AddButton(FlowLayoutPanel panel, string text, EventHandler click)
@@ -72,12 +66,47 @@ namespace Incise.LabClient
 
             CreateFrameworkMgr createMgr = m_shownMgr as CreateFrameworkMgr;
             Control stageControl = (null != createMgr) ? (Control)createMgr.FrameworkDefinitionControl : m_shownMgr;
+            if (m_shownMgr is ScanFrameworkMgr)
+            {
+                AddScanControls((ScanFrameworkMgr)m_shownMgr);
+            }
             stageControl.Dock = DockStyle.Fill;
             m_stagePanel.Controls.Clear();
             m_stagePanel.Controls.Add(stageControl);
 
             m_backButton.Enabled = m_shownMgr.GetPrevStageAvailability();
             m_nextButton.Enabled = m_shownMgr.GetNextStageAvailability();
+        }
+
+        /// <summary>
+        /// The scan stage: a Scan button, the scanner's stage and the scan unit being scanned.
+        /// </summary>
+        private void AddScanControls(ScanFrameworkMgr scanMgr)
+        {
+            Label unitLabel = new Label();
+            Label stageLabel = new Label();
+            Button scanButton = new Button();
+            foreach (Control control in new Control[] { unitLabel, stageLabel, scanButton })
+            {
+                control.Dock = DockStyle.Top;
+                scanMgr.Controls.Add(control);
+            }
+            scanButton.Text = "Scan";
+            scanButton.Click += delegate { scanMgr.Scan(); };
+            scanMgr.ScanStageChanged += delegate(object sender, ScanStageChangedEventArgs e)
+            {
+                stageLabel.Text = "Scan stage: " + e.NewScanStage;
+                stageLabel.Refresh();
+            };
+            scanMgr.ScanUnitStarted += delegate(object sender, ScanUnitEventArgs e)
+            {
+                unitLabel.Text = "Scan unit: " + e.AssociatedScanUnit.UnitType + " on tooth " + e.AssociatedScanUnit.ToothNumber.ID;
+                unitLabel.Refresh();
+            };
+            scanMgr.ScanError += delegate(object sender, ScanErrorEventArgs e)
+            {
+                MessageBox.Show(this, e.Instructions, Text);
+            };
         }
 
         private void OnStageAvailabilityChanged(object sender, StageAvailabilityEventArgs e)

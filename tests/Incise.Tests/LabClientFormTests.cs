@@ -16,7 +16,7 @@ namespace Incise.Tests
     // 008: the lab client's window over the stages, made as Program.Main makes it.
     public class LabClientFormTests
     {
-        internal static IEnumerable<T> Find<T>(Control parent) where T : Control
+        private static IEnumerable<T> Find<T>(Control parent) where T : Control
         {
             foreach (Control control in parent.Controls)
             {
@@ -25,12 +25,12 @@ namespace Incise.Tests
             }
         }
 
-        internal static Button Button(Control parent, string text)
+        private static Button Button(Control parent, string text)
         {
             return Find<Button>(parent).Single(b => b.Text == text);
         }
 
-        internal static MainForm NewBridgeForm()
+        private static MainForm NewBridgeForm()
         {
             Program.FillToothNumbers();
             MainForm form = new MainForm();
