@@ -32,6 +32,7 @@ namespace Incise.Tests
 
         private static MainForm NewBridgeForm()
         {
+            LabClientTests.UseTestDataDirectory();
             Program.FillToothNumbers();
             MainForm form = new MainForm();
             form.Show();

@@ -25,6 +25,7 @@ namespace Incise.Tests
 
         public LabClientTests()
         {
+            UseTestDataDirectory();
             // The tooth numbers the lab client holds; the same ones CommonTests sets.
             for (int tooth = ToothNumber.MIN_TOOTH_NUM; tooth <= ToothNumber.MAX_TOOTH_NUM; tooth++)
             {
@@ -44,6 +45,13 @@ namespace Incise.Tests
                     Directory.Delete(directory, true);
                 }
             }
+        }
+
+        // The lab client's data directory is a folder under the user's local application data;
+        // the tests keep theirs under the temp folder.
+        internal static void UseTestDataDirectory()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "Incise.Tests"));
         }
 
         // A standard bridge on teeth 4 to 6: copings on 4 and 6, the given unit on 5.
