@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;  // Marshal
+using DordeVio.Adaptor;                 // DesignData
 using DordeVio.Framework;               // IDentalFramework, FrameworkData, ToothData
 using DordeVio.Model;                   // InciseFile, Unit, MetaFile
 using DordeVio.Obscure;                 // CMarginProcess, CSingleUnit, CMultipleUnit, CElementProcess
@@ -799,6 +800,75 @@ namespace DordeVio.Mixed
                 if (bSelect && m_CaptureSelectSurface != null) m_CaptureSelectSurface(nToothNum, surface);
                 if (!bSelect && m_CaptureDeselectSurface != null) m_CaptureDeselectSurface(nToothNum, surface);
             }
+        }
+
+        // The design steps that the single unit and the bridge design processes share
+
+        /// <summary>
+        /// A final framework needs every unit complete; otherwise eMissingElements is reported.
+        /// </summary>
+        internal bool AreAllUnitsComplete()
+        {
+            if (m_Framework.Units.TrueForAll(u => u.Details.IsComplete))
+                return true;
+            if (m_CaptureExceptionOccurred != null) m_CaptureExceptionOccurred(eExceptionReason.eMissingElements);
+            return false;
+        }
+
+        internal bool GenerateFinalFramework(FrameworkData df)
+        {
+            df.Run(eCurrentOperation.GeneratingFinalFramework, () => df.FinalFramework = true);
+            if (m_CaptureGenerateFinalFramework != null) m_CaptureGenerateFinalFramework();
+            if (m_CaptureChange != null) m_CaptureChange();
+            return true;
+        }
+
+        internal bool RevertFinalFramework(FrameworkData df)
+        {
+            if (!df.FinalFramework)
+                return false;
+            df.FinalFramework = false;
+            if (m_CaptureRejectFinalFramework != null) m_CaptureRejectFinalFramework();
+            if (m_CaptureChange != null) m_CaptureChange();
+            return true;
+        }
+
+        internal bool SelectEntity(DesignData design, eDentalElement entityType, int nToothNum)
+        {
+            DeselectEntity(design);
+            design.Select((int) entityType, nToothNum, -1);
+            FireOnSelection(entityType, nToothNum, true);
+            return true;
+        }
+
+        internal void DeselectEntity(DesignData design)
+        {
+            if (design.SelectedElement == (int) eDentalElement.Connector)
+            {
+                if (m_CaptureDeselectConnector != null) m_CaptureDeselectConnector(design.SelectedTooth, design.SelectedToothB);
+            }
+            else if (design.SelectedElement != -1)
+            {
+                FireOnSelection((eDentalElement) design.SelectedElement, design.SelectedTooth, false);
+            }
+            design.Select(-1, -1, -1);
+        }
+
+        /// <summary>
+        /// Each anatomical unit takes its surface from the anatomical library.
+        /// </summary>
+        internal void PlaceAllAnatomicalSurfaces(FrameworkData df)
+        {
+            df.Run(eCurrentOperation.PlacingAnatomicals, () =>
+            {
+                foreach (Unit unit in m_Framework.Units)
+                {
+                    if (IsAnatomicalTooth(unit.ToothNumber))
+                        df.Tooth(unit.ToothNumber).Load(eElementType.Value.AnatomicalSurface, m_Framework.AnatomicalLibraryPath);
+                }
+            });
+            if (m_CapturePlaceAllAnatSurf != null) m_CapturePlaceAllAnatSurf();
+            if (m_CaptureChange != null) m_CaptureChange();
         }
 
         // Reports that reach the facade through Module1's observer functions

@@ -108,11 +108,8 @@ namespace DordeVio.Obscure
         /// </summary>
         public override bool CreateFinalFramework()
         {
-            if (!m_InciseCAD.GetInciseFile().Units.TrueForAll(u => u.Details.IsComplete))
-            {
-                if (m_InciseCAD.m_CaptureExceptionOccurred != null) m_InciseCAD.m_CaptureExceptionOccurred(eExceptionReason.eMissingElements);
+            if (!m_InciseCAD.AreAllUnitsComplete())
                 return false;
-            }
             FrameworkData df = Design.Framework;
             List<ConnectorData> placed = null;
             df.Run(eCurrentOperation.PlacingConnectors, () => placed = df.PlaceConnectors((a, b) => m_InciseCAD.FilePath(CInciseCAD.ConnectorPrefix, a, "_" + b + CInciseCAD.GeometryFileExtension)));
@@ -120,20 +117,12 @@ namespace DordeVio.Obscure
             {
                 if (m_InciseCAD.m_CaptureLoadConnector != null) m_InciseCAD.m_CaptureLoadConnector(connector.A, connector.B);
             }
-            df.Run(eCurrentOperation.GeneratingFinalFramework, () => df.FinalFramework = true);
-            if (m_InciseCAD.m_CaptureGenerateFinalFramework != null) m_InciseCAD.m_CaptureGenerateFinalFramework();
-            if (m_InciseCAD.m_CaptureChange != null) m_InciseCAD.m_CaptureChange();
-            return true;
+            return m_InciseCAD.GenerateFinalFramework(df);
         }
 
         public override bool RevertFinalFramework()
         {
-            if (!Design.Framework.FinalFramework)
-                return false;
-            Design.Framework.FinalFramework = false;
-            if (m_InciseCAD.m_CaptureRejectFinalFramework != null) m_InciseCAD.m_CaptureRejectFinalFramework();
-            if (m_InciseCAD.m_CaptureChange != null) m_InciseCAD.m_CaptureChange();
-            return true;
+            return m_InciseCAD.RevertFinalFramework(Design.Framework);
         }
 
         public override bool EnableMaterialModification()
@@ -168,10 +157,7 @@ namespace DordeVio.Obscure
 
         public override bool SelectEntity(eDentalElement entityType, int nToothNum)
         {
-            DeselectEntity();
-            Design.Select((int) entityType, nToothNum, -1);
-            m_InciseCAD.FireOnSelection(entityType, nToothNum, true);
-            return true;
+            return m_InciseCAD.SelectEntity(Design, entityType, nToothNum);
         }
 
         public override bool SelectConnector(int nToothId1, int nToothId2)
@@ -186,16 +172,7 @@ namespace DordeVio.Obscure
 
         public override void DeselectEntity()
         {
-            DesignData design = Design;
-            if (design.SelectedElement == (int) eDentalElement.Connector)
-            {
-                if (m_InciseCAD.m_CaptureDeselectConnector != null) m_InciseCAD.m_CaptureDeselectConnector(design.SelectedTooth, design.SelectedToothB);
-            }
-            else if (design.SelectedElement != -1)
-            {
-                m_InciseCAD.FireOnSelection((eDentalElement) design.SelectedElement, design.SelectedTooth, false);
-            }
-            design.Select(-1, -1, -1);
+            m_InciseCAD.DeselectEntity(Design);
         }
 
         /// <summary>
@@ -286,22 +263,9 @@ namespace DordeVio.Obscure
             return true;
         }
 
-        /// <summary>
-        /// Each anatomical unit takes its surface from the anatomical library.
-        /// </summary>
         public override void PlaceAllAnatomicalSurfaces()
         {
-            InciseFile file = m_InciseCAD.GetInciseFile();
-            Design.Framework.Run(eCurrentOperation.PlacingAnatomicals, () =>
-            {
-                foreach (Unit unit in file.Units)
-                {
-                    if (m_InciseCAD.IsAnatomicalTooth(unit.ToothNumber))
-                        Design.Framework.Tooth(unit.ToothNumber).Load(eElementType.Value.AnatomicalSurface, file.AnatomicalLibraryPath);
-                }
-            });
-            if (m_InciseCAD.m_CapturePlaceAllAnatSurf != null) m_InciseCAD.m_CapturePlaceAllAnatSurf();
-            if (m_InciseCAD.m_CaptureChange != null) m_InciseCAD.m_CaptureChange();
+            m_InciseCAD.PlaceAllAnatomicalSurfaces(Design.Framework);
         }
 
         internal override bool SaveFinalFramework()

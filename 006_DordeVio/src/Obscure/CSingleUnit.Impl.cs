@@ -107,26 +107,15 @@ namespace DordeVio.Obscure
         /// </summary>
         public override bool CreateFinalFramework()
         {
-            if (!m_InciseCAD.GetInciseFile().Units.TrueForAll(u => u.Details.IsComplete))
-            {
-                if (m_InciseCAD.m_CaptureExceptionOccurred != null) m_InciseCAD.m_CaptureExceptionOccurred(eExceptionReason.eMissingElements);
+            if (!m_InciseCAD.AreAllUnitsComplete())
                 return false;
-            }
             FrameworkData df = Design.Framework;
-            df.Run(eCurrentOperation.GeneratingFinalFramework, () => df.FinalFramework = true);
-            if (m_InciseCAD.m_CaptureGenerateFinalFramework != null) m_InciseCAD.m_CaptureGenerateFinalFramework();
-            if (m_InciseCAD.m_CaptureChange != null) m_InciseCAD.m_CaptureChange();
-            return true;
+            return m_InciseCAD.GenerateFinalFramework(df);
         }
 
         public override bool RevertFinalFramework()
         {
-            if (!Design.Framework.FinalFramework)
-                return false;
-            Design.Framework.FinalFramework = false;
-            if (m_InciseCAD.m_CaptureRejectFinalFramework != null) m_InciseCAD.m_CaptureRejectFinalFramework();
-            if (m_InciseCAD.m_CaptureChange != null) m_InciseCAD.m_CaptureChange();
-            return true;
+            return m_InciseCAD.RevertFinalFramework(Design.Framework);
         }
 
         public override bool EnableMaterialModification()
@@ -161,10 +150,7 @@ namespace DordeVio.Obscure
 
         public override bool SelectEntity(eDentalElement entityType, int nToothNum)
         {
-            DeselectEntity();
-            Design.Select((int) entityType, nToothNum, -1);
-            m_InciseCAD.FireOnSelection(entityType, nToothNum, true);
-            return true;
+            return m_InciseCAD.SelectEntity(Design, entityType, nToothNum);
         }
 
         /// <summary>
@@ -177,16 +163,7 @@ namespace DordeVio.Obscure
 
         public override void DeselectEntity()
         {
-            DesignData design = Design;
-            if (design.SelectedElement == (int) eDentalElement.Connector)
-            {
-                if (m_InciseCAD.m_CaptureDeselectConnector != null) m_InciseCAD.m_CaptureDeselectConnector(design.SelectedTooth, design.SelectedToothB);
-            }
-            else if (design.SelectedElement != -1)
-            {
-                m_InciseCAD.FireOnSelection((eDentalElement) design.SelectedElement, design.SelectedTooth, false);
-            }
-            design.Select(-1, -1, -1);
+            m_InciseCAD.DeselectEntity(Design);
         }
 
         public override bool ReplacePontic(int nToothNum, string path)
@@ -234,22 +211,9 @@ namespace DordeVio.Obscure
             return false;
         }
 
-        /// <summary>
-        /// Each anatomical unit takes its surface from the anatomical library.
-        /// </summary>
         public override void PlaceAllAnatomicalSurfaces()
         {
-            InciseFile file = m_InciseCAD.GetInciseFile();
-            Design.Framework.Run(eCurrentOperation.PlacingAnatomicals, () =>
-            {
-                foreach (Unit unit in file.Units)
-                {
-                    if (m_InciseCAD.IsAnatomicalTooth(unit.ToothNumber))
-                        Design.Framework.Tooth(unit.ToothNumber).Load(eElementType.Value.AnatomicalSurface, file.AnatomicalLibraryPath);
-                }
-            });
-            if (m_InciseCAD.m_CapturePlaceAllAnatSurf != null) m_InciseCAD.m_CapturePlaceAllAnatSurf();
-            if (m_InciseCAD.m_CaptureChange != null) m_InciseCAD.m_CaptureChange();
+            m_InciseCAD.PlaceAllAnatomicalSurfaces(Design.Framework);
         }
 
         internal override bool SaveFinalFramework()
