@@ -8,28 +8,7 @@ using DordeVio.Framework;
 using DordeVio.Mixed;
 using DordeVio.Model;
 
-internal struct LanguageSupport { }
-internal struct _EXCEPTION_POINTERS { }
 internal struct g { }
-
-/// <summary>The CRT's progress of a start-up step.</summary>
-internal struct Progress
-{
-    internal enum State
-    {
-        None,
-        Started,
-        Completed
-    }
-}
-
-/// <summary>The CRT's native start-up state.</summary>
-internal enum __enative_startup_state
-{
-    uninitialized,
-    initializing,
-    initialized
-}
 
 /// <summary>A native character buffer.</summary>
 internal struct c

@@ -3,28 +3,7 @@
 // it uses but no source file holds. Types only; nothing here is called by the lab client's jobs.
 using System.Runtime.InteropServices;
 
-internal struct LanguageSupport { }
 internal struct _LanguageSupportHandle { }
-internal struct _EXCEPTION_POINTERS { }
-
-/// <summary>The CRT's progress of a start-up step.</summary>
-internal struct Progress
-{
-	internal enum State
-	{
-		None,
-		Started,
-		Completed
-	}
-}
-
-/// <summary>The CRT's native start-up state.</summary>
-internal enum __enative_startup_state
-{
-	uninitialized,
-	initializing,
-	initialized
-}
 
 /// <summary>Marks this module for GetThisModuleHandle.</summary>
 internal class ThisModule { }
