@@ -8,7 +8,7 @@ namespace Incise.LabClient.Data
 {
     /// <summary>
     /// The lab client's SQLite database, a file in the data directory. Its tables come from the
-    /// schema file shipped beside the program, run on every connection.
+    /// schema file shipped beside the program, run when the database file is created.
     /// </summary>
     internal static class InciseDatabase
     {
@@ -38,12 +38,17 @@ namespace Incise.LabClient.Data
             string dataDirectory = BribefenFolderStructureWrapper.DataDirectory;
             Directory.CreateDirectory(dataDirectory);
 
-            SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(dataDirectory, DATABASE_FILE_NAME));
+            string databaseFile = Path.Combine(dataDirectory, DATABASE_FILE_NAME);
+            bool bNewDatabase = !File.Exists(databaseFile);
+            SqliteConnection connection = new SqliteConnection("Data Source=" + databaseFile);
             connection.Open();
-            using (SqliteCommand command = connection.CreateCommand())
+            if (bNewDatabase)
             {
-                command.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(InciseDatabase).Assembly.Location), SCHEMA_FILE_NAME));
-                command.ExecuteNonQuery();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(InciseDatabase).Assembly.Location), SCHEMA_FILE_NAME));
+                    command.ExecuteNonQuery();
+                }
             }
             return connection;
         }
