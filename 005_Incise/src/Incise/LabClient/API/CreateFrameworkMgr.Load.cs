@@ -3,7 +3,6 @@ using System.IO;
 
 using Incise.FrameworkConfiguration;
 using Incise.LabClient.Common;
-using Incise.LabClient.CADComms.Output;
 
 namespace Incise.LabClient.API
 {
@@ -101,10 +100,10 @@ namespace Incise.LabClient.API
         /// </summary>
         private void DeleteFrameworkCADFiles()
         {
-            OutputFileObject zOutput = new OutputFileObject(m_framework);
-            if (Directory.Exists(zOutput.DataDirectory))
+            String dataDirectory = GetFrameworkDataPath();
+            if (Directory.Exists(dataDirectory))
             {
-                foreach (String filePath in Directory.GetFiles(zOutput.DataDirectory))
+                foreach (String filePath in Directory.GetFiles(dataDirectory))
                 {
                     File.Delete(filePath);
                 }
