@@ -322,7 +322,7 @@ namespace DordeVio.Model
        eSecondaryMarginLine = WaxupPreparation,
        INNER_SURFACE_PONTIC = Ridge,
        OUTER_SURFACE_PONTIC = WaxPontic,
-       CUSTOM_ABUTMENT = WaxupImplantLinkAbutment,
+       CUSTOM_ABUTMENT = RIBElement,
        OUTER_SURFACE_WAXUP = FullWax,
        BITE_INDEX = BiteIndex
    }

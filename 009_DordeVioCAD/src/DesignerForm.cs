@@ -69,7 +69,7 @@ namespace DordeVio
 
             m_helper.DesignViewSpecificControlsProps += Gate(design).Invoke;
             m_helper.TransformationControlProps += Gate(AddButton(design, "Transform", () => Cad.GetDesignProcess().EnableTransformationMode())).Invoke;
-            m_helper.MaterialModificationControlProps += Gate(AddButton(design, "Modify material", () => { if (IsRib) Rib.GetRibProcess().EnableMaterialModification(); else Cad.GetDesignProcess().EnableMaterialModification(); })).Invoke;
+            m_helper.MaterialModificationControlProps += Gate(AddButton(IsRib ? rib : design, "Modify material", () => { if (IsRib) Rib.GetRibProcess().EnableMaterialModification(); else Cad.GetDesignProcess().EnableMaterialModification(); })).Invoke;
             m_helper.ReductionControlProps += Gate(AddButton(design, "Reduce unit", () => Cad.OffsetUnit(Tooth(), 0.9f))).Invoke;
             m_helper.RidgeLapControlProps += Gate(AddButton(design, "Ridge lap", () => Cad.GetDesignProcess().RidgeLapPontic(Tooth(), 0.1f))).Invoke;
             m_helper.PonticToolsControlProps += Gate(AddButton(design, "Anatomical pontic", () => Cad.GetDesignProcess().GenerateAnatomicalPontic(Tooth()))).Invoke;

@@ -136,14 +136,13 @@ namespace DordeVio.Adaptor
         }
 
         /// <summary>
-        /// Sketching on the active tooth completes at once: the line is generated to path unless
-        /// the tooth already has it. Returns whether a line was made.
+        /// The user's sketch on the active tooth while sketching is on: the line is generated to
+        /// path unless the tooth already has it. Returns whether a line was made.
         /// </summary>
-        public bool EnableSketching(bool bVal, eElementType.Value line, string path)
+        public bool Sketch(eElementType.Value line, string path)
         {
-            Sketching = bVal;
             int n = Framework.ActiveTooth;
-            if (!bVal || n == -1 || Framework.Has(n, line))
+            if (!Sketching || n == -1 || Framework.Has(n, line))
                 return false;
             Framework.Tooth(n).Generate(line, path);
             return true;

@@ -79,10 +79,10 @@ namespace Incise.Tests
         private void DesignCopings()
         {
             int nToothNum = -1;
+            m_cad.GetMarginProcess().EnableSketchingOnTooth(true);
             while (m_cad.SuggestProcess(ref nToothNum) == eISTProcess.eSTATE_MARGIN_PROCESS)
             {
                 Assert.True(m_cad.ActivateMarginProcess(nToothNum));
-                m_cad.GetMarginProcess().EnableSketchingOnTooth(true);
                 Assert.True(m_cad.GetMarginProcess().GenerateCoping(nToothNum));
             }
             m_cad.ActivateDesignProcess();
@@ -99,6 +99,7 @@ namespace Incise.Tests
             Assert.True(file.Units[0].Details.IsActive);
             Assert.False(margin.GenerateCoping(3));
             margin.EnableSketchingOnTooth(true);
+            m_cad.ActivateMarginProcess(3);
             Assert.True(margin.IsMarginLineLoaded(3));
             Assert.Equal(eUnitStatus.SinglePrepWithMargin, file.Units[0].Details.Status);
             Assert.False(m_cad.ActivateMarginProcess(4));
@@ -116,6 +117,12 @@ namespace Incise.Tests
             Assert.Equal(eUnitStatus.SinglePrepWithMargin, file.Units[2].Details.Status);
             Assert.False(File.Exists(Path.Combine(m_dir, "Coping_5.rbf")));
             Assert.Equal(5, m_cad.GetFirstIncompletePrepToothNum());
+
+            // A coping made again is shown, though copings were hidden.
+            m_cad.SetVisibility(eDentalElement.Coping, false);
+            m_cad.m_CaptureVisibilityChanged = (element, bIsVisible) => m_events.Add("visible " + element + " " + bIsVisible);
+            Assert.True(margin.GenerateCoping(5));
+            Assert.Contains("visible Coping True", m_events);
         }
 
         [Fact]
@@ -182,8 +189,8 @@ namespace Incise.Tests
         public void AnUnsavedMarginLineIsOfferedFromItsTemporaryFileOnReopening()
         {
             OpenCase();
-            m_cad.ActivateMarginProcess(3);
             m_cad.GetMarginProcess().EnableSketchingOnTooth(true);
+            m_cad.ActivateMarginProcess(3);
             m_cad.ClearInciseCAD();
 
             InciseFile file = OpenCase();
@@ -199,8 +206,8 @@ namespace Incise.Tests
         {
             OpenCase();
             IMarginProcess margin = m_cad.GetMarginProcess();
-            m_cad.ActivateMarginProcess(3);
             margin.EnableSketchingOnTooth(true);
+            m_cad.ActivateMarginProcess(3);
             Assert.False(margin.CanPerformUndo());
 
             margin.NudgeMargin(true);

@@ -113,6 +113,43 @@ namespace Incise.Tests
 
             NextUntilFrameworkOffered(helper);
             Assert.Equal(eUnitStatus.CustomAbutment, InciseCAD.InciseCADInterface().GetInciseFile().Units[0].Details.Status);
+            Assert.True(File.Exists(Path.Combine(m_dir, "Centre_3.dat")));
+        }
+
+        // Each tooth's margin view, the first and the next, offers its line's tools and design view.
+        [Fact]
+        public void EachMarginViewOffersClearMarginLineAndDesignView()
+        {
+            IProcessHelper helper = Open("", "", Unit(3, "Coping", Surface("Preparation", "P_3.stl")) +
+                Unit(4, "Pontic", Surface("Ridge", "R_4.stl")) + Unit(5, "Coping", Surface("Preparation", "P_5.stl")));
+            ControlProperty clear = ControlProperty.Visible, designView = ControlProperty.Visible;
+            helper.PrimaryMarginLineSpecificControlProps += p => { if (p != ControlProperty.Visible) clear = p; };
+            helper.SwitchToDesignViewControlProps += p => { if (p != ControlProperty.Visible) designView = p; };
+            foreach (int nToothNum in new[] { 3, 5 })
+            {
+                if (nToothNum == 3)
+                    Start(helper);
+                else
+                    InciseCAD.InciseCADInterface().ActivateMarginProcess(nToothNum);
+                Assert.Equal(ControlProperty.Enable, clear);
+                Assert.Equal(ControlProperty.Enable, designView);
+            }
+        }
+
+        // The implant bridge is one element: selecting it offers Modify material.
+        [Fact]
+        public void SelectingTheImplantBridgeOffersModifyMaterial()
+        {
+            IProcessHelper helper = Open("<Type>ImplantBridge</Type>", Surface("WaxImplantBridge", "Rib.stl"),
+                Unit(3, "ImplantBridgeAbutment") + Unit(4, "ImplantBridgePontic") + Unit(5, "ImplantBridgeAbutment"));
+            ControlProperty material = ControlProperty.Visible;
+            helper.MaterialModificationControlProps += p => { if (p != ControlProperty.Visible) material = p; };
+            helper.ParentControl = new PictureBox();
+            helper.LoadMixedInterface();
+            InciseRIB.InciseRIBInterface().ActivateRibProcess();
+            Assert.Equal(ControlProperty.Disable, material);
+            helper.SelectEntity(eDentalElement.VALIDATION_MACRO, 4);
+            Assert.Equal(ControlProperty.Enable, material);
         }
 
         [Theory]

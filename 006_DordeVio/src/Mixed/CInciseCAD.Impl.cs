@@ -308,6 +308,7 @@ namespace DordeVio.Mixed
             m_MarginProcess.CheckMarginTempFileExists(nToothNum);
             m_pDF->Data.Activate(eISTProcess.eSTATE_MARGIN_PROCESS, nToothNum);
             if (m_CaptureActivateMarginView != null) m_CaptureActivateMarginView(nToothNum);
+            ((CMarginProcess) m_MarginProcess).CompleteSketch();
             return true;
         }
 
@@ -685,7 +686,11 @@ namespace DordeVio.Mixed
                 return false;
             }
             ToothData tooth = m_pDF->Data.Tooth(nToothNum);
-            m_pDF->Data.Run(eCurrentOperation.Generating, () => tooth.Generate(eElementType.Value.CustomAbutment, FilePath(AbutmentPrefix, nToothNum, GeometryFileExtension)));
+            m_pDF->Data.Run(eCurrentOperation.Generating, () =>
+            {
+                tooth.Generate(eElementType.Value.CustomAbutment, FilePath(AbutmentPrefix, nToothNum, GeometryFileExtension));
+                tooth.Generate(eElementType.Value.Centre, FilePath(COMPrefix, nToothNum, CentreFileExtension));
+            });
             if (m_CaptureGenerateCustomAbutment != null) m_CaptureGenerateCustomAbutment(nToothNum);
             if (m_CaptureChange != null) m_CaptureChange();
             return true;
@@ -835,7 +840,6 @@ namespace DordeVio.Mixed
 
         internal bool SelectEntity(DesignData design, eDentalElement entityType, int nToothNum)
         {
-            DeselectEntity(design);
             design.Select((int) entityType, nToothNum, -1);
             FireOnSelection(entityType, nToothNum, true);
             return true;

@@ -192,6 +192,7 @@ namespace DordeVio.Obscure
                 tooth.Generate(eElementType.Value.Coping, m_InciseCAD.FilePath(CInciseCAD.CopingPrefix, nToothNum, CInciseCAD.GeometryFileExtension));
                 tooth.Generate(eElementType.Value.Centre, m_InciseCAD.FilePath(CInciseCAD.COMPrefix, nToothNum, CInciseCAD.CentreFileExtension));
             });
+            m_InciseCAD.SetVisibility(eDentalElement.Coping, true);
             if (m_InciseCAD.m_CaptureGenerateCoping != null) m_InciseCAD.m_CaptureGenerateCoping(nToothNum);
             if (m_InciseCAD.m_CaptureChange != null) m_InciseCAD.m_CaptureChange();
             return true;
@@ -220,15 +221,20 @@ namespace DordeVio.Obscure
             return Design.Framework.ActiveTooth;
         }
 
-        /// <summary>
-        /// Sketching the active sketching unit's margin line on the active tooth; the kernel
-        /// completes the line as soon as sketching is enabled.
-        /// </summary>
         public override void EnableSketchingOnTooth(bool bVal)
+        {
+            Design.Sketching = bVal;
+        }
+
+        /// <summary>
+        /// The kernel's stand-in for the user's sketch of the active sketching unit's margin line
+        /// on the active tooth, once the caller has set the margin view's controls.
+        /// </summary>
+        internal void CompleteSketch()
         {
             bool bIsPrimary = GetActiveSketchingUnit() == eSurfaceType.Preparation;
             int nToothNum = GetActiveTooth();
-            if (Design.EnableSketching(bVal, MarginLine(bIsPrimary), TempFile(nToothNum, bIsPrimary)))
+            if (Design.Sketch(MarginLine(bIsPrimary), TempFile(nToothNum, bIsPrimary)))
             {
                 if (m_InciseCAD.m_CaptureCreateMarginLine != null) m_InciseCAD.m_CaptureCreateMarginLine(nToothNum, bIsPrimary);
                 if (m_InciseCAD.m_CaptureChange != null) m_InciseCAD.m_CaptureChange();
@@ -311,8 +317,7 @@ namespace DordeVio.Obscure
         {
             Design.SketchingSurface = (int) etype;
             if (m_CaptureSketchingUnitChanged != null) m_CaptureSketchingUnitChanged(GetActiveTooth(), etype);
-            if (Design.Sketching)
-                EnableSketchingOnTooth(true);
+            CompleteSketch();
         }
 
         public override void CreateSecondaryMarginLineForAllWaxPrep()
