@@ -75,6 +75,12 @@ namespace DordeVio
             m_helper.PonticToolsControlProps += Gate(AddButton(design, "Anatomical pontic", () => Cad.GetDesignProcess().GenerateAnatomicalPontic(Tooth()))).Invoke;
             m_helper.PartitionSetControlProps += Gate(AddButton(design, "Edit partition set", () => Cad.GetDesignProcess().EnableEditOnPartitionSet())).Invoke;
 
+            CheckBox toolCompensation = AddToggle(margin, "Tool compensation", Cad.IsToolCompensationPreferenceOn(), b => Cad.SetToolCompensationPreference(b));
+            AddToggle(margin, "Margin edge thickening", Cad.IsMarginLineEdgeThickeningOn(), b => Cad.SetMarginLineEdgeThickening(b));
+            CheckBox emergenceProfileRadius = AddToggle(margin, "Emergence profile radius", Cad.IsEmergenceProfileRadiusPreferenceOn(), b => Cad.SetEmergenceProfileRadiusPreference(b));
+            m_helper.ToolCompensationPreferenceChanged += b => toolCompensation.Checked = b;
+            m_helper.EmergenceProfileRadiusPreferenceChanged += b => emergenceProfileRadius.Checked = b;
+
             m_helper.RibViewSpecificControlsProps += Gate(rib).Invoke;
             m_helper.RestartJobControlProps += Gate(AddButton(rib, "Restart job", () => Rib.GetRibProcess().RevertToInitialState())).Invoke;
 
@@ -105,6 +111,7 @@ namespace DordeVio
             m_helper.GenerateFinalFrameWork += () => Log("Framework generated");
             m_helper.RejectFinalFrameWork += () => Log("Framework rejected");
 
+            AddSelections();
             m_helper.LoadMixedInterface();
 
             if (IsRib)
@@ -132,6 +139,8 @@ namespace DordeVio
 
         private IBaseMixed Mixed { get { return IsRib ? (IBaseMixed)Rib : Cad; } }
 
+        private InciseFile CaseFile { get { return IsRib ? Rib.GetInciseFile() : Cad.GetInciseFile(); } }
+
         private IBaseProcess ActiveProcess()
         {
             switch (m_helper.GetActiveProcess())
@@ -147,9 +156,35 @@ namespace DordeVio
         /// </summary>
         private int Tooth()
         {
-            InciseFile inciseFile = Cad.GetInciseFile();
+            InciseFile inciseFile = CaseFile;
             Unit unit = inciseFile.ActiveUnit ?? inciseFile.SelectedUnit;
             return unit != null ? unit.ToothNumber : -1;
+        }
+
+        /// <summary>
+        /// A list of the case's units and of the connectors between neighbouring units, in place
+        /// of picking in the 3D view: a unit is selected by the element it shows, its preparation
+        /// (the helper takes a complete one as its coping) or its pontic.
+        /// </summary>
+        private void AddSelections()
+        {
+            ListBox list = new ListBox { Width = 190, Height = 120 };
+            List<Action> selections = new List<Action>();
+            List<int> teeth = CaseFile.Units.ConvertAll(u => u.ToothNumber);
+            teeth.Sort();
+            foreach (int nToothNum in teeth)
+            {
+                list.Items.Add("Tooth " + nToothNum);
+                selections.Add(() => m_helper.SelectEntity(IsRib || Cad.IsPrepCopingTooth(nToothNum) ? eDentalElement.BASE_PREP : eDentalElement.PONTIC, nToothNum));
+            }
+            for (int i = 1; i < teeth.Count; i++)
+            {
+                int nToothNumA = teeth[i - 1], nToothNumB = teeth[i];
+                list.Items.Add("Connector " + nToothNumA + "-" + nToothNumB);
+                selections.Add(() => m_helper.SelectConnector(nToothNumA, nToothNumB));
+            }
+            list.SelectedIndexChanged += (sender, e) => { if (list.SelectedIndex != -1) Run(selections[list.SelectedIndex]); };
+            m_tools.Controls.Add(list);
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using DordeVio.Mixed;
+using DordeVio.Model;
 
 namespace DordeVio
 {
@@ -8,13 +10,25 @@ namespace DordeVio
     {
         /// <summary>
         /// Opens the InciseFrameworkOutput.xml named by the first argument in the CAD designer; the
-        /// case is read by its full path, from which its data directory and return file follow.
+        /// case is read by its full path, from which its data directory and return file follow. A
+        /// case that cannot be opened is reported and the designer ends.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
-            Application.Run(new DesignerForm(Path.GetFullPath(args[0])));
+            DesignerForm form;
+            try
+            {
+                form = new DesignerForm(Path.GetFullPath(args[0]));
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e is InciseException ? ((InciseException)e).GetReason().ToString()
+                    : e is GeneralException ? ((GeneralException)e).Type.ToString() : e.Message, "DordeVio CAD");
+                return;
+            }
+            Application.Run(form);
         }
     }
 }

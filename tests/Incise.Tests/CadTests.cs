@@ -221,6 +221,27 @@ namespace Incise.Tests
             Assert.True(margin.CanPerformUndo());
         }
 
+        // The designer's options file, as the designer ships it, takes the preference.
+        [Fact]
+        public void APreferenceIsWrittenToTheOptionsFileAndReadByTheNextCase()
+        {
+            string path = AppDomain.CurrentDomain.BaseDirectory + "InciseOptions.xml";
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(CadTests).Assembly.Location), "Data", "InciseOptions.xml"), path, true);
+            try
+            {
+                OpenCase();
+                Assert.False(m_cad.IsToolCompensationPreferenceOn());
+                m_cad.SetToolCompensationPreference(true);
+                m_cad.ClearInciseCAD();
+                OpenCase();
+                Assert.True(m_cad.IsToolCompensationPreferenceOn());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void ImplantBridgeIsDesignedRestartedAndSaved()
         {

@@ -101,6 +101,30 @@ namespace Incise.Tests
             Assert.Equal(new[] { "3", "4", "5" }, returned.Element("Units").Elements("Unit").Select(u => u.Element("ToothNumber").Value));
         }
 
+        // The window's list selects the pontic as the element it shows; its ridge lap is undone and redone.
+        [Fact]
+        public void SelectingThePonticOffersRidgeLapThatIsUndoneAndRedone()
+        {
+            IProcessHelper helper = Open("", "", Unit(3, "Coping", Surface("Preparation", "P_3.stl")) +
+                Unit(4, "Pontic", Surface("Ridge", "R_4.stl")) + Unit(5, "Coping", Surface("Preparation", "P_5.stl")));
+            ControlProperty ridgeLap = ControlProperty.Visible, undo = ControlProperty.Visible, redo = ControlProperty.Visible;
+            helper.RidgeLapControlProps += p => { if (p != ControlProperty.Visible) ridgeLap = p; };
+            helper.UndoControlProps += p => { if (p != ControlProperty.Visible) undo = p; };
+            helper.RedoControlProps += p => { if (p != ControlProperty.Visible) redo = p; };
+            Start(helper);
+            NextUntilFrameworkOffered(helper);
+
+            helper.SelectEntity(eDentalElement.PONTIC, 4);
+            Assert.Equal(ControlProperty.Enable, ridgeLap);
+            IDesignProcess design = InciseCAD.InciseCADInterface().GetDesignProcess();
+            Assert.True(design.RidgeLapPontic(4, 0.1f));
+            Assert.Equal(ControlProperty.Enable, undo);
+            Assert.True(design.PerformUndo());
+            Assert.Equal(ControlProperty.Enable, redo);
+            Assert.True(design.PerformRedo());
+            Assert.Equal(ControlProperty.Disable, redo);
+        }
+
         // The abutment's primary margin line comes with its platform; Next sketches the secondary
         // one, makes the abutment and leaves the margin view.
         [Fact]

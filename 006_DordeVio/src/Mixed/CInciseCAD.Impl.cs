@@ -113,9 +113,12 @@ namespace DordeVio.Mixed
             return Path.Combine(m_Framework.DataDirectory, prefix + nToothNum + extension);
         }
 
+        /// <summary>
+        /// The facade holds no case in an implant job, and so no unit.
+        /// </summary>
         internal Unit GetUnit(int nToothNum)
         {
-            return m_Framework.Units.Find(u => u.ToothNumber == nToothNum);
+            return m_Framework == null ? null : m_Framework.Units.Find(u => u.ToothNumber == nToothNum);
         }
 
         /// <summary>
