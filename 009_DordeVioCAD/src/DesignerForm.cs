@@ -163,8 +163,8 @@ namespace DordeVio
 
         /// <summary>
         /// A list of the case's units and of the connectors between neighbouring units, in place
-        /// of picking in the 3D view: a unit is selected by the element it shows, its preparation
-        /// (the helper takes a complete one as its coping) or its pontic.
+        /// of picking in the 3D view: a unit is selected by the element it shows, the implant
+        /// bridge, its preparation (the helper takes a complete one as its coping) or its pontic.
         /// </summary>
         private void AddSelections()
         {
@@ -175,7 +175,8 @@ namespace DordeVio
             foreach (int nToothNum in teeth)
             {
                 list.Items.Add("Tooth " + nToothNum);
-                selections.Add(() => m_helper.SelectEntity(IsRib || Cad.IsPrepCopingTooth(nToothNum) ? eDentalElement.BASE_PREP : eDentalElement.PONTIC, nToothNum));
+                selections.Add(() => m_helper.SelectEntity(IsRib ? eDentalElement.VALIDATION_MACRO
+                    : Cad.IsPrepCopingTooth(nToothNum) ? eDentalElement.BASE_PREP : eDentalElement.PONTIC, nToothNum));
             }
             for (int i = 1; i < teeth.Count; i++)
             {
