@@ -31,6 +31,12 @@ namespace Incise.LabClient
             m_backButton = AddButton(buttonPanel, "Back", delegate { m_designFrameworkMgr.Back(); });
             AddButton(buttonPanel, "Save", delegate { m_designFrameworkMgr.SaveCurrentManager(); });
             m_nextButton = AddButton(buttonPanel, "Next", delegate { m_designFrameworkMgr.Next(); });
+            AddButton(buttonPanel, "Edit", delegate { m_designFrameworkMgr.EditFramework(m_shownMgr.AssociatedFramework); });
+            AddButton(buttonPanel, "Delete", delegate
+            {
+                m_designFrameworkMgr.Delete(m_shownMgr.AssociatedFramework);
+                m_designFrameworkMgr.Load(new Framework(Guid.NewGuid(), string.Empty, FrameworkType.StandardBridge));
+            });
             Controls.Add(m_stagePanel);
             Controls.Add(buttonPanel);
 
@@ -42,13 +48,32 @@ namespace Incise.LabClient
             m_designFrameworkMgr.Load(new Framework(Guid.NewGuid(), string.Empty, FrameworkType.StandardBridge));
         }
 
-        private static Button AddButton(FlowLayoutPanel panel, string text, EventHandler click)
+        private Button AddButton(FlowLayoutPanel panel, string text, EventHandler click)
         {
             Button button = new Button();
             button.Text = text;
-            button.Click += click;
+            button.Click += Reported(click);
             panel.Controls.Add(button);
             return button;
+        }
+
+        /// <summary>
+        /// What a button, or closing the window, asks of the framework manager: a failure, which the
+        /// manager has logged, is shown in a message box and the window goes on.
+        /// </summary>
+        private EventHandler Reported(EventHandler click)
+        {
+            return delegate(object sender, EventArgs e)
+            {
+                try
+                {
+                    click(sender, e);
+                }
+                catch (Exception exc)
+                {
+                    MessageBox.Show(this, exc.Message, Text);
+                }
+            };
         }
 
         /// <summary>
@@ -92,7 +117,7 @@ namespace Incise.LabClient
                 scanMgr.Controls.Add(control);
             }
             scanButton.Text = "Scan";
-            scanButton.Click += delegate { scanMgr.Scan(); };
+            scanButton.Click += Reported(delegate { scanMgr.Scan(); });
             scanMgr.ScanStageChanged += delegate(object sender, ScanStageChangedEventArgs e)
             {
                 stageLabel.Text = "Scan stage: " + e.NewScanStage;
@@ -117,7 +142,7 @@ namespace Incise.LabClient
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
-            m_designFrameworkMgr.Close();
+            Reported(delegate { m_designFrameworkMgr.Close(); })(this, e);
             m_designFrameworkMgr.Dispose();
             base.OnFormClosed(e);
         }

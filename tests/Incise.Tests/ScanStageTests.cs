@@ -84,9 +84,38 @@ namespace Incise.Tests
             Assert.Equal(LabClient.API.ScanStage.Idle, stages.Last());
             Assert.True(nextAvailable);
 
-            scan.DestroyStageData();
+            // Back drops the scans and leaves each scan unit to be scanned again.
+            m_design.Back();
             Assert.Empty(Files(scan, "Scans"));
             Assert.Empty(Files(scan, "Surfaces"));
+            Assert.All(completed, u => Assert.Equal(ScanUnit.ScanStage.ReadyForScan, u.UnitScanStage));
+        }
+
+        [Fact]
+        public void CloseAndAFailingNextKeepTheScans()
+        {
+            ScanFrameworkMgr scan = ScanStage();
+            scan.Scan();
+            m_design.Close();
+            // The CAD stage has no manager here: it is the separate CAD designer.
+            Assert.Throws<NullReferenceException>(() => m_design.Next());
+            Assert.Equal(5, Files(scan, "Scans").Length);
+            Assert.Equal(5, Files(scan, "Surfaces").Length);
+        }
+
+        // Edit and Delete as the window calls them on the framework shown.
+        [Fact]
+        public void EditAtTheScanStageShowsTheDefinitionAndDeleteStartsANewFramework()
+        {
+            Framework framework = ScanStage().AssociatedFramework;
+            m_design.EditFramework(framework);
+            Assert.Equal(UnitType.Pontic, Assert.IsType<CreateFrameworkMgr>(m_entered).FrameworkDefinitionControl.GetConfiguration().GetToothUnit(3).UnitType);
+
+            m_design.Delete(framework);
+            m_design.Load(new Framework(Guid.NewGuid(), string.Empty, FrameworkType.StandardBridge));
+            CreateFrameworkMgr created = Assert.IsType<CreateFrameworkMgr>(m_entered);
+            Assert.NotEqual(framework.FrameworkId, created.AssociatedFramework.FrameworkId);
+            Assert.Equal(UnitType.None, created.FrameworkDefinitionControl.GetConfiguration().GetToothUnit(3).UnitType);
         }
 
         [Fact]

@@ -289,7 +289,7 @@ namespace Incise.LabClient.API
                 FrameworkDALC.UpdateFrameworkStage( framework );
                 m_nextFrameworkMgr = CreateMgr( framework );
 
-                //	Destroy Stage data to prevent multiple entries and dups in the database.
+                //	Going forward, the scan stage keeps its scans.
                 m_currentFrameworkMgr.DestroyStageData( );
                 // A true result means the save is still running; OnSaveComplete later disposes the
                 // current manager and loads the next one.
@@ -491,7 +491,8 @@ namespace Incise.LabClient.API
         }
 
         /// <summary>
-        /// Closes the application and destroys all stage data in the framework manager.
+        /// Closes the application; each framework manager's DestroyStageData is called, and the scan
+        /// stage keeps its scans.
         /// </summary>
         public void Close( )
         {

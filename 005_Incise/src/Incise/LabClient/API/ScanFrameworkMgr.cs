@@ -89,14 +89,19 @@ namespace Incise.LabClient.API
         }
 
         /// <summary>
-        /// Deletes the scan and surface files of the framework's scan units.
+        /// Going back to the definition (Back sets the stage to CREATE first) deletes the scan and
+        /// surface files of the framework's scan units and leaves each to be scanned again. Close
+        /// and Next keep them.
         /// </summary>
         public override bool DestroyStageData()
         {
+            if (Framework.FrameworkStage.FRAMEWORK_STAGE_CREATE != m_framework.FrameworkDevStage)
+                return false;
             foreach (ScanUnit scanUnit in m_framework.ScanUnits)
             {
                 File.Delete(GetScanFileName(scanUnit));
                 File.Delete(GetSurfaceFileName(scanUnit));
+                scanUnit.UnitScanStage = ScanUnit.ScanStage.ReadyForScan;
             }
             return false;
         }

@@ -1,5 +1,4 @@
--- Tables of the lab client's database. Run on every connection, so each statement must leave
--- existing tables and rows alone.
+-- Tables of the lab client's database. Run when the database file is created.
 
 CREATE TABLE IF NOT EXISTS Frameworks (
     FrameworkId                 TEXT PRIMARY KEY,
