@@ -19,6 +19,7 @@ namespace Incise.Tests
 
         public ScanStageTests()
         {
+            LabClientTests.UseTestDataDirectory();
             Program.FillToothNumbers();
             m_design.FrameworkStageEntered += (sender, e) => m_entered = e.Manager;
         }
