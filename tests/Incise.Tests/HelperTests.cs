@@ -58,6 +58,13 @@ namespace Incise.Tests
             return IProcessHelper.GetProcessHelper();
         }
 
+        // Copings on teeth 3 and 5 and a pontic on 4.
+        private IProcessHelper OpenBridge()
+        {
+            return Open("", "", Unit(3, "Coping", Surface("Preparation", "P_3.stl")) +
+                Unit(4, "Pontic", Surface("Ridge", "R_4.stl")) + Unit(5, "Coping", Surface("Preparation", "P_5.stl")));
+        }
+
         // As DordeVioCAD starts a case: the helper's view and control events, then the suggested process.
         private void Start(IProcessHelper helper)
         {
@@ -83,8 +90,7 @@ namespace Incise.Tests
         [Fact]
         public void StandardBridgeRunsWithNextToASavedFrameworkAndItsReturnFile()
         {
-            IProcessHelper helper = Open("", "", Unit(3, "Coping", Surface("Preparation", "P_3.stl")) +
-                Unit(4, "Pontic", Surface("Ridge", "R_4.stl")) + Unit(5, "Coping", Surface("Preparation", "P_5.stl")));
+            IProcessHelper helper = OpenBridge();
             Assert.Equal(eHelperType.StandardHelper, helper.Type);
             Start(helper);
 
@@ -105,8 +111,7 @@ namespace Incise.Tests
         [Fact]
         public void SelectingThePonticOffersRidgeLapThatIsUndoneAndRedone()
         {
-            IProcessHelper helper = Open("", "", Unit(3, "Coping", Surface("Preparation", "P_3.stl")) +
-                Unit(4, "Pontic", Surface("Ridge", "R_4.stl")) + Unit(5, "Coping", Surface("Preparation", "P_5.stl")));
+            IProcessHelper helper = OpenBridge();
             ControlProperty ridgeLap = ControlProperty.Visible, undo = ControlProperty.Visible, redo = ControlProperty.Visible;
             helper.RidgeLapControlProps += p => { if (p != ControlProperty.Visible) ridgeLap = p; };
             helper.UndoControlProps += p => { if (p != ControlProperty.Visible) undo = p; };
@@ -144,20 +149,17 @@ namespace Incise.Tests
         [Fact]
         public void EachMarginViewOffersClearMarginLineAndDesignView()
         {
-            IProcessHelper helper = Open("", "", Unit(3, "Coping", Surface("Preparation", "P_3.stl")) +
-                Unit(4, "Pontic", Surface("Ridge", "R_4.stl")) + Unit(5, "Coping", Surface("Preparation", "P_5.stl")));
+            IProcessHelper helper = OpenBridge();
             ControlProperty clear = ControlProperty.Visible, designView = ControlProperty.Visible;
             helper.PrimaryMarginLineSpecificControlProps += p => { if (p != ControlProperty.Visible) clear = p; };
             helper.SwitchToDesignViewControlProps += p => { if (p != ControlProperty.Visible) designView = p; };
-            foreach (int nToothNum in new[] { 3, 5 })
-            {
-                if (nToothNum == 3)
-                    Start(helper);
-                else
-                    InciseCAD.InciseCADInterface().ActivateMarginProcess(nToothNum);
-                Assert.Equal(ControlProperty.Enable, clear);
-                Assert.Equal(ControlProperty.Enable, designView);
-            }
+            Start(helper);
+            Assert.Equal(ControlProperty.Enable, clear);
+            Assert.Equal(ControlProperty.Enable, designView);
+
+            InciseCAD.InciseCADInterface().ActivateMarginProcess(5);
+            Assert.Equal(ControlProperty.Enable, clear);
+            Assert.Equal(ControlProperty.Enable, designView);
         }
 
         // The implant bridge is one element: selecting it offers Modify material.
