@@ -290,6 +290,10 @@ namespace DordeVio.Helper
 
                     iDesignProcess.EnableViewManipulation();
                     inciseCAD.SetVisibility(eDentalElement.ePartitionSet, false);
+                    // Cleared here too, so that Next follows what is left to do, as when the
+                    // design view is activated.
+                    OperationInProgress = false;
+                    FireOnNextControlProps(CanEnableNextInDesignView() ? ControlProperty.Enable : ControlProperty.Disable);
                 }
             }
         }

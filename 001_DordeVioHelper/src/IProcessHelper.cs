@@ -1287,11 +1287,11 @@ namespace DordeVio.Helper
             FireOnUnitVisibilityChanged(eDentalElement.PONTIC, true);
 
             // This runs after the status and visibility events. When all teeth are complete, it
-            // leaves Next disabled and Generate Framework enabled.
+            // leaves Next disabled and Generate Framework enabled unless a framework exists.
             if (UnitHelper.AreAllTeethComplete())
             {
                 FireOnNextControlProps(ControlProperty.Disable);
-                FireOnGenerateFrameworkControlProps(ControlProperty.Enable);
+                FireOnGenerateFrameworkControlProps(generated ? ControlProperty.Disable : ControlProperty.Enable);
             }
         }
 
@@ -3079,9 +3079,10 @@ namespace DordeVio.Helper
             //After resizing the form control,call to windowsizechanged event of opengl control which
             //inturn calls refreshview to repaint the 3d view
             eISTProcess activeProcess = GetActiveProcess();
+            // With no active process yet there is no view to resize.
             if (activeProcess == eISTProcess.None)
             {
-                throw new InciseException(eExceptionReason.NOT_INITIALISED);
+                return;
             }
 
             switch (activeProcess)

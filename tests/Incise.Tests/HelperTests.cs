@@ -73,6 +73,8 @@ namespace Incise.Tests
             helper.GenerateFrameworkControlProps += p => { if (p != ControlProperty.Visible) m_generateFramework = p; };
             helper.SaveControlProps += p => { if (p != ControlProperty.Visible) m_save = p; };
             helper.LoadMixedInterface();
+            // The view is resized before any process is active.
+            helper.ParentControl.Width = 400;
             int nToothNum = -1;
             Assert.Equal(eISTProcess.eSTATE_MARGIN_PROCESS, InciseCAD.InciseCADInterface().SuggestProcess(ref nToothNum));
             InciseCAD.InciseCADInterface().ActivateMarginProcess(nToothNum);
