@@ -21,13 +21,17 @@ namespace Incise.FrameworkConfiguration
       /// </summary>
       public static bool operator==( CementSpaceDescriptor left, CementSpaceDescriptor right )
       {
-         // Either side being null throws here, since CementSpace is read from both.
+         // A null side is equal only to another null.
+         if ( ReferenceEquals( left, null ) || ReferenceEquals( right, null ) )
+         {
+            return ReferenceEquals( left, right );
+         }
          return left.CementSpace == right.CementSpace;
       }
 
       public static bool operator !=( CementSpaceDescriptor left, CementSpaceDescriptor right )
       {
-         return !( left.CementSpace == right.CementSpace );
+         return !( left == right );
       }
 
       /// <summary>

@@ -91,7 +91,6 @@ namespace Incise.FrameworkConfiguration
             GetMinAndMaxOccupation(out firstUnit, out lastUnit);
 
             if (NOT_SET == firstUnit) return false;
-            if (NOT_SET == lastUnit) lastUnit = firstUnit;
 
             for (int i = firstUnit; i <= lastUnit; ++i)
             {

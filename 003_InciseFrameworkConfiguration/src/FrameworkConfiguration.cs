@@ -503,14 +503,12 @@ namespace Incise.FrameworkConfiguration {
                                 m_unitMap[toothIndex].UnitType != UnitType.Unavailable  &&
                                 m_unitMap[toothIndex].UnitType != UnitType.Reference;
                 if (occupied) {
-                    // With exactly one occupied position, maxOcc stays NOT_SET while minOcc holds
-                    // that index. With none, both stay NOT_SET.
+                    // With exactly one occupied position, minOcc and maxOcc both hold that index.
+                    // With none, both stay NOT_SET.
                     if (minOcc == NOT_SET) {
                         minOcc = toothIndex;
                     }
-                    else {
-                        maxOcc = toothIndex;
-                    }
+                    maxOcc = toothIndex;
                 }
             }
         }

@@ -21,13 +21,17 @@ namespace Incise.FrameworkConfiguration
       /// </summary>
       public static bool operator==( MaterialTypeDescriptor left, MaterialTypeDescriptor right )
       {
-         // Either side being null throws here, since MaterialType is read from both.
+         // A null side is equal only to another null.
+         if ( ReferenceEquals( left, null ) || ReferenceEquals( right, null ) )
+         {
+            return ReferenceEquals( left, right );
+         }
          return left.MaterialType == right.MaterialType;
       }
 
       public static bool operator !=( MaterialTypeDescriptor left, MaterialTypeDescriptor right )
       {
-         return !( left.MaterialType == right.MaterialType );
+         return !( left == right );
       }
 
       /// <summary>

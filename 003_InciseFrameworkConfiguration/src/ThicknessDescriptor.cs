@@ -35,13 +35,17 @@ namespace Incise.FrameworkConfiguration
       /// </summary>
       public static bool operator==( ThicknessDescriptor left, ThicknessDescriptor right )
       {
-         // Either side being null throws here, since Thickness is read from both.
+         // A null side is equal only to another null.
+         if ( ReferenceEquals( left, null ) || ReferenceEquals( right, null ) )
+         {
+            return ReferenceEquals( left, right );
+         }
          return left.Thickness == right.Thickness;
       }
 
       public static bool operator !=( ThicknessDescriptor left, ThicknessDescriptor right )
       {
-         return !( left.Thickness == right.Thickness );
+         return !( left == right );
       }
 
       /// <summary>

@@ -35,6 +35,14 @@ namespace Incise.Tests
         }
 
         [Fact]
+        public void ACrownOfOneCopingIsValid()
+        {
+            Configuration config = new CrownBridgeConfiguration();
+            Assert.True(config.SetToothUnit(3, UnitType.Coping));
+            Assert.True(config.ConfigurationIsValid());
+        }
+
+        [Fact]
         public void ReferencesBlockTheArchOutsideTheirSpan()
         {
             Configuration config = new DisplayConfiguration();
@@ -68,6 +76,7 @@ namespace Incise.Tests
             Assert.True(new MaterialTypeDescriptor(MaterialType.ZirconiaShadeCount3) == new MaterialTypeDescriptor(MaterialType.Zirconia3));
             Assert.Equal("Loose", new CementSpaceDescriptor(CementSpace.Loose).ToString());
             Assert.Equal("Thin", new ThicknessDescriptor(Thickness.Thin).ToString());
+            Assert.False(new ThicknessDescriptor(Thickness.Thin) == null);
             Assert.Equal(string.Empty, new MaterialTypeDescriptor(MaterialType.TitaniumWithTiNiCoating).ToString());
         }
     }
