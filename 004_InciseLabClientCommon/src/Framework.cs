@@ -377,6 +377,7 @@ namespace Incise.LabClient.Common
             FrameworkId = FWork.FrameworkId;
             FrameworkReference = FWork.FrameworkReference;
             OrderId = FWork.OrderId;
+            OrderReference = FWork.OrderReference;
             FrameworkDevStage = FWork.FrameworkDevStage;
             IsOfRecommendedStrength = FWork.IsOfRecommendedStrength;
             ScannerSerial = FWork.ScannerSerial;

@@ -23,9 +23,11 @@ namespace Incise.Tests
         public void OnlyManufacturableUnitsOnOneToothOverlap()
         {
             Order order = new Order();
+            order.OrderReference = "ORD-1";
             NewFramework(order, 3, 4);
             Framework second = NewFramework(order, 5);
             Assert.False(order.ContainsOverlappingFrameworks);
+            Assert.Equal("ORD-1", new Framework(second).OrderReference);
 
             second.FrameWorkUnitList.Add(new FrameworkUnit(second.FrameworkId, 4, UnitType.Cusp));
             Assert.False(order.ContainsOverlappingFrameworks);
