@@ -117,7 +117,7 @@ namespace Incise.Tests
             return Rows("SELECT ToothIndex, ScanUnitType FROM ScanUnits WHERE FrameworkId = @id ORDER BY ToothIndex, ScanUnitType", framework);
         }
 
-        private static string Stage(Framework framework)
+        internal static string Stage(Framework framework)
         {
             return Rows("SELECT FrameworkStage FROM Frameworks WHERE FrameworkId = @id", framework)[0];
         }

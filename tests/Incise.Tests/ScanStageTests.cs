@@ -6,6 +6,7 @@ using Incise.FrameworkConfiguration;
 using Incise.LabClient;
 using Incise.LabClient.API;
 using Incise.LabClient.Common;
+using Incise.LabClient.Common.Exceptions;
 using Xunit;
 
 namespace Incise.Tests
@@ -98,10 +99,24 @@ namespace Incise.Tests
             ScanFrameworkMgr scan = ScanStage();
             scan.Scan();
             m_design.Close();
-            // The CAD stage has no manager here: it is the separate CAD designer.
-            Assert.Throws<NullReferenceException>(() => m_design.Next());
+            // The CAD stage has no manager here: it is the separate CAD designer, so Next leaves
+            // the framework at the scan stage, stored and shown, however often it is tried.
+            Assert.Throws<InciseException>(() => m_design.Next());
+            Assert.Throws<InciseException>(() => m_design.Next());
+            Assert.Equal(Framework.FrameworkStage.FRAMEWORK_STAGE_SCAN, scan.AssociatedFramework.FrameworkDevStage);
+            Assert.Equal(((int)Framework.FrameworkStage.Scanning).ToString(), LabClientTests.Stage(scan.AssociatedFramework));
             Assert.Equal(5, Files(scan, "Scans").Length);
             Assert.Equal(5, Files(scan, "Surfaces").Length);
+        }
+
+        // The framework loaded again at the definition stage enters that stage.
+        [Fact]
+        public void LoadingTheFrameworkAtAnotherStageEntersThatStage()
+        {
+            Framework framework = new Framework(ScanStage().AssociatedFramework);
+            framework.FrameworkDevStage = Framework.FrameworkStage.FRAMEWORK_STAGE_CREATE;
+            m_design.Load(framework);
+            Assert.IsType<CreateFrameworkMgr>(m_entered);
         }
 
         // Edit and Delete as the window calls them on the framework shown.

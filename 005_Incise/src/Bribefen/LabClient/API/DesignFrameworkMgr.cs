@@ -185,10 +185,10 @@ namespace Incise.LabClient.API
                 }
 
                 FrameworkMgr manager = GetExistingMgr( framework );
-                // A manager already cached for this FrameworkId is reused; a new one is built from
-                // the framework's current stage only when none exists.
+                // A manager already cached for this FrameworkId is reused while it is at the
+                // framework's stage; otherwise a new one is built from the framework's stage.
                 m_nextFrameworkMgr = manager;
-                if( null == manager )
+                if( null == manager || manager.AssociatedFramework.FrameworkDevStage != framework.FrameworkDevStage )
                 {
                     m_nextFrameworkMgr = CreateMgr( framework );
                 }
@@ -255,6 +255,7 @@ namespace Incise.LabClient.API
                 }
 
                 Framework framework = m_currentFrameworkMgr.AssociatedFramework;
+                Framework.FrameworkStage currentStage = framework.FrameworkDevStage;
                 // The order is CREATE, SCAN, INVERTED_FW, COMPLETE; moving forward from COMPLETE
                 // throws.
                 switch( framework.FrameworkDevStage )
@@ -283,11 +284,20 @@ namespace Incise.LabClient.API
                         throw new Exception( );
                 }
 
-                // The new stage is written to the database before the manager for that stage is
-                // built. The framework object is shared, so the current manager's
-                // AssociatedFramework now reports the new stage too.
+                // As in Back, the manager for the new stage is built before the stage is written
+                // to the database. The framework object is shared, so the current manager's
+                // AssociatedFramework now reports the new stage too; a stage with no manager
+                // leaves the framework at its stage.
+                try
+                {
+                    m_nextFrameworkMgr = CreateMgr( framework );
+                }
+                catch
+                {
+                    framework.FrameworkDevStage = currentStage;
+                    throw;
+                }
                 FrameworkDALC.UpdateFrameworkStage( framework );
-                m_nextFrameworkMgr = CreateMgr( framework );
 
                 //	Going forward, the scan stage keeps its scans.
                 m_currentFrameworkMgr.DestroyStageData( );
@@ -296,6 +306,7 @@ namespace Incise.LabClient.API
                 bool saving = m_currentFrameworkMgr.Save( false );
                 if( false == saving )
                 {
+                    m_currentFrameworkMgr.Dispose( );
                     SetCurrentFrameworkMgr( m_nextFrameworkMgr );
                     LoadCurrentFrameworkData( );
                 }
@@ -525,8 +536,8 @@ namespace Incise.LabClient.API
         {
             FrameworkMgr frameworkMgr = null;
 
-            // The INVERTED_FW and COMPLETE stages leave frameworkMgr null, and a null entry is
-            // then added to the list.
+            // The INVERTED_FW and COMPLETE stages have no manager here, so they throw as an
+            // unknown stage does.
             switch( framework.FrameworkDevStage )
             {
                 case Framework.FrameworkStage.FRAMEWORK_STAGE_CREATE:
@@ -541,11 +552,11 @@ namespace Incise.LabClient.API
 
                 case Framework.FrameworkStage.FRAMEWORK_STAGE_INVERTED_FW:
 
-                    break;
+                    throw new BribefenException( );
 
                 case Framework.FrameworkStage.FRAMEWORK_STAGE_COMPLETE:
 
-                    break;
+                    throw new BribefenException( );
 
                 default:
 
@@ -679,8 +690,9 @@ namespace Incise.LabClient.API
         {
             try
             {
-                // The manager that just finished saving is disposed, and m_nextFrameworkMgr,
-                // chosen by Load, Next or Back, takes its place.
+                // The manager that just finished saving leaves the cache and is disposed, and
+                // m_nextFrameworkMgr, chosen by Load, Next or Back, takes its place.
+                m_frameworkMgrs.Remove( m_currentFrameworkMgr );
                 m_currentFrameworkMgr.Dispose( );
                 SetCurrentFrameworkMgr( m_nextFrameworkMgr );
                 LoadCurrentFrameworkData( );
