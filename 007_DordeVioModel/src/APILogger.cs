@@ -28,9 +28,10 @@ namespace DordeVio.Model
                 {
                     // The file is opened in append mode and closed on every call, so each line is
                     // flushed at once.
-                    StreamWriter sw = new System.IO.StreamWriter(m_File, true);
-                    sw.WriteLine(value);
-                    sw.Close();
+                    using (StreamWriter sw = new System.IO.StreamWriter(m_File, true))
+                    {
+                        sw.WriteLine(value);
+                    }
                 }
             }
             catch
@@ -45,9 +46,10 @@ namespace DordeVio.Model
             {
                 if (!String.IsNullOrEmpty(m_File))
                 {
-                    StreamWriter sw = new StreamWriter(m_File, true);
-                    sw.WriteLine("=================================================================================================");
-                    sw.Close();
+                    using (StreamWriter sw = new StreamWriter(m_File, true))
+                    {
+                        sw.WriteLine("=================================================================================================");
+                    }
                 }
             }
             catch

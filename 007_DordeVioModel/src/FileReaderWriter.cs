@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using System.Globalization;
 using System.Xml;
 using System.Xml.XPath;
+using System.Security;
 using System.Threading;
 
 namespace DordeVio.Model
@@ -19,10 +20,11 @@ namespace DordeVio.Model
         /// </summary>
         private static int c_MetaFileVersion = 1;
         /// <summary>
-        /// Shared static state set by ReadFile and read by ParseUnitType and the framework readers,
-        /// so two files read at once on different threads can see each other's version.
+        /// Set by ReadFile for each file and read by ParseUnitType and the framework readers; each
+        /// thread has its own, so files read at once on different threads keep their versions.
         /// </summary>
-        private static float m_frameworFileAttribute = 0;
+        [ThreadStatic]
+        private static float m_frameworFileAttribute;
 
         private static eUnitType ParseUnitType(String type)
         {
@@ -235,6 +237,7 @@ namespace DordeVio.Model
             }
 
             String FileTemplateVersion = String.Empty;
+            m_frameworFileAttribute = 0;
             if (dataSetXML.HasAttributes)
             {
                 // Any attribute on the root makes FileTemplateVersion mandatory; a root with other
@@ -302,10 +305,9 @@ namespace DordeVio.Model
                 writer = new StreamWriter(XMLFile.Remove(XMLFile.LastIndexOf("\\")) + "\\InciseFrameworkInputTEMP.xml");
                 writer.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
                 writer.WriteLine("<Framework>");
-                // Values are concatenated without XML escaping, so a directory name holding "<" or
-                // "&" produces a file that cannot be read back.
-                writer.WriteLine("   <DataDirectory>" + DataDirectory + "</DataDirectory>");
-                writer.WriteLine("   <FrameworkFile>" + FrameworkFile + "</FrameworkFile>");
+                // Names are escaped, so a directory name holding "<" or "&" is read back as it is.
+                writer.WriteLine("   <DataDirectory>" + SecurityElement.Escape(DataDirectory) + "</DataDirectory>");
+                writer.WriteLine("   <FrameworkFile>" + SecurityElement.Escape(FrameworkFile) + "</FrameworkFile>");
                 writer.WriteLine("   <OfRecommendedStrength>" + OfRecommendedStrength.ToString() + "</OfRecommendedStrength>");
                 writer.WriteLine("   <Units>");
 
@@ -374,7 +376,7 @@ namespace DordeVio.Model
                     {
                         writer.WriteLine("       <CustomWaxAbutment>");
                         writer.WriteLine("           <ToothNumber>" + unit.ToothNumber.ToString() + "</ToothNumber>");
-                        writer.WriteLine("           <File>" + unit.FilePath + "</File>");
+                        writer.WriteLine("           <File>" + SecurityElement.Escape(unit.FilePath) + "</File>");
                         writer.WriteLine("           <VerticalOffset>" + unit.VertiCalOffset.ToString(numberFormat) + "</VerticalOffset>");
                         writer.WriteLine("           <ReductionLength>" + unit.ReductionLength.ToString(numberFormat) + "</ReductionLength>");
                         writer.WriteLine("           <IsSecMLChanged>" + unit.IsSecMLChangedAfterReduction + "</IsSecMLChanged>");
@@ -390,7 +392,7 @@ namespace DordeVio.Model
                     {
                         writer.WriteLine("       <MarginLine>");
                         writer.WriteLine("           <ToothNumber>" + unit.ToothNumber.ToString() + "</ToothNumber>");
-                        writer.WriteLine("           <File>" + unit.FilePath + "</File>");
+                        writer.WriteLine("           <File>" + SecurityElement.Escape(unit.FilePath) + "</File>");
 
                         if (unit.CollarInfo.IsCollarInfoValid)
                         {
@@ -416,7 +418,7 @@ namespace DordeVio.Model
                     {
                         writer.WriteLine("       <Coping>");
                         writer.WriteLine("           <ToothNumber>" + unit.ToothNumber.ToString() + "</ToothNumber>");
-                        writer.WriteLine("           <File>" + unit.FilePath + "</File>");
+                        writer.WriteLine("           <File>" + SecurityElement.Escape(unit.FilePath) + "</File>");
                         writer.WriteLine("       </Coping>");
                     }
                     writer.WriteLine("   </Copings>");
@@ -427,7 +429,7 @@ namespace DordeVio.Model
                     {
                         writer.WriteLine("       <Pontic>");
                         writer.WriteLine("           <ToothNumber>" + unit.ToothNumber.ToString() + "</ToothNumber>");
-                        writer.WriteLine("           <File>" + unit.FilePath + "</File>");
+                        writer.WriteLine("           <File>" + SecurityElement.Escape(unit.FilePath) + "</File>");
                         writer.WriteLine("       </Pontic>");
                     }
                     writer.WriteLine("   </Pontics>");
@@ -439,7 +441,7 @@ namespace DordeVio.Model
                         writer.WriteLine("       <Connector>");
                         writer.WriteLine("           <ToothNumberA>" + unit.ToothNumberA.ToString() + "</ToothNumberA>");
                         writer.WriteLine("           <ToothNumberB>" + unit.ToothNumberB.ToString() + "</ToothNumberB>");
-                        writer.WriteLine("           <File>" + unit.FilePath + "</File>");
+                        writer.WriteLine("           <File>" + SecurityElement.Escape(unit.FilePath) + "</File>");
                         writer.WriteLine("       </Connector>");
                     }
                     writer.WriteLine("   </Connectors>");
@@ -451,7 +453,7 @@ namespace DordeVio.Model
                     {
                         writer.WriteLine("       <MarginLine>");
                         writer.WriteLine("           <ToothNumber>" + unit.ToothNumber.ToString() + "</ToothNumber>");
-                        writer.WriteLine("           <File>" + unit.FilePath + "</File>");
+                        writer.WriteLine("           <File>" + SecurityElement.Escape(unit.FilePath) + "</File>");
 
                         if (unit.CollarInfo.IsCollarInfoValid)
                         {
@@ -471,7 +473,7 @@ namespace DordeVio.Model
                     if (metaFile.PartitionSet != null)
                     {
                         writer.WriteLine("   <PartitionSet>");
-                        writer.WriteLine("           <File>" + metaFile.PartitionSet.FilePath + "</File>");
+                        writer.WriteLine("           <File>" + SecurityElement.Escape(metaFile.PartitionSet.FilePath) + "</File>");
                         writer.WriteLine("   </PartitionSet>");
                     }
 
@@ -486,7 +488,7 @@ namespace DordeVio.Model
                             // each child's name for surfaces.
                             if (string.IsNullOrEmpty(unit.FilePath) == false)
                             {
-                                writer.WriteLine("           <File>" + unit.FilePath + "</File>");
+                                writer.WriteLine("           <File>" + SecurityElement.Escape(unit.FilePath) + "</File>");
                             }
                             writer.WriteLine("           <Lock>" + unit.Lock.ToString() + "</Lock>");
                             writer.WriteLine("       </Surface>");
@@ -497,7 +499,7 @@ namespace DordeVio.Model
                 else
                 {
                     writer.WriteLine("   <RIB>");
-                    writer.WriteLine("       <File>" + metaFile.RIB.FilePath + "</File>");
+                    writer.WriteLine("       <File>" + SecurityElement.Escape(metaFile.RIB.FilePath) + "</File>");
                     writer.WriteLine("   </RIB>");
                 }               
 
@@ -858,8 +860,9 @@ namespace DordeVio.Model
             }
             catch
             {
+                // A failed write leaves the options file as it was and is the caller's to report.
                 APILogger.Log("An exception occurred while writing to InciseOptions.xml.");
-                File.Move(inciseOpstionsFilePath, inciseOpstionsFilePath + "-Corrupt");
+                throw;
             }
             
      
@@ -978,9 +981,9 @@ namespace DordeVio.Model
                             case "Type":
                             case "SurfaceType":
                                 surface.SurfaceType = ParseSurfaceType(elem.Value);
-                                // Each surface resets FileType, so the last surface's type decides
-                                // it; a plain surface after a wax bridge turns it back into a
-                                // dental framework.
+                                // A wax bridge or implant bridge surface sets FileType; any other
+                                // surface keeps the type set by the Type element or an earlier
+                                // surface.
                                 switch (elem.Value)
                                 {
                                     case "WaxBridge":
@@ -990,7 +993,6 @@ namespace DordeVio.Model
                                         returnFile.FileType = eInciseFileType.RIBFrameworkFile;
                                         break;
                                     default:
-                                        returnFile.FileType = eInciseFileType.DentalFrameworkFile;
                                         break;
                                 }
                                  

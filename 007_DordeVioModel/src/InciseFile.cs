@@ -101,7 +101,7 @@ namespace DordeVio.Model
 		/// </summary>
 		public bool IsFileValid()
 		{
-			bool bIsValid = !HasFullWaxup();
+			bool bIsValid = !HasFullWaxup() || m_Units.Count <= 1;
 
 			// if it has full wax then check that there are no converted units , i.e. all units
 			// are attached to their own surface file

@@ -85,6 +85,24 @@ namespace Incise.Tests
             Assert.Equal(0.25f, file.Units[0].VerticalOffset);
         }
 
+        // The Type element, read from template version 1 on, and a wax bridge surface decide the
+        // file type; a plain surface leaves it.
+        [Fact]
+        public void FileTypeComesFromTheTypeElementAndWaxBridgeSurfaces()
+        {
+            string prep = "<Surface><Type>Preparation</Type><SurfaceFile>Prep_3.stl</SurfaceFile></Surface>";
+            string path = WriteOutputFile(prep, Unit(3, "WaxupAbutment"), "<Type>CustomAbutment</Type>");
+            Assert.Equal(eInciseFileType.CustomWaxAbutmentFile, FileReaderWriter.ReadFile(path).FileType);
+            File.WriteAllText(path, File.ReadAllText(path).Replace(" FileTemplateVersion=\"1\"", ""));
+            Assert.Equal(eInciseFileType.DentalFrameworkFile, FileReaderWriter.ReadFile(path).FileType);
+
+            InciseFile file = FileReaderWriter.ReadFile(WriteOutputFile(
+                "<Surface><Type>WaxBridge</Type><SurfaceFile>Wax.stl</SurfaceFile></Surface>" + prep, Unit(3, "WaxupCoping")));
+            Assert.Equal(eInciseFileType.FullWaxFrameworkFile, file.FileType);
+            // A full wax-up of one unit is valid.
+            Assert.True(file.IsFileValid());
+        }
+
         [Fact]
         public void IllDefinedFileIsRefused()
         {
@@ -101,9 +119,11 @@ namespace Incise.Tests
         public void ReturnFileListsCopingsWithMarginsAndPonticsOnly()
         {
             InciseFile file = ReadDentalFile();
+            file.OutputDataDirectory = "Smith & Sons";
             file.WriteInciseInputFile(true);
 
             XElement written = XElement.Load(file.SaveFilePath);
+            Assert.Equal("Smith & Sons", written.Element("DataDirectory").Value);
             Assert.Equal("True", written.Element("OfRecommendedStrength").Value);
             Assert.Equal(new[] { "3", "4", "5" }, written.Element("Units").Elements("Unit").Select(u => u.Element("ToothNumber").Value).ToArray());
             Assert.Equal("MarginLine_3.asd", written.Element("Units").Elements("Unit").First().Element("CurveFile").Value);
@@ -114,7 +134,7 @@ namespace Incise.Tests
         public void MetaFileIsWrittenAndReadBackAndNewerVersionRefused()
         {
             MetaFile meta = new MetaFile();
-            meta.Copings.Add(new MetaCoping("Coping_3", 3));
+            meta.Copings.Add(new MetaCoping("Smith & Sons\\Coping_3", 3));
             meta.Pontics.Add(new MetaPontic("Pontic_4", 4));
             meta.Connectors.Add(new MetaConnector("Connector_3_4", 3, 4));
             MetaMarginLine margin = new MetaMarginLine("MarginLine_3.asd", 3);
@@ -125,7 +145,7 @@ namespace Incise.Tests
             FileReaderWriter.WriteMetaFile(path, meta);
             MetaFile read = FileReaderWriter.ReadMetaFile(path);
 
-            Assert.Equal("Coping_3", read.Copings.Single().FilePath);
+            Assert.Equal("Smith & Sons\\Coping_3", read.Copings.Single().FilePath);
             Assert.Equal(4, read.Pontics.Single().ToothNumber);
             Assert.Equal(4, read.Connectors.Single().ToothNumberB);
             CollarMetaData collar = read.MarginLines.Single().CollarInfo;
@@ -165,6 +185,13 @@ namespace Incise.Tests
                 Assert.False(read.AutoLocalThickeningValue);
                 Assert.True(read.CollarSmoothingParameters.IsActive);
                 Assert.Equal(3, read.CollarSmoothingParameters.Iterations);
+
+                // A file that cannot be written is reported, not set aside as corrupt.
+                using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    Assert.Throws<IOException>(() => FileReaderWriter.WriteInciseOptionsFile(options));
+                }
+                Assert.False(File.Exists(path + "-Corrupt"));
 
                 File.WriteAllText(path, "<InciseOptions />");
                 FileReaderWriter.ReadInciseOptionsFile();
