@@ -1173,9 +1173,8 @@ internal static partial class Module1
             // swapped to give "C:\\cases\\dc_jaw.rbf".
             deciName = string.Concat(string.Concat(path, "dc_"), strCurrFilePath.Substring(slash + 1));
             int dot = deciName.LastIndexOf('.');
-            // With no dot in the name, dot is -1 and the result becomes "rbf" alone, dropping the
-            // "dc_" prefix and the directory.
-            path = deciName.Substring(0, dot + 1);
+            // Only a dot in the file name starts its extension; a name without one keeps it all.
+            path = (dot > slash + 3) ? deciName.Substring(0, dot + 1) : deciName + ".";
             strDeciFilePath = string.Concat(path, "rbf");
             if (File.Exists(strDeciFilePath))
             {
