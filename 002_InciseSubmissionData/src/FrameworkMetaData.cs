@@ -55,10 +55,10 @@ namespace InciseSubmissionData
             // Malformed XML or a root other than Data makes Deserialize throw
             // InvalidOperationException.
             XmlSerializer serializer = new XmlSerializer(typeof( FrameworkMetaData ));
-            TextReader reader = new StreamReader(XMLPath);
-            FrameworkMetaData metaDataToRead = (FrameworkMetaData)serializer.Deserialize(reader);
-            reader.Close();
-            return metaDataToRead;
+            using (TextReader reader = new StreamReader(XMLPath))
+            {
+                return (FrameworkMetaData)serializer.Deserialize(reader);
+            }
         }
 
         /// <summary>
@@ -81,9 +81,10 @@ namespace InciseSubmissionData
             XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
             ns.Add(string.Empty, string.Empty);
             // Creates or overwrites the file at XMLPath, encoded as UTF-8.
-            TextWriter textWriter = new StreamWriter( XMLPath );
-            serializer.Serialize( textWriter, metaData, ns );
-            textWriter.Close();
+            using (TextWriter textWriter = new StreamWriter( XMLPath ))
+            {
+                serializer.Serialize( textWriter, metaData, ns );
+            }
         }
 
         /// <summary>

@@ -57,10 +57,10 @@ namespace InciseSubmissionData
             // Malformed XML or a root other than ROOT makes Deserialize throw
             // InvalidOperationException.
             XmlSerializer serializer = new XmlSerializer(typeof( OrderMetaData ));
-            TextReader reader = new StreamReader(XMLPath);
-            OrderMetaData metaDataToRead = (OrderMetaData)serializer.Deserialize(reader);
-            reader.Close();
-            return metaDataToRead;
+            using (TextReader reader = new StreamReader(XMLPath))
+            {
+                return (OrderMetaData)serializer.Deserialize(reader);
+            }
         }
 
         /// <summary>
@@ -83,9 +83,10 @@ namespace InciseSubmissionData
             XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
             ns.Add(string.Empty, string.Empty);
             // Creates the file or overwrites an existing one, encoded as UTF-8.
-            TextWriter textWriter = new StreamWriter( XMLPath );
-            serializer.Serialize( textWriter, metaData, ns );
-            textWriter.Close();
+            using (TextWriter textWriter = new StreamWriter( XMLPath ))
+            {
+                serializer.Serialize( textWriter, metaData, ns );
+            }
         }
 
         /// <summary>
