@@ -180,6 +180,22 @@ namespace Incise.Tests
             Assert.Equal(ControlProperty.Enable, material);
         }
 
+        // Next in the design view leaves a wax-up coping whose primary margin line was cleared
+        // incomplete, and Next stays offered.
+        [Fact]
+        public void FullWaxNextWithoutPrimaryMarginLineKeepsNextEnabled()
+        {
+            IProcessHelper helper = Open("", Surface("WaxBridge", "Wax.stl"), Unit(3, "WaxupCoping", Surface("WaxupPreparation", "W_3.stl")));
+            Start(helper);
+            InciseCAD cad = InciseCAD.InciseCADInterface();
+            Assert.True(cad.GetMarginProcess().CleanMarginLineInfo(3));
+            cad.ActivateDesignProcess();
+
+            helper.PerformNextOperation();
+            Assert.False(cad.GetInciseFile().Units[0].Details.IsComplete);
+            Assert.Equal(ControlProperty.Enable, m_next);
+        }
+
         [Theory]
         [InlineData("", "", "Coping", eHelperType.StandardHelper)]
         [InlineData("", "<Surface><Type>WaxBridge</Type><SurfaceFile>Wax.stl</SurfaceFile></Surface>", "WaxupCoping", eHelperType.FullWaxHelper)]
