@@ -1,5 +1,5 @@
 // Stand-in for the Visual C++ runtime types that the mixed-mode (C++/CLI) start-up code in both
-// 005's module1.cs and 006's Module1.cs names; compiled into each of the two assemblies. Types
+// Incise's module1.cs and DordeVio's Module1.cs names; compiled into each of the two assemblies. Types
 // only, with the members that code uses; nothing here runs the C runtime.
 
 internal struct LanguageSupport { }

@@ -1,6 +1,6 @@
-// Stand-in for the DordeVio CAD kernel's design adaptors (DordeVio.Adaptor) that 006's processes
+// Stand-in for the DordeVio CAD kernel's design adaptors (DordeVio.Adaptor) that DordeVio's processes
 // point at: CPrepMargin (margin lines), CUnitDesign and CFrameDesign (single unit and bridge
-// design), CElementDesign and CRibDesign, and the observer types that 006's Module1.cs names. Each
+// design), CElementDesign and CRibDesign, and the observer types that DordeVio's Module1.cs names. Each
 // adaptor is an unmanaged handle onto a DesignData in the side table: the active tool, the
 // selection and the process's undo and redo stacks. It draws nothing.
 using System;
@@ -51,7 +51,7 @@ namespace DordeVio.Adaptor
             Process = process;
         }
 
-        /// <summary>A dental design reports its stacks through 006's Module1 element observer.</summary>
+        /// <summary>A dental design reports its stacks through DordeVio's Module1 element observer.</summary>
         internal static unsafe DesignData ForDental(IDentalFramework* pDF, eISTProcess process)
         {
             DesignData data = new DesignData(pDF->Data, process);
@@ -314,7 +314,7 @@ namespace DordeVio.Adaptor
         }
     }
 
-    // The native observers whose callbacks are 006's Module1 observer functions; types only.
+    // The native observers whose callbacks are DordeVio's Module1 observer functions; types only.
     public struct CFrameworkObserver { }
     public struct CElementObserver { }
     public struct CToothObserver { }

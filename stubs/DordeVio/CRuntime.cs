@@ -1,4 +1,4 @@
-// Stand-in for the Visual C++ runtime and mixed-mode (C++/CLI) start-up plumbing that 006's
+// Stand-in for the Visual C++ runtime and mixed-mode (C++/CLI) start-up plumbing that DordeVio's
 // Module1.cs names: the native CRT and std types it points at, and the compiler-generated Module1
 // members it uses but no source file holds. Nothing here runs the C runtime; the few members that
 // the CAD kernel stand-in reaches (rz, sa, uc, ud) pass its reports on to the facade.

@@ -1,9 +1,9 @@
-// Stand-in for the DordeVio CAD kernel's framework layer (DordeVio.Framework) that 006's facade
+// Stand-in for the DordeVio CAD kernel's framework layer (DordeVio.Framework) that DordeVio's facade
 // points at through IDentalFramework*, InciseOptions* and IRibFramework*, plus the kernel types
-// that 006's Module1.cs names. The handles are unmanaged structs holding an index into a side
+// that DordeVio's Module1.cs names. The handles are unmanaged structs holding an index into a side
 // table of managed state. The kernel keeps the design state of each tooth, writes placeholder
 // files under the names the facade gives, reports through its observers (for the dental framework
-// these are 006's Module1 observer functions) and draws nothing.
+// these are DordeVio's Module1 observer functions) and draws nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -310,7 +310,7 @@ namespace DordeVio.Framework
         }
     }
 
-    /// <summary>The dental framework; its observers are 006's Module1 observer functions.</summary>
+    /// <summary>The dental framework; its observers are DordeVio's Module1 observer functions.</summary>
     public struct IDentalFramework
     {
         internal int m_nId;
@@ -371,7 +371,7 @@ namespace DordeVio.Framework
         }
     }
 
-    // Kernel types that 006's Module1.cs names; types only.
+    // Kernel types that DordeVio's Module1.cs names; types only.
     public struct ITooth { }
     public struct IElement { }
     public struct ISubject { }

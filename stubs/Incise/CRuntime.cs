@@ -1,4 +1,4 @@
-// Stand-in for the Visual C++ runtime and mixed-mode (C++/CLI) start-up plumbing that 005's
+// Stand-in for the Visual C++ runtime and mixed-mode (C++/CLI) start-up plumbing that Incise's
 // module1.cs names: the native CRT types it points at and the compiler-generated Module1 members
 // it uses but no source file holds. Types only; nothing here is called by the lab client's jobs.
 using System.Runtime.InteropServices;

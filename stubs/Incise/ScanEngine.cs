@@ -1,4 +1,4 @@
-// Stand-in for the native scan and mesh engine that 005's module1.cs names (scanner controller,
+// Stand-in for the native scan and mesh engine that Incise's module1.cs names (scanner controller,
 // scan definitions and scan sets, meshes, surfaces, RBF and STL files, and the engine's small
 // geometry structs n, m, bi, ... and lists), and the engine functions that module1.cs and
 // NativeValue.cs call but no file declares. Types only, as empty unmanaged structs and enums, and

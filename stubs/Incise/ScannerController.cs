@@ -1,4 +1,4 @@
-// Stand-in for the scanner controller of the native scan engine (IScannerController in 005's
+// Stand-in for the scanner controller of the native scan engine (IScannerController in Incise's
 // module1.cs, which drives the scanner and reports back through the observer). The scanner
 // cannot be had here: asked to scan one scan unit, this calls the observer as a scanner would,
 // and the points it sends are a ring traced at each section the settings ask for.

@@ -1,5 +1,5 @@
 // Stand-in for the surfacing of the native mesh engine (BuildSurfaceFromScanSet and WriteStlFile
-// in 005's module1.cs, which mesh a scan and write the surface as STL). The engine cannot be had
+// in Incise's module1.cs, which mesh a scan and write the surface as STL). The engine cannot be had
 // here: this joins a scan file's points into a fan of triangles and writes them as ASCII STL,
 // asking the observer before each triangle whether to go on and telling it of each one made.
 using System.Collections.Generic;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Incise.Tests
 {
-    // 006: the CAD facade (InciseCAD, InciseRIB) over the kernel stand-in, on cases written here.
+    // DordeVio: the CAD facade (InciseCAD, InciseRIB) over the kernel stand-in, on cases written here.
     // The facades are process-wide singletons, so every test using them shares this collection.
     [Collection("CAD facade")]
     public class CadTests : IDisposable

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Incise.Tests
 {
-    // 004: overlapping frameworks in an order, and the tooth string of a framework.
+    // InciseLabClientCommon: overlapping frameworks in an order, and the tooth string of a framework.
     public class CommonTests
     {
         private static Framework NewFramework(Order order, params int[] teeth)

@@ -6,7 +6,7 @@ using Configuration = Incise.FrameworkConfiguration.FrameworkConfiguration;
 
 namespace Incise.Tests
 {
-    // 003: units set under the arch and reference rules, validity, descriptor texts.
+    // InciseFrameworkConfiguration: units set under the arch and reference rules, validity, descriptor texts.
     public class ConfigurationTests
     {
         private static UnitType[] Map(Configuration config)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Incise.Tests
 {
-    // 001: the helper ProcessDordeVio opens for each file type, driven as the CAD designer drives it.
+    // DordeVioHelper: the helper ProcessDordeVio opens for each file type, driven as the CAD designer drives it.
     // The helper works on the facade singletons, so it shares their collection.
     [Collection("CAD facade")]
     public class HelperTests : IDisposable

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Incise.Tests
 {
-    // 008: the lab client's window over the stages, made as Program.Main makes it.
+    // InciseLabClient: the lab client's window over the stages, made as Program.Main makes it.
     public class LabClientFormTests
     {
         private static IEnumerable<T> Find<T>(Control parent) where T : Control

@@ -15,7 +15,7 @@ using ScanType = Incise.LabClient.Common.ScanUnit.ScanUnitType;
 
 namespace Incise.Tests
 {
-    // 005: the define stage through DesignFrameworkMgr (what Save, Next and Back store, the error
+    // Incise: the define stage through DesignFrameworkMgr (what Save, Next and Back store, the error
     // log), the scan configuration, and an implant bridge through the define view.
     public class LabClientTests : IDisposable
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Incise.Tests
 {
-    // 007: InciseFrameworkOutput.xml in, return file, meta file and options file out and back.
+    // DordeVioModel: InciseFrameworkOutput.xml in, return file, meta file and options file out and back.
     public class ModelTests : IDisposable
     {
         // The code joins paths with "\\"; on Linux those land beside the job folder, so all of

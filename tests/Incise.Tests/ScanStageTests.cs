@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Incise.Tests
 {
-    // 005: the SCAN stage of a bridge taken there from the define stage, scanned through the
+    // Incise: the SCAN stage of a bridge taken there from the define stage, scanned through the
     // scanner stand-in or fed as a scanner feeds it.
     public class ScanStageTests : IDisposable
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Incise.Tests
 {
-    // 002: order and framework submission XML written and read back.
+    // InciseSubmissionData: order and framework submission XML written and read back.
     public class SubmissionDataTests : IDisposable
     {
         private readonly string m_dir = Path.Combine(Path.GetTempPath(), "incise-submission-" + Guid.NewGuid().ToString("N"));
