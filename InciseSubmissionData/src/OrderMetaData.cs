@@ -349,9 +349,7 @@ namespace InciseSubmissionData
                                         SAGE_ID_REG_VALUE,
                                         "" );
 
-            string idValue = regValue == null ? string.Empty : regValue.ToString();
-
-            return idValue;
+            return regValue == null ? string.Empty : regValue.ToString();
         }
 
         /// <summary>
