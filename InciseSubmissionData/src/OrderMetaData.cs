@@ -257,7 +257,7 @@ namespace InciseSubmissionData
 
                         unitStruct.FrameworkUnitID = unitOrigin.FrameworkUnitId;
                         unitStruct.ToothNumber = unitOrigin.ToothId;
-                        // The cast truncates toward zero, so a thickness of 2.8 is written as 2.
+                        // The casts write the enum values as numbers, e.g. Thickness.Thick as 2.
                         // Thickness and cement space come from the framework, so every unit of one
                         // framework gets the same values.
                         unitStruct.CopingThickness = (int)fwOrigin.Thickness; // round down
