@@ -325,7 +325,7 @@ namespace Incise.LabClient.Common
             {
                 // There is one slot per tooth. ToothId is used as a 1-based index, so it must lie
                 // in 1..32; any other value throws IndexOutOfRangeException.
-                bool[] toothArray = new bool[32];
+                bool[] toothArray = new bool[ToothNumber.MAX_TOOTH_NUM];
 
                 foreach (Framework fw in m_frameworks)
                 {
