@@ -399,30 +399,16 @@ namespace Incise.LabClient.Common
             // Starts a fresh list so the copy never shares the source's unit list.
             m_frameWorkUnitList = new List<FrameworkUnit>();
 
+            // The count is read through the property while items are read from the
+            // field; both refer to the same list.
+            int n = FWork.FrameWorkUnitList.Count;
+            for (int i = 0; i < n; i++)
             {
-                {
-                    {
-                        {
-                            // The count is read through the property while items are read from the
-                            // field; both refer to the same list.
-                            int n = FWork.FrameWorkUnitList.Count;
-                            for (int i = 0; i < n; i++)
-                            {
-                                {
-                                    {
-                                        {
-                                            FrameworkUnit fu = FWork.m_frameWorkUnitList[i];
-                                            // Each unit is copied through FrameworkUnit's copy
-                                            // constructor rather than shared by reference.
-                                            FrameworkUnit nfu = new FrameworkUnit(fu);
-                                            m_frameWorkUnitList.Add(nfu);
-                                        }
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
+                FrameworkUnit fu = FWork.m_frameWorkUnitList[i];
+                // Each unit is copied through FrameworkUnit's copy
+                // constructor rather than shared by reference.
+                FrameworkUnit nfu = new FrameworkUnit(fu);
+                m_frameWorkUnitList.Add(nfu);
             }
 
         }
