@@ -226,20 +226,20 @@ namespace DordeVio.Helper
         protected override void OnActivateMarginView(int nToothNum)
         {
             OperationInProgress = false;
-            Unit prevSelectedUnit = m_inciseFile.ActiveUnit;
+            Unit activeUnit = m_inciseFile.ActiveUnit;
             Unit selectedUnit = m_inciseFile.SelectedUnit;
             if (selectedUnit != null)
             {
                 selectedUnit.Details.IsSelected = false;
             }
-            if (prevSelectedUnit != null)
+            if (activeUnit != null)
             {
-                prevSelectedUnit.Details.IsSelected = true;
+                activeUnit.Details.IsSelected = true;
             }
             // ActiveUnit is dereferenced here without a null check, even though the line above
             // allows null.
-            if (prevSelectedUnit.Details.Status == eUnitStatus.eEMPTY || prevSelectedUnit.Details.Status == eUnitStatus.eCOPING_DEFINED ||
-                    prevSelectedUnit.Details.Status == eUnitStatus.eCOPING_REJECTED)
+            if (activeUnit.Details.Status == eUnitStatus.eEMPTY || activeUnit.Details.Status == eUnitStatus.eCOPING_DEFINED ||
+                    activeUnit.Details.Status == eUnitStatus.eCOPING_REJECTED)
             {
                 FireOnNextControlProps(ControlProperty.Disable);
                 FireOnGenerateCopingControlProps(ControlProperty.Disable);
@@ -247,13 +247,13 @@ namespace DordeVio.Helper
             else
             {
                 FireOnNextControlProps(ControlProperty.Enable);
-                switch (prevSelectedUnit.Type)
+                switch (activeUnit.Type)
                 {
                     //Starndard workflow Margin view preferences
                     case eUnitType.eSTD_CROWN:
                         // A standard crown whose margin line is only loaded cannot generate a
                         // coping yet.
-                        FireOnGenerateCopingControlProps(prevSelectedUnit.Details.Status == eUnitStatus.eMARGINLINE_LOADED ?
+                        FireOnGenerateCopingControlProps(activeUnit.Details.Status == eUnitStatus.eMARGINLINE_LOADED ?
                         ControlProperty.Disable : ControlProperty.Enable);
                         break;
                     //Anatomical Workflow Margin view preferences
@@ -263,7 +263,7 @@ namespace DordeVio.Helper
                         {
                             // For these unit types Generate Coping is only enabled, never disabled
                             // here, and only once both margin lines are loaded.
-                            if (prevSelectedUnit.Details.Status == eUnitStatus.ePRIMARY_SECONDARY_MARGINLINE_LOADED)
+                            if (activeUnit.Details.Status == eUnitStatus.ePRIMARY_SECONDARY_MARGINLINE_LOADED)
                                 FireOnGenerateCopingControlProps(ControlProperty.Enable);
                         }
                         break;
@@ -274,15 +274,15 @@ namespace DordeVio.Helper
                 }
             }
             // Reject Coping is enabled only for a complete unit.
-            FireOnRejectCopingControlProps(prevSelectedUnit.Details.IsComplete ? ControlProperty.Enable : ControlProperty.Disable);
+            FireOnRejectCopingControlProps(activeUnit.Details.IsComplete ? ControlProperty.Enable : ControlProperty.Disable);
             base.OnActivateMarginView(nToothNum);
 
             // Transformation and material tools are enabled after the base call, so they apply on
             // top of whatever it sets.
-            if (prevSelectedUnit.Details.Status == eUnitStatus.ePRIMARY_MARGINLINE_LOADED ||
-                    prevSelectedUnit.Details.Status == eUnitStatus.ePRIMARY_SECONDARY_MARGINLINE_LOADED ||
-                    prevSelectedUnit.Details.Status == eUnitStatus.eCOPING_DEFINED ||
-                    prevSelectedUnit.Details.Status == eUnitStatus.eCOPING_REJECTED)
+            if (activeUnit.Details.Status == eUnitStatus.ePRIMARY_MARGINLINE_LOADED ||
+                    activeUnit.Details.Status == eUnitStatus.ePRIMARY_SECONDARY_MARGINLINE_LOADED ||
+                    activeUnit.Details.Status == eUnitStatus.eCOPING_DEFINED ||
+                    activeUnit.Details.Status == eUnitStatus.eCOPING_REJECTED)
 
             {
                 FireOnTransformationControlProps(ControlProperty.Enable);
