@@ -445,8 +445,8 @@ namespace DordeVio.Helper
 				// Each pass asks GetIncompleteAnatomicalPonticToothNumber afresh, so a selected
 				// incomplete pontic is taken first and each generated pontic should drop out of
 				// the next lookup; the list itself is used only for its count.
-				List<Unit> prepTeethList = incisefile.Units.FindAll(u => (u.Type == eUnitType.ePonticAnatomical && !u.Details.IsComplete));
-				for (int i = 0; i < prepTeethList.Count; i++)
+				List<Unit> incompletePontics = incisefile.Units.FindAll(u => (u.Type == eUnitType.ePonticAnatomical && !u.Details.IsComplete));
+				for (int i = 0; i < incompletePontics.Count; i++)
 				{
 					iDP.GenerateAnatomicalPontic(GetIncompleteAnatomicalPonticToothNumber());  
 				}
@@ -1113,7 +1113,7 @@ namespace DordeVio.Helper
 		internal int GetIncompleteAnatomicalPonticToothNumber()
 		{
 			InciseFile incisefile = InciseCAD.InciseCADInterface().GetInciseFile();
-			int unitWithTipId = -1;
+			int ponticToothNum = -1;
 
 			// The selected unit takes priority when it is an incomplete anatomical pontic.
 			// Otherwise the first such unit in file order is used, and -1 means there is none.
@@ -1121,7 +1121,7 @@ namespace DordeVio.Helper
 				incisefile.SelectedUnit.Type == eUnitType.ePonticAnatomical &&
 				!incisefile.SelectedUnit.Details.IsComplete)
 			{
-				unitWithTipId = incisefile.SelectedUnit.ToothNumber;
+				ponticToothNum = incisefile.SelectedUnit.ToothNumber;
 			}
 			else
 			{
@@ -1129,7 +1129,7 @@ namespace DordeVio.Helper
 				{
 					if (unit.Type == eUnitType.ePonticAnatomical && !unit.Details.IsComplete)
 					{
-						unitWithTipId = unit.ToothNumber;
+						ponticToothNum = unit.ToothNumber;
 						break;
 					}
 				}
@@ -1137,7 +1137,7 @@ namespace DordeVio.Helper
 
 
 
-			return unitWithTipId;
+			return ponticToothNum;
 		}
 
 		/// <summary>
