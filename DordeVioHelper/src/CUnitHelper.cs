@@ -747,14 +747,11 @@ namespace DordeVio.Helper
 		/// </summary>
 		internal bool AreAllMarginLineLoaded(int nToothNumber)
 		{
-			bool bMarginLineLoaded = false;
 			Unit unit = GetUnit(nToothNumber);
 
             // Only eUnit_ChewingSurfaceAdded counts as loaded. Later stages such as
             // eUnit_CopingPlaced return false. The method throws if no unit has this tooth number.
-            bMarginLineLoaded = unit.Details.Status == eUnitStatus.eUnit_ChewingSurfaceAdded;
-     
-            return bMarginLineLoaded;
+            return unit.Details.Status == eUnitStatus.eUnit_ChewingSurfaceAdded;
 		}
 
 		/// <summary>
@@ -893,9 +890,7 @@ namespace DordeVio.Helper
 			InciseFile incisefile = inciseCAD.GetInciseFile();
 			// Returns null when no unit has this tooth number. If several units share a number,
 			// the first one in file order is returned.
-			Unit unit = incisefile.Units.Find(u => nToothNum == u.ToothNumber);
-
-			return unit;
+			return incisefile.Units.Find(u => nToothNum == u.ToothNumber);
 		}
 
 		/// <summary>
