@@ -1856,7 +1856,7 @@ namespace DordeVio.Helper
             }
 
             Unit unit = UnitHelper.GetUnit(nToothNum);
-            bool bIsWaxOrCoping = false;
+            bool bIsAnyMarginLineLoaded = false;
 
             // For wax prep change the margin line options
             if (UnitHelper.IsWaxPrep(nToothNum))
@@ -1876,7 +1876,7 @@ namespace DordeVio.Helper
             }
 
             // True once either margin line exists. Most line tools below require at least one.
-            bIsWaxOrCoping = (marginProcess.IsMarginLineLoaded(nToothNum) || marginProcess.IsSecondaryMarginLineLoaded(nToothNum));
+            bIsAnyMarginLineLoaded = (marginProcess.IsMarginLineLoaded(nToothNum) || marginProcess.IsSecondaryMarginLineLoaded(nToothNum));
 
             if (unit.Details.IsComplete == false)
             {
@@ -1899,7 +1899,7 @@ namespace DordeVio.Helper
                 }
                 else
                 {
-                    FireOnPrimaryMarginLineSpecificControlProps(bIsWaxOrCoping ? ControlProperty.Enable : ControlProperty.Disable);
+                    FireOnPrimaryMarginLineSpecificControlProps(bIsAnyMarginLineLoaded ? ControlProperty.Enable : ControlProperty.Disable);
                     // Restore any partial nudges that would have been done and enable the controls
                     bool bIsPartNudgeOn = marginProcess.CheckAndRestorePartNudgeSpan();
                     marginProcess.EnablePartialNudgeOnTooth(bIsPartNudgeOn);
@@ -1912,9 +1912,9 @@ namespace DordeVio.Helper
                     FireOnPartialNudgeToolsProps(bIsPartNudgeOn == true ? ControlProperty.Enable : ControlProperty.Disable);
                     // Define is offered only when no nudge is active and a line exists. Example: a
                     // line loaded with no nudge gives Enable; a nudge already on gives Disable.
-                    FireOnPartialNudgeDefineControlProps((bIsPartNudgeOn == false && bIsWaxOrCoping == true) ? ControlProperty.Enable : ControlProperty.Disable);
+                    FireOnPartialNudgeDefineControlProps((bIsPartNudgeOn == false && bIsAnyMarginLineLoaded == true) ? ControlProperty.Enable : ControlProperty.Disable);
                     FireOnCollarToolsProps(ControlProperty.Disable);
-                    FireOnCollarDefineControlProps(bIsWaxOrCoping ? ControlProperty.Enable : ControlProperty.Disable);
+                    FireOnCollarDefineControlProps(bIsAnyMarginLineLoaded ? ControlProperty.Enable : ControlProperty.Disable);
                 }
 
                 // Enable coping generation based on the margin lines
@@ -2201,19 +2201,19 @@ namespace DordeVio.Helper
         protected bool CanEnableSectionInDesignView()
         {
             InciseCAD inciseCAD = InciseCAD.InciseCADInterface();
-            bool bHasFinalFrameworkGenerated = inciseCAD.IsFinalFrameworkGenerated();
-            if (!bHasFinalFrameworkGenerated)
+            bool bCanEnableSection = inciseCAD.IsFinalFrameworkGenerated();
+            if (!bCanEnableSection)
             {
                 for (int i = 0; i < m_inciseFile.Units.Count; i++)
                 {
                     if (inciseCAD.IsPrepCopingTooth(m_inciseFile.Units[i].ToothNumber) && m_inciseFile.Units[i].Details.IsComplete)
                     {
-                        bHasFinalFrameworkGenerated = true;
+                        bCanEnableSection = true;
                         break;
                     }
                 }
             }
-            return bHasFinalFrameworkGenerated;
+            return bCanEnableSection;
         }
 
         /// <summary>
