@@ -2308,7 +2308,7 @@ namespace DordeVio.Helper
         {
             if (BasePrepVisibilityControlProps != null)
             {
-                if (Property == ControlProperty.Enable || Property == ControlProperty.Disable || Property == ControlProperty.Disable)
+                if (Property == ControlProperty.Enable || Property == ControlProperty.Disable)
                 {
                     BasePrepVisibilityControlProps(ControlProperty.Visible);
                 }
