@@ -445,8 +445,8 @@ namespace DordeVio.Helper
 				// Each pass asks GetIncompleteAnatomicalPonticToothNumber afresh, so a selected
 				// incomplete pontic is taken first and each generated pontic should drop out of
 				// the next lookup; the list itself is used only for its count.
-				List<Unit> prepTeethList = incisefile.Units.FindAll(u => (u.Type == eUnitType.ePonticAnatomical && !u.Details.IsComplete));
-				for (int i = 0; i < prepTeethList.Count; i++)
+				List<Unit> incompletePontics = incisefile.Units.FindAll(u => (u.Type == eUnitType.ePonticAnatomical && !u.Details.IsComplete));
+				for (int i = 0; i < incompletePontics.Count; i++)
 				{
 					iDP.GenerateAnatomicalPontic(GetIncompleteAnatomicalPonticToothNumber());  
 				}
@@ -747,14 +747,11 @@ namespace DordeVio.Helper
 		/// </summary>
 		internal bool AreAllMarginLineLoaded(int nToothNumber)
 		{
-			bool bMarginLineLoaded = false;
 			Unit unit = GetUnit(nToothNumber);
 
             // Only eUnit_ChewingSurfaceAdded counts as loaded. Later stages such as
             // eUnit_CopingPlaced return false. The method throws if no unit has this tooth number.
-            bMarginLineLoaded = unit.Details.Status == eUnitStatus.eUnit_ChewingSurfaceAdded;
-     
-            return bMarginLineLoaded;
+            return unit.Details.Status == eUnitStatus.eUnit_ChewingSurfaceAdded;
 		}
 
 		/// <summary>
@@ -893,9 +890,7 @@ namespace DordeVio.Helper
 			InciseFile incisefile = inciseCAD.GetInciseFile();
 			// Returns null when no unit has this tooth number. If several units share a number,
 			// the first one in file order is returned.
-			Unit unit = incisefile.Units.Find(u => nToothNum == u.ToothNumber);
-
-			return unit;
+			return incisefile.Units.Find(u => nToothNum == u.ToothNumber);
 		}
 
 		/// <summary>
@@ -1113,7 +1108,7 @@ namespace DordeVio.Helper
 		internal int GetIncompleteAnatomicalPonticToothNumber()
 		{
 			InciseFile incisefile = InciseCAD.InciseCADInterface().GetInciseFile();
-			int unitWithTipId = -1;
+			int ponticToothNum = -1;
 
 			// The selected unit takes priority when it is an incomplete anatomical pontic.
 			// Otherwise the first such unit in file order is used, and -1 means there is none.
@@ -1121,7 +1116,7 @@ namespace DordeVio.Helper
 				incisefile.SelectedUnit.Type == eUnitType.ePonticAnatomical &&
 				!incisefile.SelectedUnit.Details.IsComplete)
 			{
-				unitWithTipId = incisefile.SelectedUnit.ToothNumber;
+				ponticToothNum = incisefile.SelectedUnit.ToothNumber;
 			}
 			else
 			{
@@ -1129,7 +1124,7 @@ namespace DordeVio.Helper
 				{
 					if (unit.Type == eUnitType.ePonticAnatomical && !unit.Details.IsComplete)
 					{
-						unitWithTipId = unit.ToothNumber;
+						ponticToothNum = unit.ToothNumber;
 						break;
 					}
 				}
@@ -1137,7 +1132,7 @@ namespace DordeVio.Helper
 
 
 
-			return unitWithTipId;
+			return ponticToothNum;
 		}
 
 		/// <summary>
