@@ -345,7 +345,7 @@ namespace Incise.FrameworkConfiguration {
                     }
                     else {
                         isUpper = false;
-                        for (int upperIndex = 0; upperIndex <= UPPER_MAX_TOOTH_INDEX; upperIndex++) {
+                        for (int upperIndex = UPPER_MIN_TOOTH_INDEX; upperIndex <= UPPER_MAX_TOOTH_INDEX; upperIndex++) {
                             m_unitMap[upperIndex] = s_UnavailableDescriptor;
                         }
 
@@ -383,7 +383,7 @@ namespace Incise.FrameworkConfiguration {
                 int minIndex = LOWER_MIN_TOOTH_INDEX;
                 int maxIndex = LOWER_MAX_TOOTH_INDEX;
                 if (isUpper) {
-                    minIndex = 0;
+                    minIndex = UPPER_MIN_TOOTH_INDEX;
                     maxIndex = UPPER_MAX_TOOTH_INDEX;
                 }
 

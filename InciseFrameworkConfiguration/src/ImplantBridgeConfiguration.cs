@@ -102,13 +102,13 @@ namespace Incise.FrameworkConfiguration
         /// </summary>
         public override bool ConfigurationIsValid()
         {
-            int selectedWithLowestCount = -1;
-            int selectedWithHighestCount = -1;
+            int selectedWithLowestCount = NOT_SET;
+            int selectedWithHighestCount = NOT_SET;
             GetMinAndMaxOccupation(out selectedWithLowestCount, out selectedWithHighestCount);
 
-            // If either bound is still -1, nothing is selected, so an empty map never counts as
+            // If either bound is still NOT_SET, nothing is selected, so an empty map never counts as
             // valid.
-            if (-1 == selectedWithLowestCount || -1 == selectedWithHighestCount) return false;
+            if (NOT_SET == selectedWithLowestCount || NOT_SET == selectedWithHighestCount) return false;
             
             // Dont allow large spaces - i.e. all teeth must be occupied.
             bool unoccupiedFound = false;
