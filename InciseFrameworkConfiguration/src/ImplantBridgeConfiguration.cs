@@ -102,20 +102,20 @@ namespace Incise.FrameworkConfiguration
         /// </summary>
         public override bool ConfigurationIsValid()
         {
-            int selectedWithLowestCount = NOT_SET;
-            int selectedWithHighestCount = NOT_SET;
-            GetMinAndMaxOccupation(out selectedWithLowestCount, out selectedWithHighestCount);
+            int firstUnit = NOT_SET;
+            int lastUnit = NOT_SET;
+            GetMinAndMaxOccupation(out firstUnit, out lastUnit);
 
             // If either bound is still NOT_SET, nothing is selected, so an empty map never counts as
             // valid.
-            if (NOT_SET == selectedWithLowestCount || NOT_SET == selectedWithHighestCount) return false;
+            if (NOT_SET == firstUnit || NOT_SET == lastUnit) return false;
             
             // Dont allow large spaces - i.e. all teeth must be occupied.
             bool unoccupiedFound = false;
             int supportUnitCount = 0;
             // The loop stops at the first gap. supportUnitCount may then be partial, but the
             // result is already false, so that does not matter.
-            for (int i = selectedWithLowestCount; i <= selectedWithHighestCount && unoccupiedFound == false; ++i)
+            for (int i = firstUnit; i <= lastUnit && unoccupiedFound == false; ++i)
             {
                 // Unavailable counts as a gap just like None, so a blocked tooth inside the span
                 // makes the bridge invalid.
