@@ -265,52 +265,52 @@ namespace Incise.FrameworkConfiguration
 
         public sbyte ToSByte(IFormatProvider provider)
         {
-            return new sbyte();
+            return 0;
         }
 
         public byte ToByte(IFormatProvider provider)
         {
-            return new byte();
+            return 0;
         }
 
         public short ToInt16(IFormatProvider provider)
         {
-            return new short();
+            return 0;
         }
 
         public ushort ToUInt16(IFormatProvider provider)
         {
-            return new ushort();
+            return 0;
         }
 
         public int ToInt32(IFormatProvider provider)
         {
-            return new int();
+            return 0;
         }
 
         public uint ToUInt32(IFormatProvider provider)
         {
-            return new uint();
+            return 0;
         }
 
         public long ToInt64(IFormatProvider provider)
         {
-            return new long();
+            return 0;
         }
 
         public ulong ToUInt64(IFormatProvider provider)
         {
-            return new ulong();
+            return 0;
         }
 
         public float ToSingle(IFormatProvider provider)
         {
-            return new float();
+            return 0;
         }
 
         public double ToDouble(IFormatProvider provider)
         {
-            return new double();
+            return 0;
         }
 
         public decimal ToDecimal(IFormatProvider provider)
