@@ -108,8 +108,7 @@ namespace DordeVio.Model
             // Integer division, so the factor grows with the count toward 60: 1 unit gives 40, 2
             // give 50, 3 give 54, 21 or more give 60. Zero or a negative total gives 0, which also
             // avoids dividing by zero.
-            int nDecFactor = nTotalNumOfUnits > 0 ? -20 / nTotalNumOfUnits + 60 : 0;
-            return nDecFactor;
+            return nTotalNumOfUnits > 0 ? -20 / nTotalNumOfUnits + 60 : 0;
         }
     }
 }
