@@ -879,7 +879,7 @@ namespace DordeVio.Model
                 {
                     case "Type":
                         {
-                            switch(ele.First().Value.ToString())
+                            switch(ele.First().Value)
                             {
                                 case "SinglePieceAbutment":
                                 case "CustomAbutment":
@@ -910,12 +910,12 @@ namespace DordeVio.Model
                 // DataDirectory is always the folder of the file that was read; the element only
                 // sets the status and the output directory.
                 returnFile.DataDirectory = Path.GetDirectoryName(path);
-                if (Path.GetDirectoryName(path) == ele.First().Value.ToString())
+                if (Path.GetDirectoryName(path) == ele.First().Value)
                 {
                     returnFile.DataDirectoryStatus = eDataDirectoryStatus.Valid;
                     returnFile.OutputDataDirectory = returnFile.DataDirectory;
                 }
-                else if (ele.First().Value.ToString() == String.Empty)
+                else if (ele.First().Value == String.Empty)
                 {
                     returnFile.DataDirectoryStatus = eDataDirectoryStatus.Null;
                     returnFile.OutputDataDirectory = returnFile.DataDirectory;
@@ -925,7 +925,7 @@ namespace DordeVio.Model
                     // A differing directory in the file is kept as the output directory while
                     // reading still uses the file's own folder.
                     returnFile.DataDirectoryStatus = eDataDirectoryStatus.InValid;
-                    returnFile.OutputDataDirectory = ele.First().Value.ToString();
+                    returnFile.OutputDataDirectory = ele.First().Value;
                 }
             }
             else
@@ -940,7 +940,7 @@ namespace DordeVio.Model
             IEnumerable<XElement> ele = dataSetXML.Elements().Where(row => row.Name == "ReturnFile");
             if (ele.Count() > 0)
             {
-                returnFile.SaveFilePath = CombineWithDataDirectory(returnFile.DataDirectory, ele.First().Value.ToString());
+                returnFile.SaveFilePath = CombineWithDataDirectory(returnFile.DataDirectory, ele.First().Value);
             }
         }
 
@@ -949,7 +949,7 @@ namespace DordeVio.Model
             IEnumerable<XElement> ele = dataSetXML.Elements().Where(row => row.Name == "PrescriptionReference");
             if (ele.Count() > 0)
             {
-                returnFile.PrescriptionReference = ele.First().Value.ToString();
+                returnFile.PrescriptionReference = ele.First().Value;
             }
         }
 
@@ -958,7 +958,7 @@ namespace DordeVio.Model
             IEnumerable<XElement> ele = dataSetXML.Elements().Where(row => row.Name == "FrameworkReference");
             if (ele.Count() > 0)
             {
-                returnFile.FrameworkReference = ele.First().Value.ToString();
+                returnFile.FrameworkReference = ele.First().Value;
             }
         }
 
