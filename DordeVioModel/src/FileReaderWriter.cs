@@ -24,7 +24,7 @@ namespace DordeVio.Model
         /// thread has its own, so files read at once on different threads keep their versions.
         /// </summary>
         [ThreadStatic]
-        private static float m_frameworFileAttribute;
+        private static float m_fileTemplateVersion;
 
         private static eUnitType ParseUnitType(String type)
         {
@@ -84,7 +84,7 @@ namespace DordeVio.Model
             eUnitType toReturn = eUnitType.Coping;
             // With template version exactly 1 an unknown unit type becomes Invalid; any other
             // version, including 0 when the root has no attributes, maps it to ImplantModelPin.
-            if (m_frameworFileAttribute == 1)
+            if (m_fileTemplateVersion == 1)
             {
                 toReturn = eUnitType.Invalid;
             }
@@ -173,7 +173,7 @@ namespace DordeVio.Model
             returnFile.FileType = eInciseFileType.DentalFrameworkFile;
             // The framework Type element is only honoured for template versions above 0; older
             // files keep the type set above or the one ParseSurfaces sets later.
-            if (m_frameworFileAttribute > 0)
+            if (m_fileTemplateVersion > 0)
             {
                 ParseFrameworkType(ref dataSetXML, ref returnFile);
             }
@@ -202,7 +202,7 @@ namespace DordeVio.Model
         {
             InciseFile returnFile = new InciseFile();
             returnFile.FileType = eInciseFileType.RIBFrameworkFile;
-            if (m_frameworFileAttribute > 0)
+            if (m_fileTemplateVersion > 0)
             {
                 ParseFrameworkType(ref dataSetXML, ref returnFile);
             }
@@ -237,7 +237,7 @@ namespace DordeVio.Model
             }
 
             String FileTemplateVersion = String.Empty;
-            m_frameworFileAttribute = 0;
+            m_fileTemplateVersion = 0;
             if (dataSetXML.HasAttributes)
             {
                 // Any attribute on the root makes FileTemplateVersion mandatory; a root with other
@@ -246,7 +246,7 @@ namespace DordeVio.Model
                 // The template version is parsed with the "en" culture so a comma-decimal system
                 // locale cannot misread it; it is stored in a static field that every later parse
                 // step reads.
-                m_frameworFileAttribute = float.Parse(FileTemplateVersion, CultureInfo.CreateSpecificCulture("en"));
+                m_fileTemplateVersion = float.Parse(FileTemplateVersion, CultureInfo.CreateSpecificCulture("en"));
             }
             
 
