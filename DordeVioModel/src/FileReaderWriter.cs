@@ -261,8 +261,8 @@ namespace DordeVio.Model
                 {
                     // First() throws if a surface has no Type child, and ParseSurfaceType throws
                     // on an unknown name, so one bad surface stops the whole read.
-                    IEnumerable<XElement> ui = child.Elements().Where(row => row.Name == "Type");
-                    type = ui.First();
+                    IEnumerable<XElement> typeElements = child.Elements().Where(row => row.Name == "Type");
+                    type = typeElements.First();
                     sType = ParseSurfaceType(type.Value);
                     // One implant bridge surface is enough to read the file as a RIB framework, so
                     // the scan stops at the first one.
