@@ -24,7 +24,7 @@ namespace DordeVio.Model
         /// thread has its own, so files read at once on different threads keep their versions.
         /// </summary>
         [ThreadStatic]
-        private static float m_frameworFileAttribute;
+        private static float m_fileTemplateVersion;
 
         private static eUnitType ParseUnitType(String type)
         {
@@ -84,7 +84,7 @@ namespace DordeVio.Model
             eUnitType toReturn = eUnitType.Coping;
             // With template version exactly 1 an unknown unit type becomes Invalid; any other
             // version, including 0 when the root has no attributes, maps it to ImplantModelPin.
-            if (m_frameworFileAttribute == 1)
+            if (m_fileTemplateVersion == 1)
             {
                 toReturn = eUnitType.Invalid;
             }
@@ -173,7 +173,7 @@ namespace DordeVio.Model
             returnFile.FileType = eInciseFileType.DentalFrameworkFile;
             // The framework Type element is only honoured for template versions above 0; older
             // files keep the type set above or the one ParseSurfaces sets later.
-            if (m_frameworFileAttribute > 0)
+            if (m_fileTemplateVersion > 0)
             {
                 ParseFrameworkType(ref dataSetXML, ref returnFile);
             }
@@ -202,7 +202,7 @@ namespace DordeVio.Model
         {
             InciseFile returnFile = new InciseFile();
             returnFile.FileType = eInciseFileType.RIBFrameworkFile;
-            if (m_frameworFileAttribute > 0)
+            if (m_fileTemplateVersion > 0)
             {
                 ParseFrameworkType(ref dataSetXML, ref returnFile);
             }
@@ -237,7 +237,7 @@ namespace DordeVio.Model
             }
 
             String FileTemplateVersion = String.Empty;
-            m_frameworFileAttribute = 0;
+            m_fileTemplateVersion = 0;
             if (dataSetXML.HasAttributes)
             {
                 // Any attribute on the root makes FileTemplateVersion mandatory; a root with other
@@ -246,7 +246,7 @@ namespace DordeVio.Model
                 // The template version is parsed with the "en" culture so a comma-decimal system
                 // locale cannot misread it; it is stored in a static field that every later parse
                 // step reads.
-                m_frameworFileAttribute = float.Parse(FileTemplateVersion, CultureInfo.CreateSpecificCulture("en"));
+                m_fileTemplateVersion = float.Parse(FileTemplateVersion, CultureInfo.CreateSpecificCulture("en"));
             }
             
 
@@ -261,8 +261,8 @@ namespace DordeVio.Model
                 {
                     // First() throws if a surface has no Type child, and ParseSurfaceType throws
                     // on an unknown name, so one bad surface stops the whole read.
-                    IEnumerable<XElement> ui = child.Elements().Where(row => row.Name == "Type");
-                    type = ui.First();
+                    IEnumerable<XElement> typeElements = child.Elements().Where(row => row.Name == "Type");
+                    type = typeElements.First();
                     sType = ParseSurfaceType(type.Value);
                     // One implant bridge surface is enough to read the file as a RIB framework, so
                     // the scan stops at the first one.
@@ -879,7 +879,7 @@ namespace DordeVio.Model
                 {
                     case "Type":
                         {
-                            switch(ele.First().Value.ToString())
+                            switch(ele.First().Value)
                             {
                                 case "SinglePieceAbutment":
                                 case "CustomAbutment":
@@ -910,12 +910,12 @@ namespace DordeVio.Model
                 // DataDirectory is always the folder of the file that was read; the element only
                 // sets the status and the output directory.
                 returnFile.DataDirectory = Path.GetDirectoryName(path);
-                if (Path.GetDirectoryName(path) == ele.First().Value.ToString())
+                if (Path.GetDirectoryName(path) == ele.First().Value)
                 {
                     returnFile.DataDirectoryStatus = eDataDirectoryStatus.Valid;
                     returnFile.OutputDataDirectory = returnFile.DataDirectory;
                 }
-                else if (ele.First().Value.ToString() == String.Empty)
+                else if (ele.First().Value == String.Empty)
                 {
                     returnFile.DataDirectoryStatus = eDataDirectoryStatus.Null;
                     returnFile.OutputDataDirectory = returnFile.DataDirectory;
@@ -925,7 +925,7 @@ namespace DordeVio.Model
                     // A differing directory in the file is kept as the output directory while
                     // reading still uses the file's own folder.
                     returnFile.DataDirectoryStatus = eDataDirectoryStatus.InValid;
-                    returnFile.OutputDataDirectory = ele.First().Value.ToString();
+                    returnFile.OutputDataDirectory = ele.First().Value;
                 }
             }
             else
@@ -940,7 +940,7 @@ namespace DordeVio.Model
             IEnumerable<XElement> ele = dataSetXML.Elements().Where(row => row.Name == "ReturnFile");
             if (ele.Count() > 0)
             {
-                returnFile.SaveFilePath = CombineWithDataDirectory(returnFile.DataDirectory, ele.First().Value.ToString());
+                returnFile.SaveFilePath = CombineWithDataDirectory(returnFile.DataDirectory, ele.First().Value);
             }
         }
 
@@ -949,7 +949,7 @@ namespace DordeVio.Model
             IEnumerable<XElement> ele = dataSetXML.Elements().Where(row => row.Name == "PrescriptionReference");
             if (ele.Count() > 0)
             {
-                returnFile.PrescriptionReference = ele.First().Value.ToString();
+                returnFile.PrescriptionReference = ele.First().Value;
             }
         }
 
@@ -958,7 +958,7 @@ namespace DordeVio.Model
             IEnumerable<XElement> ele = dataSetXML.Elements().Where(row => row.Name == "FrameworkReference");
             if (ele.Count() > 0)
             {
-                returnFile.FrameworkReference = ele.First().Value.ToString();
+                returnFile.FrameworkReference = ele.First().Value;
             }
         }
 
