@@ -260,8 +260,8 @@ namespace InciseSubmissionData
                         // The casts write the enum values as numbers, e.g. Thickness.Thick as 2.
                         // Thickness and cement space come from the framework, so every unit of one
                         // framework gets the same values.
-                        unitStruct.CopingThickness = (int)fwOrigin.Thickness; // round down
-                        unitStruct.CementSpace = (int)fwOrigin.CementSpace; // round down
+                        unitStruct.CopingThickness = (int)fwOrigin.Thickness;
+                        unitStruct.CementSpace = (int)fwOrigin.CementSpace;
                         unitStruct.ProcessType = unitOrigin.UnitType.ToString();
 
                         // Only the first implant pin is recorded. Without one, ImplantData keeps
