@@ -322,7 +322,7 @@ internal static partial class Module1
     internal static bool IsPrimaryInitializationRegion()
     {
         int result;
-        if (pe() && !gb || pg() && !gd && (int) __native_startup_state == 0)
+        if (IsNativeDllMainReasonSet() && !__initialized_in_dllmain || IsNativeVcclritReasonSet() && !__initialized_in_vcclrit && (int) __native_startup_state == 0)
         {
             result = 1;
         }
@@ -336,7 +336,7 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsPrimaryTerminationRegion()
     {
-        return gc;
+        return __primary_termination_region;
     }
 
     internal static void ResetCurrentAppDomainProcessAttachFlag()
@@ -377,7 +377,7 @@ internal static partial class Module1
     internal static unsafe void __DllMainCRTEntryAttemptingManagedProcessInit(LanguageSupport* A_0)
     {
         RaiseModuleLoadException((g*) A_0, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        pj();
+        InitializeDefaultAppDomain();
     }
 
     [DebuggerStepThrough]
@@ -393,20 +393,20 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// The C runtime exit only runs when gm is set, and the startup state is reset with it so a
-    /// later load starts again from the beginning.
+    /// The C runtime exit only runs when __native_crt_initialized is set, and the startup state is
+    /// reset with it so a later load starts again from the beginning.
     /// </summary>
     internal static unsafe int _NativeDllCleanupCallback(void* cookie)
     {
         _exit_callback();
-        gb = false;
-        if (gm)
+        __initialized_in_dllmain = false;
+        if (__native_crt_initialized)
         {
             _cexit();
             __native_startup_state = (__enative_startup_state) 0;
-            gm = false;
+            __native_crt_initialized = false;
         }
-        gd = false;
+        __initialized_in_vcclrit = false;
         return 0;
     }
 
@@ -420,11 +420,11 @@ internal static partial class Module1
     {
         if (__current_app_domain_process_attach_processed != 0 && Interlocked.Exchange(ref __current_app_domain_process_detach_processed, 1) == 0)
         {
-            bool lastAppDomainProcessDetach = Interlocked.Decrement(ref ge) == 0;
+            bool lastAppDomainProcessDetach = Interlocked.Decrement(ref __attached_app_domain_count) == 0;
             _app_exit_callback();
             if (lastAppDomainProcessDetach)
             {
-                qa();
+                TearDownProcess();
             }
         }
     }
@@ -438,11 +438,11 @@ internal static partial class Module1
     {
         try
         {
-            bool lastAppDomainProcessDetach = Interlocked.Decrement(ref ge) == 0;
+            bool lastAppDomainProcessDetach = Interlocked.Decrement(ref __attached_app_domain_count) == 0;
             __AppDomainDetachProcessCallback();
             if (lastAppDomainProcessDetach)
             {
-                qa();
+                TearDownProcess();
             }
         }
         catch (Exception ex)
@@ -474,10 +474,10 @@ internal static partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref ge);
+                Interlocked.Increment(ref __attached_app_domain_count);
                 flag = true;
             }
-            px(A_0);
+            InitializeLanguageSupport(A_0);
         }
         catch (Exception ex)
         {
@@ -612,12 +612,12 @@ internal static partial class Module1
                 LockitConstruct(lockId);
                 locked = true;
             }
-            while (ik != null)
+            while (__facet_list_head != null)
             {
-                _Fac_node* node = ik;
+                _Fac_node* node = __facet_list_head;
                 // The first word of each node links to the next one, so the next pointer is read
                 // before the node is freed.
-                ik = (_Fac_node*) (*(int*) ik);
+                __facet_list_head = (_Fac_node*) (*(int*) __facet_list_head);
                 FacNodeDelete(node, 1u);
             }
         }
@@ -632,7 +632,7 @@ internal static partial class Module1
 
     internal static unsafe void* FacNodeDelete(_Fac_node* node, uint flags)
     {
-        rd(node);
+        FacNodeDestruct(node);
         if ((flags & 1u) != 0u)
         {
             delete((void*) node);
@@ -646,7 +646,7 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe void FacetRegister(locale.facet* facet)
     {
-        if (ik == null)
+        if (__facet_list_head == null)
         {
             _AtModuleExit_m(&_Fac_tidy_m);
         }
@@ -659,7 +659,7 @@ internal static partial class Module1
         {
             if (node != null)
             {
-                *(int*) node = (int) ik;
+                *(int*) node = (int) __facet_list_head;
                 *(int*) ((nint) node + 4) = (int) facet;
                 result = node;
             }
@@ -676,7 +676,7 @@ internal static partial class Module1
                 delete((void*) node);
             }
         }
-        ik = result;
+        __facet_list_head = result;
     }
 
     [SpecialName]
@@ -703,7 +703,7 @@ internal static partial class Module1
     internal static unsafe void SetLockObject(object value)
     {
         __lock_handle = null;
-        rk(value);
+        StoreLockObject(value);
     }
 
     [DebuggerStepThrough]
@@ -711,7 +711,7 @@ internal static partial class Module1
     internal static bool IsLockInitialized()
     {
         int result;
-        if (rl() == null)
+        if (GetLockObject() == null)
         {
             result = 0;
         }
@@ -733,7 +733,7 @@ internal static partial class Module1
         {
             object lockObject = new object();
             __lock_handle = null;
-            rk(lockObject);
+            StoreLockObject(lockObject);
             __lock_ref_count = 0;
         }
         __lock_ref_count = __lock_ref_count + 1;
@@ -749,20 +749,20 @@ internal static partial class Module1
         __lock_ref_count = __lock_ref_count - 1;
         if (__lock_ref_count == 0)
         {
-            rm();
+            FreeLockObject();
         }
     }
 
     [DebuggerStepThrough]
     internal static void EnterLock()
     {
-        Monitor.Enter(rl());
+        Monitor.Enter(GetLockObject());
     }
 
     [DebuggerStepThrough]
     internal static void ExitLock()
     {
-        Monitor.Exit(rl());
+        Monitor.Exit(GetLockObject());
     }
 
     /// <summary>
@@ -776,7 +776,7 @@ internal static partial class Module1
         bool entered = false;
         if (IsLockInitialized())
         {
-            Monitor.Enter(rl());
+            Monitor.Enter(GetLockObject());
             entered = true;
         }
         return entered;
@@ -789,7 +789,7 @@ internal static partial class Module1
         bool exited = false;
         if (IsLockInitialized())
         {
-            Monitor.Exit(rl());
+            Monitor.Exit(GetLockObject());
             exited = true;
         }
         return exited;
@@ -812,7 +812,7 @@ internal static partial class Module1
         __lock_ref_count = __lock_ref_count - 1;
         if (__lock_ref_count == 0)
         {
-            rm();
+            FreeLockObject();
         }
     }
 
@@ -829,9 +829,9 @@ internal static partial class Module1
         if (InitializeLock() == expected)
         {
             IntPtr buffer = Marshal.AllocHGlobal(128);
-            jz = (delegate*<void>*) _encode_pointer(buffer.ToPointer());
-            ka = jz;
-            jy = 32u;
+            __onexitbegin_m = (delegate*<void>*) _encode_pointer(buffer.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size_m = 32u;
             result = 1;
         }
         return result;
@@ -881,12 +881,12 @@ internal static partial class Module1
 
     internal static unsafe void FrameworkObserverOperationChanged(CFrameworkObserver* observer, eCurrentOperation* operation)
     {
-        rz(operation);
+        FireOperationStarted(operation);
     }
 
     internal static unsafe void FrameworkObserverOperationEnded(CFrameworkObserver* observer)
     {
-        sa();
+        FireOperationEnded();
     }
 
     /// <summary>
@@ -942,22 +942,22 @@ internal static partial class Module1
 
     internal static unsafe void ToothObserverOperationChanged(CToothObserver* observer, eCurrentOperation* operation)
     {
-        rz(operation);
+        FireOperationStarted(operation);
     }
 
     internal static unsafe void ToothObserverOperationEnded(CToothObserver* observer)
     {
-        sa();
+        FireOperationEnded();
     }
 
     internal static unsafe void ElementObserverOperationChanged(CElementObserver* observer, eCurrentOperation* operation)
     {
-        rz(operation);
+        FireOperationStarted(operation);
     }
 
     internal static unsafe void ElementObserverOperationEnded(CElementObserver* observer)
     {
-        sa();
+        FireOperationEnded();
     }
 
     internal static unsafe void ElementObserverMarginChanged(CElementObserver* observer, int nToothNum)
@@ -1071,8 +1071,8 @@ internal static partial class Module1
 
     internal static void ThrowException(eExceptionReason ex)
     {
-        uc(ex);
-        ud();
+        RecordExceptionReason(ex);
+        ThrowRecordedException();
     }
 
     /// <summary>

@@ -1,7 +1,8 @@
 // Stand-in for the Visual C++ runtime and mixed-mode (C++/CLI) start-up plumbing that DordeVio's
 // Module1.cs names: the native CRT and std types it points at, and the compiler-generated Module1
 // members it uses but no source file holds. Nothing here runs the C runtime; the few members that
-// the CAD kernel stand-in reaches (rz, sa, uc, ud) pass its reports on to the facade.
+// the CAD kernel stand-in reaches (FireOperationStarted, FireOperationEnded, RecordExceptionReason,
+// ThrowRecordedException) pass its reports on to the facade.
 using System;
 using System.Runtime.InteropServices;
 using DordeVio.Framework;
@@ -42,42 +43,43 @@ internal static unsafe partial class Module1
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static uint __native_vcclrit_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
-    internal static bool gb, gc, gd, gm;
-    internal static int ge;
-    internal static std._Fac_node* ik;
-    internal static delegate*<void>* jz, ka;
-    internal static uint jy;
+    internal static bool __initialized_in_dllmain, __primary_termination_region,
+        __initialized_in_vcclrit, __native_crt_initialized;
+    internal static int __attached_app_domain_count;
+    internal static std._Fac_node* __facet_list_head;
+    internal static delegate*<void>* __onexitbegin_m, __onexitend_m;
+    internal static uint __exit_list_size_m;
     private static eExceptionReason s_PendingReason;
 
-    internal static bool pe() { return __native_dllmain_reason != uint.MaxValue; }
-    internal static bool pg() { return __native_vcclrit_reason != uint.MaxValue; }
-    internal static void pj() { }
-    internal static void px(LanguageSupport* A_0) { }
-    internal static void qa() { }
+    internal static bool IsNativeDllMainReasonSet() { return __native_dllmain_reason != uint.MaxValue; }
+    internal static bool IsNativeVcclritReasonSet() { return __native_vcclrit_reason != uint.MaxValue; }
+    internal static void InitializeDefaultAppDomain() { }
+    internal static void InitializeLanguageSupport(LanguageSupport* languageSupport) { }
+    internal static void TearDownProcess() { }
     internal static void _app_exit_callback() { }
     internal static void _exit_callback() { }
     internal static int _atexit_m_appdomain(delegate*<void> pf) { return 0; }
-    internal static void rd(std._Fac_node* node) { }
+    internal static void FacNodeDestruct(std._Fac_node* node) { }
 
     /// <summary>The lock object is kept behind a GCHandle in __lock_handle.</summary>
-    internal static void rk(object value)
+    internal static void StoreLockObject(object value)
     {
         __lock_handle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
-    internal static object rl()
+    internal static object GetLockObject()
     {
         return __lock_handle == null ? null : GCHandle.FromIntPtr(new IntPtr(__lock_handle)).Target;
     }
 
-    internal static void rm()
+    internal static void FreeLockObject()
     {
         GCHandle.FromIntPtr(new IntPtr(__lock_handle)).Free();
         __lock_handle = null;
     }
 
     /// <summary>A kernel operation started: the CAD facade reports it.</summary>
-    internal static void rz(eCurrentOperation* operation)
+    internal static void FireOperationStarted(eCurrentOperation* operation)
     {
         CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         if (cad.m_CaptureOperationStarted != null)
@@ -86,7 +88,7 @@ internal static unsafe partial class Module1
         }
     }
 
-    internal static void sa()
+    internal static void FireOperationEnded()
     {
         CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         if (cad.m_CaptureOperationEnded != null)
@@ -95,13 +97,16 @@ internal static unsafe partial class Module1
         }
     }
 
-    /// <summary>uc records the reason, ud throws it as the facade's exception.</summary>
-    internal static void uc(eExceptionReason reason)
+    /// <summary>
+    /// RecordExceptionReason records the reason, ThrowRecordedException throws it as the facade's
+    /// exception.
+    /// </summary>
+    internal static void RecordExceptionReason(eExceptionReason reason)
     {
         s_PendingReason = reason;
     }
 
-    internal static void ud()
+    internal static void ThrowRecordedException()
     {
         throw new InciseException(s_PendingReason);
     }
