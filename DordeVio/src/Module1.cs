@@ -96,13 +96,13 @@ internal static partial class Module1
     public static extern unsafe locale.facet* FacetRelease(locale.facet* p0);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0_Fac_node@std@@QAE@PAV_Fac_node@1@PAVfacet@locale@1@@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe ad* StringCopyConstruct(ad* p0, ad* p1);
+    public static extern unsafe basic_string* StringCopyConstruct(basic_string* p0, basic_string* p1);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??_0_Fac_node@std@@QAEX_N@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void StringDestruct(ad* p0);
+    public static extern unsafe void StringDestruct(basic_string* p0);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="c_str"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* StringCStr(ad* p0);
+    public static extern unsafe sbyte* StringCStr(basic_string* p0);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
     public static extern unsafe void* @new(uint p0);
@@ -376,14 +376,14 @@ internal static partial class Module1
 
     internal static unsafe void __DllMainCRTEntryAttemptingManagedProcessInit(LanguageSupport* A_0)
     {
-        RaiseModuleLoadException((g*) A_0, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        RaiseModuleLoadException((LanguageSupportListNode*) A_0, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeDefaultAppDomain();
     }
 
     [DebuggerStepThrough]
     internal static unsafe void __DllMainCRTEntryAttemptingRegisterAppDomainUnload(LanguageSupport* A_0)
     {
-        RaiseModuleLoadException((g*) A_0, "The C++ module failed to load during registration for the unload events.\n");
+        RaiseModuleLoadException((LanguageSupportListNode*) A_0, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(_ProcessDetachCallback));
     }
 
@@ -467,7 +467,7 @@ internal static partial class Module1
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            RaiseModuleLoadException((g*) A_0, "The C++ module failed to load.\n");
+            RaiseModuleLoadException((LanguageSupportListNode*) A_0, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -487,7 +487,7 @@ internal static partial class Module1
             }
             // The message text is whatever the most recent RaiseModuleLoadException stored, so
             // each stage names itself before running.
-            ThrowModuleLoadException(GetModuleLoadExceptionString((g*) A_0), ex);
+            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) A_0), ex);
         }
         catch
         {
@@ -495,19 +495,19 @@ internal static partial class Module1
             {
                 __DllMainCRTEntryCatchException(A_0, null);
             }
-            ThrowModuleLoadException(GetModuleLoadExceptionString((g*) A_0), (Exception) null);
+            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) A_0), (Exception) null);
         }
     }
 
     internal static unsafe LanguageSupport* _AssocCLitContext(LanguageSupport* A_0)
     {
-        _InitializeLanguageSupportListNode((g*) A_0);
+        _InitializeLanguageSupportListNode((LanguageSupportListNode*) A_0);
         return A_0;
     }
 
     internal static unsafe void PopLanguageSupport(LanguageSupport* A_0)
     {
-        _CleanUpLanguageSupportListNode((g*) A_0);
+        _CleanUpLanguageSupportListNode((LanguageSupportListNode*) A_0);
     }
 
     /// <summary>
@@ -515,7 +515,7 @@ internal static partial class Module1
     /// later holds the current stage message.
     /// </summary>
     [DebuggerStepThrough]
-    internal static unsafe g* _InitializeLanguageSupportListNode(g* A_0)
+    internal static unsafe LanguageSupportListNode* _InitializeLanguageSupportListNode(LanguageSupportListNode* A_0)
     {
         IntPtr handle = (IntPtr) GCHandle.Alloc((object) null);
         *(int*) A_0 = (int) handle.ToPointer();
@@ -527,7 +527,7 @@ internal static partial class Module1
     /// after this.
     /// </summary>
     [DebuggerStepThrough]
-    internal static unsafe void _CleanUpLanguageSupportListNode(g* A_0)
+    internal static unsafe void _CleanUpLanguageSupportListNode(LanguageSupportListNode* A_0)
     {
         IntPtr ptr = new IntPtr(*(int*) A_0);
         GCHandle local1 = (GCHandle) ptr;
@@ -536,7 +536,7 @@ internal static partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static unsafe g* RaiseModuleLoadException(g* A_0, string error)
+    internal static unsafe LanguageSupportListNode* RaiseModuleLoadException(LanguageSupportListNode* A_0, string error)
     {
         IntPtr ptr = new IntPtr(*(int*) A_0);
         GCHandle local1 = (GCHandle) ptr;
@@ -544,7 +544,7 @@ internal static partial class Module1
         return A_0;
     }
 
-    internal static unsafe string GetModuleLoadExceptionString(g* A_0)
+    internal static unsafe string GetModuleLoadExceptionString(LanguageSupportListNode* A_0)
     {
         IntPtr ptr = new IntPtr(*(int*) A_0);
         GCHandle local1 = (GCHandle) ptr;
@@ -563,13 +563,13 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe sbyte* LogicErrorWhat(logic_error* error)
     {
-        sbyte* text = StringCStr((ad*) ((nint) error + 12));
+        sbyte* text = StringCStr((basic_string*) ((nint) error + 12));
         return text;
     }
 
     internal static unsafe sbyte* RuntimeErrorWhat(runtime_error* error)
     {
-        sbyte* text = StringCStr((ad*) ((nint) error + 12));
+        sbyte* text = StringCStr((basic_string*) ((nint) error + 12));
         return text;
     }
 

@@ -9,7 +9,8 @@ using DordeVio.Framework;
 using DordeVio.Mixed;
 using DordeVio.Model;
 
-internal struct g { }
+/// <summary>A language support node; its first word holds the stage message's handle.</summary>
+internal struct LanguageSupportListNode { }
 
 /// <summary>A native character buffer.</summary>
 internal struct c
@@ -29,7 +30,7 @@ namespace std
     {
         internal struct facet { }
     }
-    internal struct ad { }
+    internal struct basic_string { }
     internal struct ay { }
     internal struct exception { }
     internal struct logic_error { }
