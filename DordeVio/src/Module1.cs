@@ -63,28 +63,28 @@ internal static partial class Module1
     public static extern unsafe void* _getFiberPtrId();
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_amsg_exit"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void _amsg_exit(int p0);
+    public static extern void _amsg_exit(int errorNumber);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern void __security_init_cookie();
 
     [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true, EntryPoint="Sleep"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void Sleep(uint p0);
+    public static extern void Sleep(uint milliseconds);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void ThrowModuleLoadException(string p0, Exception p1);
+    public static extern void ThrowModuleLoadException(string errorMessage, Exception innerException);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void ThrowModuleLoadException(string p0);
+    public static extern void ThrowModuleLoadException(string errorMessage);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern void ThrowModuleLoadFailure();
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
+    public static extern void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void RegisterModuleUninitializer(EventHandler p0);
+    public static extern void RegisterModuleUninitializer(EventHandler handler);
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_cexit"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern void _cexit();
@@ -93,85 +93,85 @@ internal static partial class Module1
     public static extern void terminate();
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??_F_Fac_node@std@@QAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe locale.facet* FacetRelease(locale.facet* p0);
+    public static extern unsafe locale.facet* FacetRelease(locale.facet* facet);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0_Fac_node@std@@QAE@PAV_Fac_node@1@PAVfacet@locale@1@@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe basic_string* StringCopyConstruct(basic_string* p0, basic_string* p1);
+    public static extern unsafe basic_string* StringCopyConstruct(basic_string* target, basic_string* source);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??_0_Fac_node@std@@QAEX_N@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void StringDestruct(basic_string* p0);
+    public static extern unsafe void StringDestruct(basic_string* str);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="c_str"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* StringCStr(basic_string* p0);
+    public static extern unsafe sbyte* StringCStr(basic_string* str);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* @new(uint p0);
+    public static extern unsafe void* @new(uint size);
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??3@YAXPAX@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void delete(void* p0);
+    public static extern unsafe void delete(void* pointer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??0?$allocator@V_Container_base_aux@std@@@std@@QAE@XZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void AllocatorConstruct(void* p0);
+    public static extern unsafe void AllocatorConstruct(void* allocator);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??1?$allocator@V_Container_base_aux@std@@@std@@QAE@XZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void LockitConstruct(int p0);
+    public static extern void LockitConstruct(int lockId);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void LockitDestruct(int p0);
+    public static extern void LockitDestruct(int lockId);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0exception@std@@QAE@ABQBD@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe exception* ExceptionCopyConstruct(exception* p0, exception* p1);
+    public static extern unsafe exception* ExceptionCopyConstruct(exception* target, exception* source);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??1exception@std@@UAE@XZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ExceptionDestruct(exception* p0);
+    public static extern unsafe void ExceptionDestruct(exception* error);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="abort"), SuppressUnmanagedCodeSecurity]
     public static extern void abort();
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_encode_pointer"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* _encode_pointer(void* p0);
+    public static extern unsafe void* _encode_pointer(void* pointer);
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_decode_pointer"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* _decode_pointer(void* p0);
+    public static extern unsafe void* _decode_pointer(void* pointer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_encoded_null"), SuppressUnmanagedCodeSecurity]
     public static extern unsafe void* _encoded_null();
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="__FrameUnwindFilter"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+    public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0?$_SmartPtrClassPreV2@Vlocale@std@@@std@@QAE@PAVlocale@2@@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eObserverType* ToothObserverGetType(IToothObserver* p0, eObserverType* p1);
+    public static extern unsafe eObserverType* ToothObserverGetType(IToothObserver* observer, eObserverType* result);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eObserverType* FrameworkObserverGetType(IFrameworkObserver* p0, eObserverType* p1);
+    public static extern unsafe eObserverType* FrameworkObserverGetType(IFrameworkObserver* observer, eObserverType* result);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Psave@_String_alloc@std@@IAEABPADXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eObserverType* ElementObserverGetType(IElementObserver* p0, eObserverType* p1);
+    public static extern unsafe eObserverType* ElementObserverGetType(IElementObserver* observer, eObserverType* result);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Lock@_Container_base_aux@std@@QBEXXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ToothObserverDestruct(IToothObserver* p0);
+    public static extern unsafe void ToothObserverDestruct(IToothObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Orphan_all@_Container_base_aux@std@@QAEXXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe IToothObserver* ToothObserverConstruct(IToothObserver* p0);
+    public static extern unsafe IToothObserver* ToothObserverConstruct(IToothObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void FrameworkObserverDestruct(DordeVio.Framework.IFrameworkObserver* p0);
+    public static extern unsafe void FrameworkObserverDestruct(DordeVio.Framework.IFrameworkObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?Unlinkit_nolock@_Lockit@std@@AAEXXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe DordeVio.Framework.IFrameworkObserver* FrameworkObserverConstruct(DordeVio.Framework.IFrameworkObserver* p0);
+    public static extern unsafe DordeVio.Framework.IFrameworkObserver* FrameworkObserverConstruct(DordeVio.Framework.IFrameworkObserver* observer);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Tidy_deallocate@?$_Vector_base@Uvector3f@Basic@DordeVio@@V?$allocator@Uvector3f@Basic@DordeVio@@@std@@@std@@QAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ElementSetString(IElement* p0, sbyte* p1);
+    public static extern unsafe void ElementSetString(IElement* element, sbyte* text);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0?$_SmartPtrClassPreV2@VIPCContext@@@std@@QAE@PAVlocale@2@@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe ISubject* ElementGetSubject(IElement* p0);
+    public static extern unsafe ISubject* ElementGetSubject(IElement* element);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="TlsFree"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern unsafe IDentalFramework* GetDentalFramework();
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Insert_string@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAEAAV12@IIDI@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int ToothGetValue(ITooth* p0);
+    public static extern unsafe int ToothGetValue(ITooth* tooth);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??$?0DU?$char_traits@D@std@@V?$allocator@D@1@@std@@YAABV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@1@@0@PBDABV10@@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern unsafe IDentalManager* GetDentalManager();
@@ -180,46 +180,46 @@ internal static partial class Module1
     public static extern unsafe void* __RTDynamicCast(void* p0, int p1, void* p2, void* p3, int p4);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Tidy_deallocate@?$_Vector_base@Uvector3d@Basic@DordeVio@@V?$allocator@Uvector3d@Basic@DordeVio@@@std@@@std@@QAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ElementGetFlag(IElement* p0, bool* p1);
+    public static extern unsafe void ElementGetFlag(IElement* element, bool* value);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eElementType.Value ElementTypeGetValue(eElementType* p0);
+    public static extern unsafe eElementType.Value ElementTypeGetValue(eElementType* type);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??1?$vector@Uvector2f@Basic@DordeVio@@V?$allocator@Uvector2f@Basic@DordeVio@@@std@@@std@@QAE@XZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe DordeVio.Framework.eMetaDataType.Value MetaDataTypeGetValue(DordeVio.Framework.eMetaDataType* p0);
+    public static extern unsafe DordeVio.Framework.eMetaDataType.Value MetaDataTypeGetValue(DordeVio.Framework.eMetaDataType* type);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_String_val@_String_alloc@std@@QBEAABV_String_val@2@XZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eElementType* ElementGetType(IElement* p0, eElementType* p1);
+    public static extern unsafe eElementType* ElementGetType(IElement* element, eElementType* result);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe IElement* ElementObserverGetElement(IElementObserver* p0);
+    public static extern unsafe IElement* ElementObserverGetElement(IElementObserver* observer);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?to_string@facet@locale@std@@SAABV123@XZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ElementObserverDestruct(IElementObserver* p0);
+    public static extern unsafe void ElementObserverDestruct(IElementObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0?$allocator@Uvector3d@Basic@DordeVio@@@std@@QAE@XZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe IElementObserver* ElementObserverConstruct(IElementObserver* p0);
+    public static extern unsafe IElementObserver* ElementObserverConstruct(IElementObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0?$_Container_base_aux_alloc_real@V?$allocator@Uvector3d@Basic@DordeVio@@@std@@@std@@QAE@XZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eDentalFrameworkType.Value DentalFrameworkTypeGetValue(eDentalFrameworkType* p0);
+    public static extern unsafe eDentalFrameworkType.Value DentalFrameworkTypeGetValue(eDentalFrameworkType* type);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe CXception* XceptionConstruct(CXception* p0, eXception p1);
+    public static extern unsafe CXception* XceptionConstruct(CXception* target, eXception reason);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Orphan_all_unlocked@_Container_base_aux@std@@AAEXXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void XceptionDestruct(CXception* p0);
+    public static extern unsafe void XceptionDestruct(CXception* xception);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe CXception* XceptionConstruct(CXception* p0, CXception* p1);
+    public static extern unsafe CXception* XceptionConstruct(CXception* target, CXception* source);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="?_Orphan_all_unlocked@_Container_base_aux@std@@AAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ReleaseBuffer(void* p0);
+    public static extern unsafe void ReleaseBuffer(void* buffer);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="?_Orphan_all_unlocked@_Container_base_aux@std@@AAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern unsafe IFramework* GetFramework();
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int strcpy_s(sbyte* p0, uint p1, sbyte* p2);
+    public static extern unsafe int strcpy_s(sbyte* destination, uint size, sbyte* source);
 
     /// <summary>
     /// uint.MaxValue marks that no native DllMain reason has been recorded; reason 1 is attach and
@@ -287,29 +287,29 @@ internal static partial class Module1
         {
             return true;
         }
-        int num2;
+        int vcclritReasonSet;
         if (__native_vcclrit_reason == uint.MaxValue)
         {
-            num2 = 0;
+            vcclritReasonSet = 0;
         }
         else
         {
-            num2 = 1;
+            vcclritReasonSet = 1;
         }
-        if ((byte) num2 != 0)
+        if ((byte) vcclritReasonSet != 0)
         {
             return true;
         }
-        int num;
+        int neitherAttachNorDetach;
         if ((byte) (__native_dllmain_reason == 1u ? 1 : 0) == 0 && (byte) (__native_dllmain_reason == 0u ? 1 : 0) == 0)
         {
-            num = 1;
+            neitherAttachNorDetach = 1;
         }
         else
         {
-            num = 0;
+            neitherAttachNorDetach = 0;
         }
-        return (byte) num != 0;
+        return (byte) neitherAttachNorDetach != 0;
     }
 
     internal static unsafe int _NativeDllInitializationCallback(void* cookie)
@@ -374,16 +374,16 @@ internal static partial class Module1
         __app_domain_init_state = (Progress.State) 0;
     }
 
-    internal static unsafe void __DllMainCRTEntryAttemptingManagedProcessInit(LanguageSupport* A_0)
+    internal static unsafe void __DllMainCRTEntryAttemptingManagedProcessInit(LanguageSupport* languageSupport)
     {
-        RaiseModuleLoadException((LanguageSupportListNode*) A_0, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        RaiseModuleLoadException((LanguageSupportListNode*) languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeDefaultAppDomain();
     }
 
     [DebuggerStepThrough]
-    internal static unsafe void __DllMainCRTEntryAttemptingRegisterAppDomainUnload(LanguageSupport* A_0)
+    internal static unsafe void __DllMainCRTEntryAttemptingRegisterAppDomainUnload(LanguageSupport* languageSupport)
     {
-        RaiseModuleLoadException((LanguageSupportListNode*) A_0, "The C++ module failed to load during registration for the unload events.\n");
+        RaiseModuleLoadException((LanguageSupportListNode*) languageSupport, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(_ProcessDetachCallback));
     }
 
@@ -434,7 +434,7 @@ internal static partial class Module1
     /// tears down the process state. Errors here are wrapped with the original exception.
     /// </summary>
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough]
-    internal static unsafe void __DllMainCRTEntryCatchException(LanguageSupport* A_0, Exception innerException)
+    internal static unsafe void __DllMainCRTEntryCatchException(LanguageSupport* languageSupport, Exception innerException)
     {
         try
         {
@@ -461,13 +461,13 @@ internal static partial class Module1
     /// was taken.
     /// </summary>
     [DebuggerStepThrough, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal static unsafe void __DllMainCRTEntryAttemptingLanguageSupportInit(LanguageSupport* A_0)
+    internal static unsafe void __DllMainCRTEntryAttemptingLanguageSupportInit(LanguageSupport* languageSupport)
     {
-        bool flag = false;
+        bool attachCounted = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            RaiseModuleLoadException((LanguageSupportListNode*) A_0, "The C++ module failed to load.\n");
+            RaiseModuleLoadException((LanguageSupportListNode*) languageSupport, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -475,39 +475,39 @@ internal static partial class Module1
             finally
             {
                 Interlocked.Increment(ref __attached_app_domain_count);
-                flag = true;
+                attachCounted = true;
             }
-            InitializeLanguageSupport(A_0);
+            InitializeLanguageSupport(languageSupport);
         }
         catch (Exception ex)
         {
-            if (flag)
+            if (attachCounted)
             {
-                __DllMainCRTEntryCatchException(A_0, ex);
+                __DllMainCRTEntryCatchException(languageSupport, ex);
             }
             // The message text is whatever the most recent RaiseModuleLoadException stored, so
             // each stage names itself before running.
-            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) A_0), ex);
+            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) languageSupport), ex);
         }
         catch
         {
-            if (flag)
+            if (attachCounted)
             {
-                __DllMainCRTEntryCatchException(A_0, null);
+                __DllMainCRTEntryCatchException(languageSupport, null);
             }
-            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) A_0), (Exception) null);
+            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) languageSupport), (Exception) null);
         }
     }
 
-    internal static unsafe LanguageSupport* _AssocCLitContext(LanguageSupport* A_0)
+    internal static unsafe LanguageSupport* _AssocCLitContext(LanguageSupport* languageSupport)
     {
-        _InitializeLanguageSupportListNode((LanguageSupportListNode*) A_0);
-        return A_0;
+        _InitializeLanguageSupportListNode((LanguageSupportListNode*) languageSupport);
+        return languageSupport;
     }
 
-    internal static unsafe void PopLanguageSupport(LanguageSupport* A_0)
+    internal static unsafe void PopLanguageSupport(LanguageSupport* languageSupport)
     {
-        _CleanUpLanguageSupportListNode((LanguageSupportListNode*) A_0);
+        _CleanUpLanguageSupportListNode((LanguageSupportListNode*) languageSupport);
     }
 
     /// <summary>
@@ -515,11 +515,11 @@ internal static partial class Module1
     /// later holds the current stage message.
     /// </summary>
     [DebuggerStepThrough]
-    internal static unsafe LanguageSupportListNode* _InitializeLanguageSupportListNode(LanguageSupportListNode* A_0)
+    internal static unsafe LanguageSupportListNode* _InitializeLanguageSupportListNode(LanguageSupportListNode* node)
     {
         IntPtr handle = (IntPtr) GCHandle.Alloc((object) null);
-        *(int*) A_0 = (int) handle.ToPointer();
-        return A_0;
+        *(int*) node = (int) handle.ToPointer();
+        return node;
     }
 
     /// <summary>
@@ -527,34 +527,34 @@ internal static partial class Module1
     /// after this.
     /// </summary>
     [DebuggerStepThrough]
-    internal static unsafe void _CleanUpLanguageSupportListNode(LanguageSupportListNode* A_0)
+    internal static unsafe void _CleanUpLanguageSupportListNode(LanguageSupportListNode* node)
     {
-        IntPtr ptr = new IntPtr(*(int*) A_0);
-        GCHandle local1 = (GCHandle) ptr;
-        local1.Free();
-        *(int*) A_0 = 0;
+        IntPtr ptr = new IntPtr(*(int*) node);
+        GCHandle handle = (GCHandle) ptr;
+        handle.Free();
+        *(int*) node = 0;
     }
 
     [DebuggerStepThrough]
-    internal static unsafe LanguageSupportListNode* RaiseModuleLoadException(LanguageSupportListNode* A_0, string error)
+    internal static unsafe LanguageSupportListNode* RaiseModuleLoadException(LanguageSupportListNode* node, string error)
     {
-        IntPtr ptr = new IntPtr(*(int*) A_0);
-        GCHandle local1 = (GCHandle) ptr;
-        local1.Target = error;
-        return A_0;
+        IntPtr ptr = new IntPtr(*(int*) node);
+        GCHandle handle = (GCHandle) ptr;
+        handle.Target = error;
+        return node;
     }
 
-    internal static unsafe string GetModuleLoadExceptionString(LanguageSupportListNode* A_0)
+    internal static unsafe string GetModuleLoadExceptionString(LanguageSupportListNode* node)
     {
-        IntPtr ptr = new IntPtr(*(int*) A_0);
-        GCHandle local1 = (GCHandle) ptr;
-        return (string) local1.Target;
+        IntPtr ptr = new IntPtr(*(int*) node);
+        GCHandle handle = (GCHandle) ptr;
+        return (string) handle.Target;
     }
 
     [SpecialName]
-    internal static unsafe _Container_base_aux* _Orphan_all_instrumented(_Container_base_aux* A_0, _Container_base_aux* _OArg)
+    internal static unsafe _Container_base_aux* _Orphan_all_instrumented(_Container_base_aux* container, _Container_base_aux* _OArg)
     {
-        return A_0;
+        return container;
     }
 
     /// <summary>
@@ -680,9 +680,9 @@ internal static partial class Module1
     }
 
     [SpecialName]
-    internal static unsafe ay* AssignIdentity(ay* A_0, ay* other)
+    internal static unsafe ay* AssignIdentity(ay* target, ay* other)
     {
-        return A_0;
+        return target;
     }
 
     /// <summary>
@@ -1069,9 +1069,9 @@ internal static partial class Module1
         return state;
     }
 
-    internal static void ThrowException(eExceptionReason ex)
+    internal static void ThrowException(eExceptionReason reason)
     {
-        RecordExceptionReason(ex);
+        RecordExceptionReason(reason);
         ThrowRecordedException();
     }
 
