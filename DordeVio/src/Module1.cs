@@ -228,43 +228,25 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeInitializedRegion()
     {
-        int result;
-        if (__native_dllmain_reason == uint.MaxValue)
-        {
-            result = 0;
-        }
-        else
-        {
-            result = 1;
-        }
-        return (byte) result != 0;
+        return __native_dllmain_reason != uint.MaxValue;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeDllInitiatedReason()
     {
-        return (byte) (__native_dllmain_reason == 1u ? 1 : 0) != 0;
+        return __native_dllmain_reason == 1u;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeDllTerminatingReason()
     {
-        return (byte) (__native_dllmain_reason == 0u ? 1 : 0) != 0;
+        return __native_dllmain_reason == 0u;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeVCClrInitializedRegion()
     {
-        int result;
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            result = 0;
-        }
-        else
-        {
-            result = 1;
-        }
-        return (byte) result != 0;
+        return __native_vcclrit_reason != uint.MaxValue;
     }
 
     /// <summary>
@@ -274,63 +256,29 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsVCClrInitializedDynamicallyRegion()
     {
-        int result;
         if (__native_dllmain_reason == uint.MaxValue)
         {
-            result = 0;
+            return true;
         }
-        else
-        {
-            result = 1;
-        }
-        if ((byte) result == 0)
+        if (__native_vcclrit_reason != uint.MaxValue)
         {
             return true;
         }
-        int vcclritReasonSet;
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            vcclritReasonSet = 0;
-        }
-        else
-        {
-            vcclritReasonSet = 1;
-        }
-        if ((byte) vcclritReasonSet != 0)
-        {
-            return true;
-        }
-        int neitherAttachNorDetach;
-        if ((byte) (__native_dllmain_reason == 1u ? 1 : 0) == 0 && (byte) (__native_dllmain_reason == 0u ? 1 : 0) == 0)
-        {
-            neitherAttachNorDetach = 1;
-        }
-        else
-        {
-            neitherAttachNorDetach = 0;
-        }
-        return (byte) neitherAttachNorDetach != 0;
+        return __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
     }
 
     internal static unsafe int _NativeDllInitializationCallback(void* cookie)
     {
-        GC.KeepAlive((object) int.MaxValue);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsPrimaryInitializationRegion()
     {
-        int result;
-        if (IsNativeDllMainReasonSet() && !__initialized_in_dllmain || IsNativeVcclritReasonSet() && !__initialized_in_vcclrit && (int) __native_startup_state == 0)
-        {
-            result = 1;
-        }
-        else
-        {
-            result = 0;
-        }
-        return (byte) result != 0;
+        return IsNativeDllMainReasonSet() && !__initialized_in_dllmain ||
+            IsNativeVcclritReasonSet() && !__initialized_in_vcclrit &&
+            __native_startup_state == __enative_startup_state.uninitialized;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -356,22 +304,22 @@ internal static partial class Module1
 
     internal static void ResetAppDomainProcessDetachFlag()
     {
-        __app_domain_detach_state = (Progress.State) 0;
+        __app_domain_detach_state = Progress.State.None;
     }
 
     internal static void ResetAppDomainProcessAttachFlag()
     {
-        __app_domain_attach_state = (Progress.State) 0;
+        __app_domain_attach_state = Progress.State.None;
     }
 
     internal static void ResetAppDomainUnloadState()
     {
-        __app_domain_unload_state = (Progress.State) 0;
+        __app_domain_unload_state = Progress.State.None;
     }
 
     internal static void ResetAppDomainInitState()
     {
-        __app_domain_init_state = (Progress.State) 0;
+        __app_domain_init_state = Progress.State.None;
     }
 
     internal static unsafe void __DllMainCRTEntryAttemptingManagedProcessInit(LanguageSupport* languageSupport)
@@ -403,7 +351,7 @@ internal static partial class Module1
         if (__native_crt_initialized)
         {
             _cexit();
-            __native_startup_state = (__enative_startup_state) 0;
+            __native_startup_state = __enative_startup_state.uninitialized;
             __native_crt_initialized = false;
         }
         __initialized_in_vcclrit = false;
@@ -495,7 +443,7 @@ internal static partial class Module1
             {
                 __DllMainCRTEntryCatchException(languageSupport, null);
             }
-            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) languageSupport), (Exception) null);
+            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) languageSupport), null);
         }
     }
 
@@ -517,7 +465,7 @@ internal static partial class Module1
     [DebuggerStepThrough]
     internal static unsafe LanguageSupportListNode* _InitializeLanguageSupportListNode(LanguageSupportListNode* node)
     {
-        IntPtr handle = (IntPtr) GCHandle.Alloc((object) null);
+        IntPtr handle = (IntPtr) GCHandle.Alloc(null);
         *(int*) node = (int) handle.ToPointer();
         return node;
     }
@@ -563,14 +511,12 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe sbyte* LogicErrorWhat(logic_error* error)
     {
-        sbyte* text = StringCStr((basic_string*) ((nint) error + 12));
-        return text;
+        return StringCStr((basic_string*) ((nint) error + 12));
     }
 
     internal static unsafe sbyte* RuntimeErrorWhat(runtime_error* error)
     {
-        sbyte* text = StringCStr((basic_string*) ((nint) error + 12));
-        return text;
+        return StringCStr((basic_string*) ((nint) error + 12));
     }
 
     /// <summary>
@@ -635,9 +581,9 @@ internal static partial class Module1
         FacNodeDestruct(node);
         if ((flags & 1u) != 0u)
         {
-            delete((void*) node);
+            delete(node);
         }
-        return (void*) node;
+        return node;
     }
 
     /// <summary>
@@ -673,7 +619,7 @@ internal static partial class Module1
         {
             if (!constructed)
             {
-                delete((void*) node);
+                delete(node);
             }
         }
         __facet_list_head = result;
@@ -710,16 +656,7 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        int result;
-        if (GetLockObject() == null)
-        {
-            result = 0;
-        }
-        else
-        {
-            result = 1;
-        }
-        return (byte) result != 0;
+        return GetLockObject() != null;
     }
 
     /// <summary>
@@ -824,9 +761,8 @@ internal static partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool expected = true;
         int result = 0;
-        if (InitializeLock() == expected)
+        if (InitializeLock())
         {
             IntPtr buffer = Marshal.AllocHGlobal(128);
             __onexitbegin_m = (delegate*<void>*) _encode_pointer(buffer.ToPointer());
@@ -844,8 +780,7 @@ internal static partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool expected = true;
-        if (InitializeLock() == expected)
+        if (InitializeLock())
         {
             IntPtr buffer = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*) _encode_pointer(buffer.ToPointer());
@@ -895,15 +830,13 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe void ElementObserverUndoStackChanged(CElementObserver* observer)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnChangeUndoStack();
     }
 
     internal static unsafe void ElementObserverRedoStackChanged(CElementObserver* observer)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnChangeRedoStack();
     }
 
@@ -914,29 +847,25 @@ internal static partial class Module1
 
     internal static unsafe void ToothObserverUndoStackChanged(CToothObserver* observer)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnChangeUndoStack();
     }
 
     internal static unsafe void ToothObserverRedoStackChanged(CToothObserver* observer)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnChangeRedoStack();
     }
 
     internal static unsafe void ToothObserverPartitionLocked(CToothObserver* observer, int nToothNum)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnPartitionSetLocked(nToothNum);
     }
 
     internal static unsafe void ToothObserverPartitionUnlocked(CToothObserver* observer, int nToothNum)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnPartitionSetUnLocked(nToothNum);
     }
 
@@ -962,8 +891,7 @@ internal static partial class Module1
 
     internal static unsafe void ElementObserverMarginChanged(CElementObserver* observer, int nToothNum)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.RegenerateMarginLines(nToothNum);
     }
 
@@ -973,8 +901,7 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe void ElementObserverToolCompensationChanged(CElementObserver* observer, int nToothNum, [MarshalAs(UnmanagedType.U1)] bool bIsToolCompensationOn)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         if (cad != null)
         {
             cad.FireOnToolCompensationStateChanged(nToothNum, bIsToolCompensationOn);
@@ -983,8 +910,7 @@ internal static partial class Module1
 
     internal static unsafe void ElementObserverEmergenceProfileChanged(CElementObserver* observer, int nToothNum, [MarshalAs(UnmanagedType.U1)] bool bIsActive)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         if (cad != null)
         {
             cad.FireOnEmergenceProfRadStateStateChanged(nToothNum, bIsActive);
@@ -996,40 +922,19 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe string AllocString(sbyte* pBuffer)
     {
-        string text = new string(pBuffer);
-        return text;
+        return new string(pBuffer);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreEqual(eDentalFrameworkType* left, eDentalFrameworkType* right)
     {
-        int equal;
-        if (*(int*) left == *(int*) right)
-        {
-            equal = 1;
-        }
-        else
-        {
-            equal = 0;
-        }
-        bool result = equal != 0;
-        return result;
+        return *(int*) left == *(int*) right;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreEqual(eElementType* left, eElementType* right)
     {
-        int equal;
-        if (*(int*) left == *(int*) right)
-        {
-            equal = 1;
-        }
-        else
-        {
-            equal = 0;
-        }
-        bool result = equal != 0;
-        return result;
+        return *(int*) left == *(int*) right;
     }
 
     /// <summary>
@@ -1058,15 +963,13 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool GetPreparationState(CPreparation* preparation)
     {
-        bool state = *(byte*) ((nint) preparation + 4196) != 0;
-        return state;
+        return *(byte*) ((nint) preparation + 4196) != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool GetWaxAbutmentPrepState(CCustomWaxAbutmentPrep* preparation)
     {
-        bool state = *(byte*) ((nint) preparation + 4196) != 0;
-        return state;
+        return *(byte*) ((nint) preparation + 4196) != 0;
     }
 
     internal static void ThrowException(eExceptionReason reason)
@@ -1081,8 +984,7 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe int CopyString(c.cv* _Dest, sbyte* _Source)
     {
-        int result = strcpy_s((sbyte*) _Dest, 2048u, _Source);
-        return result;
+        return strcpy_s((sbyte*) _Dest, 2048u, _Source);
     }
 
     /// <summary>
@@ -1105,24 +1007,13 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsWaxSurfaceName(string s)
     {
-        bool result = s.Contains("gen_wax_surface_");
-        return result;
+        return s.Contains("gen_wax_surface_");
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreEqual(eXception* left, eXception* right)
     {
-        int equal;
-        if (*(int*) left == *(int*) right)
-        {
-            equal = 1;
-        }
-        else
-        {
-            equal = 0;
-        }
-        bool result = equal != 0;
-        return result;
+        return *(int*) left == *(int*) right;
     }
 
     /// <summary>
@@ -1143,12 +1034,8 @@ internal static partial class Module1
     /// </summary>
     internal static string GetDirectoryPath(string strFullPathWithFile)
     {
-        string directory = null;
-        string result;
         int slash = strFullPathWithFile.LastIndexOf('\\');
-        directory = strFullPathWithFile.Substring(0, slash + 1);
-        result = directory;
-        return result;
+        return strFullPathWithFile.Substring(0, slash + 1);
     }
 
     /// <summary>
@@ -1180,18 +1067,9 @@ internal static partial class Module1
             {
                 DateTime currWriteTime = File.GetLastWriteTime(strCurrFilePath);
                 DateTime deciWriteTime = File.GetLastWriteTime(strDeciFilePath);
-                int newer;
                 // The cache counts as current only if strictly newer; equal write times count as
                 // stale and cause deletion.
-                if (currWriteTime.CompareTo(deciWriteTime) < 0)
-                {
-                    newer = 1;
-                }
-                else
-                {
-                    newer = 0;
-                }
-                isCurrent = newer != 0;
+                isCurrent = currWriteTime.CompareTo(deciWriteTime) < 0;
                 if (!isCurrent)
                 {
                     // A stale cache is removed so the caller will rebuild it rather than load
