@@ -44,7 +44,7 @@ namespace DordeVio.Mixed
         /// </summary>
         private void ReleaseOunmanagedPointer()
         {
-            if (m_MarginProcess != (IMarginProcess) null)
+            if (m_MarginProcess != null)
             {
 
                 m_MarginProcess.RemoveAllTempFiles();

@@ -11,9 +11,7 @@ namespace DordeVio.Obscure
         //Method for checking last strength ratio
         public override bool IsLastStrengthRatioAdequate()
         {
-            bool bIsLastStrengthRatioAdequate = false;
-
-            return bIsLastStrengthRatioAdequate;
+            return false;
         }
 
         /// <summary>
