@@ -1,4 +1,3 @@
-using d;
 using DordeVio.Adaptor;
 using DordeVio.Framework;
 using Microsoft.VisualC;
@@ -793,7 +792,7 @@ internal static partial class Module1
     [DebuggerStepThrough]
     internal static ModuleHandle GetModuleHandle()
     {
-        return typeof(d.ThisModule).Module.ModuleHandle;
+        return typeof(ThisModule).Module.ModuleHandle;
     }
 
     /// <summary>
@@ -982,7 +981,7 @@ internal static partial class Module1
     /// The destination is treated as a 2048-byte buffer; strcpy_s returns nonzero when the source
     /// does not fit.
     /// </summary>
-    internal static unsafe int CopyString(c.cv* _Dest, sbyte* _Source)
+    internal static unsafe int CopyString(CharBuffer* _Dest, sbyte* _Source)
     {
         return strcpy_s((sbyte*) _Dest, 2048u, _Source);
     }

@@ -13,16 +13,10 @@ using DordeVio.Model;
 internal struct LanguageSupportListNode { }
 
 /// <summary>A native character buffer.</summary>
-internal struct c
-{
-    internal struct cv { }
-}
+internal struct CharBuffer { }
 
-namespace d
-{
-    /// <summary>Marks this module for GetModuleHandle.</summary>
-    internal class ThisModule { }
-}
+/// <summary>Marks this module for GetModuleHandle.</summary>
+internal class ThisModule { }
 
 namespace std
 {
