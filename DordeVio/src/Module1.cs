@@ -1,4 +1,3 @@
-using d;
 using DordeVio.Adaptor;
 using DordeVio.Framework;
 using Microsoft.VisualC;
@@ -63,28 +62,28 @@ internal static partial class Module1
     public static extern unsafe void* _getFiberPtrId();
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_amsg_exit"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void _amsg_exit(int p0);
+    public static extern void _amsg_exit(int errorNumber);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern void __security_init_cookie();
 
     [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true, EntryPoint="Sleep"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void Sleep(uint p0);
+    public static extern void Sleep(uint milliseconds);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void ThrowModuleLoadException(string p0, Exception p1);
+    public static extern void ThrowModuleLoadException(string errorMessage, Exception innerException);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void ThrowModuleLoadException(string p0);
+    public static extern void ThrowModuleLoadException(string errorMessage);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern void ThrowModuleLoadFailure();
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
+    public static extern void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_CorDllMain"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void RegisterModuleUninitializer(EventHandler p0);
+    public static extern void RegisterModuleUninitializer(EventHandler handler);
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_cexit"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern void _cexit();
@@ -93,85 +92,85 @@ internal static partial class Module1
     public static extern void terminate();
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??_F_Fac_node@std@@QAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe locale.facet* FacetRelease(locale.facet* p0);
+    public static extern unsafe locale.facet* FacetRelease(locale.facet* facet);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0_Fac_node@std@@QAE@PAV_Fac_node@1@PAVfacet@locale@1@@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe ad* StringCopyConstruct(ad* p0, ad* p1);
+    public static extern unsafe basic_string* StringCopyConstruct(basic_string* target, basic_string* source);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??_0_Fac_node@std@@QAEX_N@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void StringDestruct(ad* p0);
+    public static extern unsafe void StringDestruct(basic_string* str);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="c_str"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* StringCStr(ad* p0);
+    public static extern unsafe sbyte* StringCStr(basic_string* str);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* @new(uint p0);
+    public static extern unsafe void* @new(uint size);
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??3@YAXPAX@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void delete(void* p0);
+    public static extern unsafe void delete(void* pointer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??0?$allocator@V_Container_base_aux@std@@@std@@QAE@XZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void AllocatorConstruct(void* p0);
+    public static extern unsafe void AllocatorConstruct(void* allocator);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??1?$allocator@V_Container_base_aux@std@@@std@@QAE@XZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void LockitConstruct(int p0);
+    public static extern void LockitConstruct(int lockId);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern void LockitDestruct(int p0);
+    public static extern void LockitDestruct(int lockId);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0exception@std@@QAE@ABQBD@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe exception* ExceptionCopyConstruct(exception* p0, exception* p1);
+    public static extern unsafe exception* ExceptionCopyConstruct(exception* target, exception* source);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??1exception@std@@UAE@XZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ExceptionDestruct(exception* p0);
+    public static extern unsafe void ExceptionDestruct(exception* error);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="abort"), SuppressUnmanagedCodeSecurity]
     public static extern void abort();
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_encode_pointer"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* _encode_pointer(void* p0);
+    public static extern unsafe void* _encode_pointer(void* pointer);
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_decode_pointer"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* _decode_pointer(void* p0);
+    public static extern unsafe void* _decode_pointer(void* pointer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="_encoded_null"), SuppressUnmanagedCodeSecurity]
     public static extern unsafe void* _encoded_null();
 
     [DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="__FrameUnwindFilter"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+    public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0?$_SmartPtrClassPreV2@Vlocale@std@@@std@@QAE@PAVlocale@2@@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eObserverType* ToothObserverGetType(IToothObserver* p0, eObserverType* p1);
+    public static extern unsafe eObserverType* ToothObserverGetType(IToothObserver* observer, eObserverType* result);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eObserverType* FrameworkObserverGetType(IFrameworkObserver* p0, eObserverType* p1);
+    public static extern unsafe eObserverType* FrameworkObserverGetType(IFrameworkObserver* observer, eObserverType* result);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Psave@_String_alloc@std@@IAEABPADXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eObserverType* ElementObserverGetType(IElementObserver* p0, eObserverType* p1);
+    public static extern unsafe eObserverType* ElementObserverGetType(IElementObserver* observer, eObserverType* result);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Lock@_Container_base_aux@std@@QBEXXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ToothObserverDestruct(IToothObserver* p0);
+    public static extern unsafe void ToothObserverDestruct(IToothObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Orphan_all@_Container_base_aux@std@@QAEXXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe IToothObserver* ToothObserverConstruct(IToothObserver* p0);
+    public static extern unsafe IToothObserver* ToothObserverConstruct(IToothObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void FrameworkObserverDestruct(DordeVio.Framework.IFrameworkObserver* p0);
+    public static extern unsafe void FrameworkObserverDestruct(DordeVio.Framework.IFrameworkObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?Unlinkit_nolock@_Lockit@std@@AAEXXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe DordeVio.Framework.IFrameworkObserver* FrameworkObserverConstruct(DordeVio.Framework.IFrameworkObserver* p0);
+    public static extern unsafe DordeVio.Framework.IFrameworkObserver* FrameworkObserverConstruct(DordeVio.Framework.IFrameworkObserver* observer);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Tidy_deallocate@?$_Vector_base@Uvector3f@Basic@DordeVio@@V?$allocator@Uvector3f@Basic@DordeVio@@@std@@@std@@QAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ElementSetString(IElement* p0, sbyte* p1);
+    public static extern unsafe void ElementSetString(IElement* element, sbyte* text);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0?$_SmartPtrClassPreV2@VIPCContext@@@std@@QAE@PAVlocale@2@@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe ISubject* ElementGetSubject(IElement* p0);
+    public static extern unsafe ISubject* ElementGetSubject(IElement* element);
 
     [DllImport("mscoree.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="TlsFree"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern unsafe IDentalFramework* GetDentalFramework();
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Insert_string@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAEAAV12@IIDI@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int ToothGetValue(ITooth* p0);
+    public static extern unsafe int ToothGetValue(ITooth* tooth);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="??$?0DU?$char_traits@D@std@@V?$allocator@D@1@@std@@YAABV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@1@@0@PBDABV10@@Z"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern unsafe IDentalManager* GetDentalManager();
@@ -180,46 +179,46 @@ internal static partial class Module1
     public static extern unsafe void* __RTDynamicCast(void* p0, int p1, void* p2, void* p3, int p4);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Tidy_deallocate@?$_Vector_base@Uvector3d@Basic@DordeVio@@V?$allocator@Uvector3d@Basic@DordeVio@@@std@@@std@@QAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ElementGetFlag(IElement* p0, bool* p1);
+    public static extern unsafe void ElementGetFlag(IElement* element, bool* value);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcr90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eElementType.Value ElementTypeGetValue(eElementType* p0);
+    public static extern unsafe eElementType.Value ElementTypeGetValue(eElementType* type);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??1?$vector@Uvector2f@Basic@DordeVio@@V?$allocator@Uvector2f@Basic@DordeVio@@@std@@@std@@QAE@XZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe DordeVio.Framework.eMetaDataType.Value MetaDataTypeGetValue(DordeVio.Framework.eMetaDataType* p0);
+    public static extern unsafe DordeVio.Framework.eMetaDataType.Value MetaDataTypeGetValue(DordeVio.Framework.eMetaDataType* type);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_String_val@_String_alloc@std@@QBEAABV_String_val@2@XZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eElementType* ElementGetType(IElement* p0, eElementType* p1);
+    public static extern unsafe eElementType* ElementGetType(IElement* element, eElementType* result);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe IElement* ElementObserverGetElement(IElementObserver* p0);
+    public static extern unsafe IElement* ElementObserverGetElement(IElementObserver* observer);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?to_string@facet@locale@std@@SAABV123@XZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ElementObserverDestruct(IElementObserver* p0);
+    public static extern unsafe void ElementObserverDestruct(IElementObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0?$allocator@Uvector3d@Basic@DordeVio@@@std@@QAE@XZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe IElementObserver* ElementObserverConstruct(IElementObserver* p0);
+    public static extern unsafe IElementObserver* ElementObserverConstruct(IElementObserver* observer);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??0?$_Container_base_aux_alloc_real@V?$allocator@Uvector3d@Basic@DordeVio@@@std@@@std@@QAE@XZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe eDentalFrameworkType.Value DentalFrameworkTypeGetValue(eDentalFrameworkType* p0);
+    public static extern unsafe eDentalFrameworkType.Value DentalFrameworkTypeGetValue(eDentalFrameworkType* type);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="??2@YAPAXI@Z"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe CXception* XceptionConstruct(CXception* p0, eXception p1);
+    public static extern unsafe CXception* XceptionConstruct(CXception* target, eXception reason);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, SetLastError=true, EntryPoint="?_Orphan_all_unlocked@_Container_base_aux@std@@AAEXXZ"), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void XceptionDestruct(CXception* p0);
+    public static extern unsafe void XceptionDestruct(CXception* xception);
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe CXception* XceptionConstruct(CXception* p0, CXception* p1);
+    public static extern unsafe CXception* XceptionConstruct(CXception* target, CXception* source);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="?_Orphan_all_unlocked@_Container_base_aux@std@@AAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ReleaseBuffer(void* p0);
+    public static extern unsafe void ReleaseBuffer(void* buffer);
 
     [DllImport("msvcp90.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true, EntryPoint="?_Orphan_all_unlocked@_Container_base_aux@std@@AAEXXZ"), MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
     public static extern unsafe IFramework* GetFramework();
 
     [MethodImpl(MethodCodeType=MethodCodeType.Native), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int strcpy_s(sbyte* p0, uint p1, sbyte* p2);
+    public static extern unsafe int strcpy_s(sbyte* destination, uint size, sbyte* source);
 
     /// <summary>
     /// uint.MaxValue marks that no native DllMain reason has been recorded; reason 1 is attach and
@@ -228,43 +227,25 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeInitializedRegion()
     {
-        int result;
-        if (__native_dllmain_reason == uint.MaxValue)
-        {
-            result = 0;
-        }
-        else
-        {
-            result = 1;
-        }
-        return (byte) result != 0;
+        return __native_dllmain_reason != uint.MaxValue;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeDllInitiatedReason()
     {
-        return (byte) (__native_dllmain_reason == 1u ? 1 : 0) != 0;
+        return __native_dllmain_reason == 1u;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeDllTerminatingReason()
     {
-        return (byte) (__native_dllmain_reason == 0u ? 1 : 0) != 0;
+        return __native_dllmain_reason == 0u;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsNativeVCClrInitializedRegion()
     {
-        int result;
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            result = 0;
-        }
-        else
-        {
-            result = 1;
-        }
-        return (byte) result != 0;
+        return __native_vcclrit_reason != uint.MaxValue;
     }
 
     /// <summary>
@@ -274,69 +255,35 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsVCClrInitializedDynamicallyRegion()
     {
-        int result;
         if (__native_dllmain_reason == uint.MaxValue)
         {
-            result = 0;
+            return true;
         }
-        else
-        {
-            result = 1;
-        }
-        if ((byte) result == 0)
+        if (__native_vcclrit_reason != uint.MaxValue)
         {
             return true;
         }
-        int num2;
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            num2 = 0;
-        }
-        else
-        {
-            num2 = 1;
-        }
-        if ((byte) num2 != 0)
-        {
-            return true;
-        }
-        int num;
-        if ((byte) (__native_dllmain_reason == 1u ? 1 : 0) == 0 && (byte) (__native_dllmain_reason == 0u ? 1 : 0) == 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (byte) num != 0;
+        return __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
     }
 
     internal static unsafe int _NativeDllInitializationCallback(void* cookie)
     {
-        GC.KeepAlive((object) int.MaxValue);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsPrimaryInitializationRegion()
     {
-        int result;
-        if (pe() && !gb || pg() && !gd && (int) __native_startup_state == 0)
-        {
-            result = 1;
-        }
-        else
-        {
-            result = 0;
-        }
-        return (byte) result != 0;
+        return IsNativeDllMainReasonSet() && !__initialized_in_dllmain ||
+            IsNativeVcclritReasonSet() && !__initialized_in_vcclrit &&
+            __native_startup_state == __enative_startup_state.uninitialized;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsPrimaryTerminationRegion()
     {
-        return gc;
+        return __primary_termination_region;
     }
 
     internal static void ResetCurrentAppDomainProcessAttachFlag()
@@ -356,34 +303,34 @@ internal static partial class Module1
 
     internal static void ResetAppDomainProcessDetachFlag()
     {
-        __app_domain_detach_state = (Progress.State) 0;
+        __app_domain_detach_state = Progress.State.None;
     }
 
     internal static void ResetAppDomainProcessAttachFlag()
     {
-        __app_domain_attach_state = (Progress.State) 0;
+        __app_domain_attach_state = Progress.State.None;
     }
 
     internal static void ResetAppDomainUnloadState()
     {
-        __app_domain_unload_state = (Progress.State) 0;
+        __app_domain_unload_state = Progress.State.None;
     }
 
     internal static void ResetAppDomainInitState()
     {
-        __app_domain_init_state = (Progress.State) 0;
+        __app_domain_init_state = Progress.State.None;
     }
 
-    internal static unsafe void __DllMainCRTEntryAttemptingManagedProcessInit(LanguageSupport* A_0)
+    internal static unsafe void __DllMainCRTEntryAttemptingManagedProcessInit(LanguageSupport* languageSupport)
     {
-        RaiseModuleLoadException((g*) A_0, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        pj();
+        RaiseModuleLoadException((LanguageSupportListNode*) languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        InitializeDefaultAppDomain();
     }
 
     [DebuggerStepThrough]
-    internal static unsafe void __DllMainCRTEntryAttemptingRegisterAppDomainUnload(LanguageSupport* A_0)
+    internal static unsafe void __DllMainCRTEntryAttemptingRegisterAppDomainUnload(LanguageSupport* languageSupport)
     {
-        RaiseModuleLoadException((g*) A_0, "The C++ module failed to load during registration for the unload events.\n");
+        RaiseModuleLoadException((LanguageSupportListNode*) languageSupport, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(_ProcessDetachCallback));
     }
 
@@ -393,20 +340,20 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// The C runtime exit only runs when gm is set, and the startup state is reset with it so a
-    /// later load starts again from the beginning.
+    /// The C runtime exit only runs when __native_crt_initialized is set, and the startup state is
+    /// reset with it so a later load starts again from the beginning.
     /// </summary>
     internal static unsafe int _NativeDllCleanupCallback(void* cookie)
     {
         _exit_callback();
-        gb = false;
-        if (gm)
+        __initialized_in_dllmain = false;
+        if (__native_crt_initialized)
         {
             _cexit();
-            __native_startup_state = (__enative_startup_state) 0;
-            gm = false;
+            __native_startup_state = __enative_startup_state.uninitialized;
+            __native_crt_initialized = false;
         }
-        gd = false;
+        __initialized_in_vcclrit = false;
         return 0;
     }
 
@@ -420,11 +367,11 @@ internal static partial class Module1
     {
         if (__current_app_domain_process_attach_processed != 0 && Interlocked.Exchange(ref __current_app_domain_process_detach_processed, 1) == 0)
         {
-            bool lastAppDomainProcessDetach = Interlocked.Decrement(ref ge) == 0;
+            bool lastAppDomainProcessDetach = Interlocked.Decrement(ref __attached_app_domain_count) == 0;
             _app_exit_callback();
             if (lastAppDomainProcessDetach)
             {
-                qa();
+                TearDownProcess();
             }
         }
     }
@@ -434,15 +381,15 @@ internal static partial class Module1
     /// tears down the process state. Errors here are wrapped with the original exception.
     /// </summary>
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough]
-    internal static unsafe void __DllMainCRTEntryCatchException(LanguageSupport* A_0, Exception innerException)
+    internal static unsafe void __DllMainCRTEntryCatchException(LanguageSupport* languageSupport, Exception innerException)
     {
         try
         {
-            bool lastAppDomainProcessDetach = Interlocked.Decrement(ref ge) == 0;
+            bool lastAppDomainProcessDetach = Interlocked.Decrement(ref __attached_app_domain_count) == 0;
             __AppDomainDetachProcessCallback();
             if (lastAppDomainProcessDetach)
             {
-                qa();
+                TearDownProcess();
             }
         }
         catch (Exception ex)
@@ -461,53 +408,53 @@ internal static partial class Module1
     /// was taken.
     /// </summary>
     [DebuggerStepThrough, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal static unsafe void __DllMainCRTEntryAttemptingLanguageSupportInit(LanguageSupport* A_0)
+    internal static unsafe void __DllMainCRTEntryAttemptingLanguageSupportInit(LanguageSupport* languageSupport)
     {
-        bool flag = false;
+        bool attachCounted = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            RaiseModuleLoadException((g*) A_0, "The C++ module failed to load.\n");
+            RaiseModuleLoadException((LanguageSupportListNode*) languageSupport, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
             }
             finally
             {
-                Interlocked.Increment(ref ge);
-                flag = true;
+                Interlocked.Increment(ref __attached_app_domain_count);
+                attachCounted = true;
             }
-            px(A_0);
+            InitializeLanguageSupport(languageSupport);
         }
         catch (Exception ex)
         {
-            if (flag)
+            if (attachCounted)
             {
-                __DllMainCRTEntryCatchException(A_0, ex);
+                __DllMainCRTEntryCatchException(languageSupport, ex);
             }
             // The message text is whatever the most recent RaiseModuleLoadException stored, so
             // each stage names itself before running.
-            ThrowModuleLoadException(GetModuleLoadExceptionString((g*) A_0), ex);
+            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) languageSupport), ex);
         }
         catch
         {
-            if (flag)
+            if (attachCounted)
             {
-                __DllMainCRTEntryCatchException(A_0, null);
+                __DllMainCRTEntryCatchException(languageSupport, null);
             }
-            ThrowModuleLoadException(GetModuleLoadExceptionString((g*) A_0), (Exception) null);
+            ThrowModuleLoadException(GetModuleLoadExceptionString((LanguageSupportListNode*) languageSupport), null);
         }
     }
 
-    internal static unsafe LanguageSupport* _AssocCLitContext(LanguageSupport* A_0)
+    internal static unsafe LanguageSupport* _AssocCLitContext(LanguageSupport* languageSupport)
     {
-        _InitializeLanguageSupportListNode((g*) A_0);
-        return A_0;
+        _InitializeLanguageSupportListNode((LanguageSupportListNode*) languageSupport);
+        return languageSupport;
     }
 
-    internal static unsafe void PopLanguageSupport(LanguageSupport* A_0)
+    internal static unsafe void PopLanguageSupport(LanguageSupport* languageSupport)
     {
-        _CleanUpLanguageSupportListNode((g*) A_0);
+        _CleanUpLanguageSupportListNode((LanguageSupportListNode*) languageSupport);
     }
 
     /// <summary>
@@ -515,11 +462,11 @@ internal static partial class Module1
     /// later holds the current stage message.
     /// </summary>
     [DebuggerStepThrough]
-    internal static unsafe g* _InitializeLanguageSupportListNode(g* A_0)
+    internal static unsafe LanguageSupportListNode* _InitializeLanguageSupportListNode(LanguageSupportListNode* node)
     {
-        IntPtr handle = (IntPtr) GCHandle.Alloc((object) null);
-        *(int*) A_0 = (int) handle.ToPointer();
-        return A_0;
+        IntPtr handle = (IntPtr) GCHandle.Alloc(null);
+        *(int*) node = (int) handle.ToPointer();
+        return node;
     }
 
     /// <summary>
@@ -527,34 +474,34 @@ internal static partial class Module1
     /// after this.
     /// </summary>
     [DebuggerStepThrough]
-    internal static unsafe void _CleanUpLanguageSupportListNode(g* A_0)
+    internal static unsafe void _CleanUpLanguageSupportListNode(LanguageSupportListNode* node)
     {
-        IntPtr ptr = new IntPtr(*(int*) A_0);
-        GCHandle local1 = (GCHandle) ptr;
-        local1.Free();
-        *(int*) A_0 = 0;
+        IntPtr ptr = new IntPtr(*(int*) node);
+        GCHandle handle = (GCHandle) ptr;
+        handle.Free();
+        *(int*) node = 0;
     }
 
     [DebuggerStepThrough]
-    internal static unsafe g* RaiseModuleLoadException(g* A_0, string error)
+    internal static unsafe LanguageSupportListNode* RaiseModuleLoadException(LanguageSupportListNode* node, string error)
     {
-        IntPtr ptr = new IntPtr(*(int*) A_0);
-        GCHandle local1 = (GCHandle) ptr;
-        local1.Target = error;
-        return A_0;
+        IntPtr ptr = new IntPtr(*(int*) node);
+        GCHandle handle = (GCHandle) ptr;
+        handle.Target = error;
+        return node;
     }
 
-    internal static unsafe string GetModuleLoadExceptionString(g* A_0)
+    internal static unsafe string GetModuleLoadExceptionString(LanguageSupportListNode* node)
     {
-        IntPtr ptr = new IntPtr(*(int*) A_0);
-        GCHandle local1 = (GCHandle) ptr;
-        return (string) local1.Target;
+        IntPtr ptr = new IntPtr(*(int*) node);
+        GCHandle handle = (GCHandle) ptr;
+        return (string) handle.Target;
     }
 
     [SpecialName]
-    internal static unsafe _Container_base_aux* _Orphan_all_instrumented(_Container_base_aux* A_0, _Container_base_aux* _OArg)
+    internal static unsafe _Container_base_aux* _Orphan_all_instrumented(_Container_base_aux* container, _Container_base_aux* _OArg)
     {
-        return A_0;
+        return container;
     }
 
     /// <summary>
@@ -563,14 +510,12 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe sbyte* LogicErrorWhat(logic_error* error)
     {
-        sbyte* text = StringCStr((ad*) ((nint) error + 12));
-        return text;
+        return StringCStr((basic_string*) ((nint) error + 12));
     }
 
     internal static unsafe sbyte* RuntimeErrorWhat(runtime_error* error)
     {
-        sbyte* text = StringCStr((ad*) ((nint) error + 12));
-        return text;
+        return StringCStr((basic_string*) ((nint) error + 12));
     }
 
     /// <summary>
@@ -612,12 +557,12 @@ internal static partial class Module1
                 LockitConstruct(lockId);
                 locked = true;
             }
-            while (ik != null)
+            while (__facet_list_head != null)
             {
-                _Fac_node* node = ik;
+                _Fac_node* node = __facet_list_head;
                 // The first word of each node links to the next one, so the next pointer is read
                 // before the node is freed.
-                ik = (_Fac_node*) (*(int*) ik);
+                __facet_list_head = (_Fac_node*) (*(int*) __facet_list_head);
                 FacNodeDelete(node, 1u);
             }
         }
@@ -632,12 +577,12 @@ internal static partial class Module1
 
     internal static unsafe void* FacNodeDelete(_Fac_node* node, uint flags)
     {
-        rd(node);
+        FacNodeDestruct(node);
         if ((flags & 1u) != 0u)
         {
-            delete((void*) node);
+            delete(node);
         }
-        return (void*) node;
+        return node;
     }
 
     /// <summary>
@@ -646,7 +591,7 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe void FacetRegister(locale.facet* facet)
     {
-        if (ik == null)
+        if (__facet_list_head == null)
         {
             _AtModuleExit_m(&_Fac_tidy_m);
         }
@@ -659,7 +604,7 @@ internal static partial class Module1
         {
             if (node != null)
             {
-                *(int*) node = (int) ik;
+                *(int*) node = (int) __facet_list_head;
                 *(int*) ((nint) node + 4) = (int) facet;
                 result = node;
             }
@@ -673,16 +618,16 @@ internal static partial class Module1
         {
             if (!constructed)
             {
-                delete((void*) node);
+                delete(node);
             }
         }
-        ik = result;
+        __facet_list_head = result;
     }
 
     [SpecialName]
-    internal static unsafe ay* AssignIdentity(ay* A_0, ay* other)
+    internal static unsafe ay* AssignIdentity(ay* target, ay* other)
     {
-        return A_0;
+        return target;
     }
 
     /// <summary>
@@ -703,23 +648,14 @@ internal static partial class Module1
     internal static unsafe void SetLockObject(object value)
     {
         __lock_handle = null;
-        rk(value);
+        StoreLockObject(value);
     }
 
     [DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        int result;
-        if (rl() == null)
-        {
-            result = 0;
-        }
-        else
-        {
-            result = 1;
-        }
-        return (byte) result != 0;
+        return GetLockObject() != null;
     }
 
     /// <summary>
@@ -733,7 +669,7 @@ internal static partial class Module1
         {
             object lockObject = new object();
             __lock_handle = null;
-            rk(lockObject);
+            StoreLockObject(lockObject);
             __lock_ref_count = 0;
         }
         __lock_ref_count = __lock_ref_count + 1;
@@ -749,20 +685,20 @@ internal static partial class Module1
         __lock_ref_count = __lock_ref_count - 1;
         if (__lock_ref_count == 0)
         {
-            rm();
+            FreeLockObject();
         }
     }
 
     [DebuggerStepThrough]
     internal static void EnterLock()
     {
-        Monitor.Enter(rl());
+        Monitor.Enter(GetLockObject());
     }
 
     [DebuggerStepThrough]
     internal static void ExitLock()
     {
-        Monitor.Exit(rl());
+        Monitor.Exit(GetLockObject());
     }
 
     /// <summary>
@@ -776,7 +712,7 @@ internal static partial class Module1
         bool entered = false;
         if (IsLockInitialized())
         {
-            Monitor.Enter(rl());
+            Monitor.Enter(GetLockObject());
             entered = true;
         }
         return entered;
@@ -789,7 +725,7 @@ internal static partial class Module1
         bool exited = false;
         if (IsLockInitialized())
         {
-            Monitor.Exit(rl());
+            Monitor.Exit(GetLockObject());
             exited = true;
         }
         return exited;
@@ -812,7 +748,7 @@ internal static partial class Module1
         __lock_ref_count = __lock_ref_count - 1;
         if (__lock_ref_count == 0)
         {
-            rm();
+            FreeLockObject();
         }
     }
 
@@ -824,14 +760,13 @@ internal static partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool expected = true;
         int result = 0;
-        if (InitializeLock() == expected)
+        if (InitializeLock())
         {
             IntPtr buffer = Marshal.AllocHGlobal(128);
-            jz = (delegate*<void>*) _encode_pointer(buffer.ToPointer());
-            ka = jz;
-            jy = 32u;
+            __onexitbegin_m = (delegate*<void>*) _encode_pointer(buffer.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size_m = 32u;
             result = 1;
         }
         return result;
@@ -844,8 +779,7 @@ internal static partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool expected = true;
-        if (InitializeLock() == expected)
+        if (InitializeLock())
         {
             IntPtr buffer = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*) _encode_pointer(buffer.ToPointer());
@@ -858,7 +792,7 @@ internal static partial class Module1
     [DebuggerStepThrough]
     internal static ModuleHandle GetModuleHandle()
     {
-        return typeof(d.ThisModule).Module.ModuleHandle;
+        return typeof(ThisModule).Module.ModuleHandle;
     }
 
     /// <summary>
@@ -881,12 +815,12 @@ internal static partial class Module1
 
     internal static unsafe void FrameworkObserverOperationChanged(CFrameworkObserver* observer, eCurrentOperation* operation)
     {
-        rz(operation);
+        FireOperationStarted(operation);
     }
 
     internal static unsafe void FrameworkObserverOperationEnded(CFrameworkObserver* observer)
     {
-        sa();
+        FireOperationEnded();
     }
 
     /// <summary>
@@ -895,15 +829,13 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe void ElementObserverUndoStackChanged(CElementObserver* observer)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnChangeUndoStack();
     }
 
     internal static unsafe void ElementObserverRedoStackChanged(CElementObserver* observer)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnChangeRedoStack();
     }
 
@@ -914,56 +846,51 @@ internal static partial class Module1
 
     internal static unsafe void ToothObserverUndoStackChanged(CToothObserver* observer)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnChangeUndoStack();
     }
 
     internal static unsafe void ToothObserverRedoStackChanged(CToothObserver* observer)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnChangeRedoStack();
     }
 
     internal static unsafe void ToothObserverPartitionLocked(CToothObserver* observer, int nToothNum)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnPartitionSetLocked(nToothNum);
     }
 
     internal static unsafe void ToothObserverPartitionUnlocked(CToothObserver* observer, int nToothNum)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.FireOnPartitionSetUnLocked(nToothNum);
     }
 
     internal static unsafe void ToothObserverOperationChanged(CToothObserver* observer, eCurrentOperation* operation)
     {
-        rz(operation);
+        FireOperationStarted(operation);
     }
 
     internal static unsafe void ToothObserverOperationEnded(CToothObserver* observer)
     {
-        sa();
+        FireOperationEnded();
     }
 
     internal static unsafe void ElementObserverOperationChanged(CElementObserver* observer, eCurrentOperation* operation)
     {
-        rz(operation);
+        FireOperationStarted(operation);
     }
 
     internal static unsafe void ElementObserverOperationEnded(CElementObserver* observer)
     {
-        sa();
+        FireOperationEnded();
     }
 
     internal static unsafe void ElementObserverMarginChanged(CElementObserver* observer, int nToothNum)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         cad.RegenerateMarginLines(nToothNum);
     }
 
@@ -973,8 +900,7 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe void ElementObserverToolCompensationChanged(CElementObserver* observer, int nToothNum, [MarshalAs(UnmanagedType.U1)] bool bIsToolCompensationOn)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         if (cad != null)
         {
             cad.FireOnToolCompensationStateChanged(nToothNum, bIsToolCompensationOn);
@@ -983,8 +909,7 @@ internal static partial class Module1
 
     internal static unsafe void ElementObserverEmergenceProfileChanged(CElementObserver* observer, int nToothNum, [MarshalAs(UnmanagedType.U1)] bool bIsActive)
     {
-        CInciseCAD cad = null;
-        cad = (CInciseCAD) (object) InciseCAD.InciseCADInterface();
+        CInciseCAD cad = (CInciseCAD) InciseCAD.InciseCADInterface();
         if (cad != null)
         {
             cad.FireOnEmergenceProfRadStateStateChanged(nToothNum, bIsActive);
@@ -996,40 +921,19 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe string AllocString(sbyte* pBuffer)
     {
-        string text = new string(pBuffer);
-        return text;
+        return new string(pBuffer);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreEqual(eDentalFrameworkType* left, eDentalFrameworkType* right)
     {
-        int equal;
-        if (*(int*) left == *(int*) right)
-        {
-            equal = 1;
-        }
-        else
-        {
-            equal = 0;
-        }
-        bool result = equal != 0;
-        return result;
+        return *(int*) left == *(int*) right;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreEqual(eElementType* left, eElementType* right)
     {
-        int equal;
-        if (*(int*) left == *(int*) right)
-        {
-            equal = 1;
-        }
-        else
-        {
-            equal = 0;
-        }
-        bool result = equal != 0;
-        return result;
+        return *(int*) left == *(int*) right;
     }
 
     /// <summary>
@@ -1058,31 +962,28 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool GetPreparationState(CPreparation* preparation)
     {
-        bool state = *(byte*) ((nint) preparation + 4196) != 0;
-        return state;
+        return *(byte*) ((nint) preparation + 4196) != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool GetWaxAbutmentPrepState(CCustomWaxAbutmentPrep* preparation)
     {
-        bool state = *(byte*) ((nint) preparation + 4196) != 0;
-        return state;
+        return *(byte*) ((nint) preparation + 4196) != 0;
     }
 
-    internal static void ThrowException(eExceptionReason ex)
+    internal static void ThrowException(eExceptionReason reason)
     {
-        uc(ex);
-        ud();
+        RecordExceptionReason(reason);
+        ThrowRecordedException();
     }
 
     /// <summary>
     /// The destination is treated as a 2048-byte buffer; strcpy_s returns nonzero when the source
     /// does not fit.
     /// </summary>
-    internal static unsafe int CopyString(c.cv* _Dest, sbyte* _Source)
+    internal static unsafe int CopyString(CharBuffer* _Dest, sbyte* _Source)
     {
-        int result = strcpy_s((sbyte*) _Dest, 2048u, _Source);
-        return result;
+        return strcpy_s((sbyte*) _Dest, 2048u, _Source);
     }
 
     /// <summary>
@@ -1105,24 +1006,13 @@ internal static partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsWaxSurfaceName(string s)
     {
-        bool result = s.Contains("gen_wax_surface_");
-        return result;
+        return s.Contains("gen_wax_surface_");
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreEqual(eXception* left, eXception* right)
     {
-        int equal;
-        if (*(int*) left == *(int*) right)
-        {
-            equal = 1;
-        }
-        else
-        {
-            equal = 0;
-        }
-        bool result = equal != 0;
-        return result;
+        return *(int*) left == *(int*) right;
     }
 
     /// <summary>
@@ -1143,12 +1033,8 @@ internal static partial class Module1
     /// </summary>
     internal static string GetDirectoryPath(string strFullPathWithFile)
     {
-        string directory = null;
-        string result;
         int slash = strFullPathWithFile.LastIndexOf('\\');
-        directory = strFullPathWithFile.Substring(0, slash + 1);
-        result = directory;
-        return result;
+        return strFullPathWithFile.Substring(0, slash + 1);
     }
 
     /// <summary>
@@ -1180,18 +1066,9 @@ internal static partial class Module1
             {
                 DateTime currWriteTime = File.GetLastWriteTime(strCurrFilePath);
                 DateTime deciWriteTime = File.GetLastWriteTime(strDeciFilePath);
-                int newer;
                 // The cache counts as current only if strictly newer; equal write times count as
                 // stale and cause deletion.
-                if (currWriteTime.CompareTo(deciWriteTime) < 0)
-                {
-                    newer = 1;
-                }
-                else
-                {
-                    newer = 0;
-                }
-                isCurrent = newer != 0;
+                isCurrent = currWriteTime.CompareTo(deciWriteTime) < 0;
                 if (!isCurrent)
                 {
                     // A stale cache is removed so the caller will rebuild it rather than load
