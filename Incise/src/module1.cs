@@ -732,7 +732,7 @@ internal unsafe partial class Module1
 	internal static unsafe bool IsInDllMain()
 	{
 		bool result;
-		if (__native_dllmain_reason == unchecked((uint)((int)(-1))))
+		if (__native_dllmain_reason == uint.MaxValue)
 		{
 			result = false;
 		}
@@ -759,7 +759,7 @@ internal unsafe partial class Module1
 	internal static unsafe bool IsInVcclrit()
 	{
 		bool result;
-		if (__native_vcclrit_reason == unchecked((uint)((int)(-1))))
+		if (__native_vcclrit_reason == uint.MaxValue)
 		{
 			result = false;
 		}
@@ -806,7 +806,7 @@ internal unsafe partial class Module1
 		{
 			result = 0;
 		}
-		return unchecked((byte)result) != 0;
+		return result != 0;
 	}
 	
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -908,9 +908,9 @@ internal unsafe partial class Module1
 			{
 				// The decrement result is captured before the callback, so jr runs only for the
 				// domain that drops dk to zero.
-				bool flag = Interlocked.Decrement(ref dk) == 0;
+				bool lastDomain = Interlocked.Decrement(ref dk) == 0;
 				_app_exit_callback();
-				if (flag)
+				if (lastDomain)
 				{
 					jr();
 				}
@@ -928,16 +928,16 @@ internal unsafe partial class Module1
 	{
 		try
 		{
-			bool flag = Interlocked.Decrement(ref dk) == 0;
+			bool lastDomain = Interlocked.Decrement(ref dk) == 0;
 			CallAppExitCallback();
-			if (flag)
+			if (lastDomain)
 			{
 				jr();
 			}
 		}
-		catch (Exception expr_0E)
+		catch (Exception exception)
 		{
-			ThrowCleanupException(innerException, expr_0E);
+			ThrowCleanupException(innerException, exception);
 		}
 		catch
 		{
@@ -947,14 +947,14 @@ internal unsafe partial class Module1
 	
 	/// <summary>
 	/// The increment of dk runs in a finally inside a constrained region, so a thread abort cannot
-	/// land between the increment and setting flag. flag then tells the catch blocks whether dk
+	/// land between the increment and setting incremented, which then tells the catch blocks whether dk
 	/// must be undone by CleanupAfterFailure.
 	/// </summary>
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
 	internal unsafe static void Initialize(LanguageSupport* managedHandle)
 	{
-		bool flag = false;
+		bool incremented = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
@@ -968,27 +968,27 @@ internal unsafe partial class Module1
 			finally
 			{
 				Interlocked.Increment(ref dk);
-				flag = true;
+				incremented = true;
 			}
 			jo(managedHandle);
 		}
-		catch (Exception expr_0A)
+		catch (Exception exception)
 		{
-			if (flag)
+			if (incremented)
 			{
-				CleanupAfterFailure(managedHandle, expr_0A);
+				CleanupAfterFailure(managedHandle, exception);
 			}
 			// Cleanup runs before the load exception is thrown, so the counter is restored even
 			// though this call does not return normally.
-			ThrowModuleLoadException(GetHandleMessage((_LanguageSupportHandle*)managedHandle), expr_0A);
+			ThrowModuleLoadException(GetHandleMessage((_LanguageSupportHandle*)managedHandle), exception);
 		}
 		catch
 		{
-			if (flag)
+			if (incremented)
 			{
 				CleanupAfterFailure(managedHandle, null);
 			}
-			ThrowModuleLoadException(GetHandleMessage((_LanguageSupportHandle*)managedHandle), (Exception)null);
+			ThrowModuleLoadException(GetHandleMessage((_LanguageSupportHandle*)managedHandle), null);
 		}
 	}
 	
@@ -1176,12 +1176,11 @@ internal unsafe partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
 	{
-		bool flag = true;
 		int result = 0;
-		if (AddLockReferenceAndCheck() == flag)
+		if (AddLockReferenceAndCheck())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			dy = (void*)_encode_pointer((void*)intPtr);
+			dy = _encode_pointer((void*)intPtr);
 			dz = dy;
 			dx = 32u;
 			result = 1;
@@ -1196,11 +1195,10 @@ internal unsafe partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool flag = true;
-		if (AddLockReferenceAndCheck() == flag)
+		if (AddLockReferenceAndCheck())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			__onexitbegin_app_domain = (void*)_encode_pointer((void*)intPtr);
+			__onexitbegin_app_domain = _encode_pointer((void*)intPtr);
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32u;
 		}
@@ -1303,10 +1301,10 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void DestroyRbfPPAdjacency(CRBFPPAdjacency* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
+			Module1.delete((void*)buffer);
 			*(int*)((void*)thisPtr) = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1324,10 +1322,10 @@ internal unsafe partial class Module1
 	
 	internal unsafe static void DestroyRbfPTAdjacency(CRBFPTAdjacency* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
+			Module1.delete((void*)buffer);
 			*(int*)((void*)thisPtr) = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1345,10 +1343,10 @@ internal unsafe partial class Module1
 	
 	internal unsafe static void DestroyRbfVertStatusSet(CRBFVertStatusSet* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
+			Module1.delete((void*)buffer);
 			*(int*)((void*)thisPtr) = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1356,14 +1354,14 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// Deleting-destructor convention: the destructor always runs, and bit 0 of param1 also frees
+	/// Deleting-destructor convention: the destructor always runs, and bit 0 of flags also frees
 	/// the object's memory. Passing 0 destroys it in place, for objects the caller does not own the
 	/// storage of.
 	/// </summary>
-	internal unsafe static void* DeleteScannerObserverConv(CScannerObserverConv* thisPtr, uint param1)
+	internal unsafe static void* DeleteScannerObserverConv(CScannerObserverConv* thisPtr, uint flags)
 	{
 		Module1.qq(thisPtr);
-		if ((param1 & 1u) != 0u)
+		if ((flags & 1u) != 0u)
 		{
 			Module1.delete((void*)thisPtr);
 		}
@@ -1510,10 +1508,10 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void NormalizeVector(n* thisPtr)
 	{
-		float value = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
-		*(float*)((void*)thisPtr) = (float)((double)(*(float*)thisPtr) / (double)value);
-		*(float*)((byte*)thisPtr + 4) = (float)((double)(*(float*)((byte*)thisPtr + 4)) / (double)value);
-		*(float*)((byte*)thisPtr + 8) = (float)((double)(*(float*)((byte*)thisPtr + 8)) / (double)value);
+		float length = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
+		*(float*)((void*)thisPtr) = (float)((double)(*(float*)thisPtr) / (double)length);
+		*(float*)((byte*)thisPtr + 4) = (float)((double)(*(float*)((byte*)thisPtr + 4)) / (double)length);
+		*(float*)((byte*)thisPtr + 8) = (float)((double)(*(float*)((byte*)thisPtr + 8)) / (double)length);
 	}
 	
 	/// <summary>
@@ -1559,9 +1557,9 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void RemovePointAt(l* thisPtr, uint Index)
 	{
-		int num = *(int*)thisPtr + (int)Index * 12;
+		int element = *(int*)thisPtr + (int)Index * 12;
 		// memmove is used because the source and destination ranges overlap.
-		memmove((void*)num, (void*)(num + 12), ((uint)(*(int*)((byte*)thisPtr + 12)) - Index - 1u) * 12u);
+		memmove((void*)element, (void*)(element + 12), ((uint)(*(int*)((byte*)thisPtr + 12)) - Index - 1u) * 12u);
 		*(int*)((byte*)thisPtr + 12) += -1;
 	}
 	
@@ -1588,20 +1586,20 @@ internal unsafe partial class Module1
 		*(int*)((byte*)thisPtr + 12) = 0;
 		if (ListSize > 0u)
 		{
-			uint num;
+			uint byteCount;
 			// 1073741823 is the largest count whose 4-byte size still fits in a uint: 1073741823 *
 			// 4 = 4294967292. One more element would wrap the product to a tiny size. Clamping to
 			// uint.MaxValue asks @new for an allocation it cannot satisfy instead of handing back
 			// an undersized buffer.
 			if (ListSize <= 1073741823u)
 			{
-				num = ListSize * 4u;
+				byteCount = ListSize * 4u;
 			}
 			else
 			{
-				num = uint.MaxValue;
+				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(num);
+			*(int*)((void*)thisPtr) = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
@@ -1612,10 +1610,10 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void DestroyList(r* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
+			Module1.delete((void*)buffer);
 			*(int*)((void*)thisPtr) = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1644,26 +1642,26 @@ internal unsafe partial class Module1
 		*(int*)((byte*)thisPtr + 12) = 0;
 		if (ListSize > 0u)
 		{
-			uint num;
+			uint byteCount;
 			if (ListSize <= 1073741823u)
 			{
-				num = ListSize * 4u;
+				byteCount = ListSize * 4u;
 			}
 			else
 			{
-				num = uint.MaxValue;
+				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(num);
+			*(int*)((void*)thisPtr) = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(v* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
+			Module1.delete((void*)buffer);
 			*(int*)((void*)thisPtr) = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1681,26 +1679,26 @@ internal unsafe partial class Module1
 		*(int*)((byte*)thisPtr + 12) = 0;
 		if (ListSize > 0u)
 		{
-			uint num;
+			uint byteCount;
 			if (ListSize <= 1073741823u)
 			{
-				num = ListSize * 4u;
+				byteCount = ListSize * 4u;
 			}
 			else
 			{
-				num = uint.MaxValue;
+				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(num);
+			*(int*)((void*)thisPtr) = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(w* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
+			Module1.delete((void*)buffer);
 			*(int*)((void*)thisPtr) = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1727,12 +1725,12 @@ internal unsafe partial class Module1
 		return thisPtr;
 	}
 	
-	internal unsafe static bi* ConstructDoubleVector(bi* vertex)
+	internal unsafe static bi* ConstructDoubleVector(bi* thisPtr)
 	{
-		*(double*)((void*)vertex) = 0.0;
-		*(double*)((byte*)vertex + 8) = 0.0;
-		*(double*)((byte*)vertex + 16) = 0.0;
-		return vertex;
+		*(double*)((void*)thisPtr) = 0.0;
+		*(double*)((byte*)thisPtr + 8) = 0.0;
+		*(double*)((byte*)thisPtr + 16) = 0.0;
+		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyDoubleVector(bi* thisPtr)
@@ -1795,11 +1793,11 @@ internal unsafe partial class Module1
 	{
 		// The y and z results are held in locals before x is written. This keeps the values
 		// correct even when result and that point to the same vector.
-		float value = (float)((double)(*(float*)((byte*)left + 24)) * (double)(*(float*)that) + (double)(*(float*)((byte*)left + 28)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 32)) * (double)(*(float*)((byte*)that + 8)));
-		float value2 = (float)((double)(*(float*)((byte*)left + 12)) * (double)(*(float*)that) + (double)(*(float*)((byte*)left + 16)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 20)) * (double)(*(float*)((byte*)that + 8)));
+		float z = (float)((double)(*(float*)((byte*)left + 24)) * (double)(*(float*)that) + (double)(*(float*)((byte*)left + 28)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 32)) * (double)(*(float*)((byte*)that + 8)));
+		float y = (float)((double)(*(float*)((byte*)left + 12)) * (double)(*(float*)that) + (double)(*(float*)((byte*)left + 16)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 20)) * (double)(*(float*)((byte*)that + 8)));
 		*(float*)result = (float)((double)(*(float*)((byte*)left + 4)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)that) * (double)(*(float*)left) + (double)(*(float*)((byte*)left + 8)) * (double)(*(float*)((byte*)that + 8)));
-		*(float*)((byte*)result + 4) = value2;
-		*(float*)((byte*)result + 8) = value;
+		*(float*)((byte*)result + 4) = y;
+		*(float*)((byte*)result + 8) = z;
 		return result;
 	}
 	
@@ -1815,26 +1813,26 @@ internal unsafe partial class Module1
 		*(int*)((byte*)thisPtr + 12) = 0;
 		if (ListSize > 0u)
 		{
-			uint num;
+			uint byteCount;
 			if (ListSize <= 1073741823u)
 			{
-				num = ListSize * 4u;
+				byteCount = ListSize * 4u;
 			}
 			else
 			{
-				num = uint.MaxValue;
+				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(num);
+			*(int*)((void*)thisPtr) = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(al* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
+			Module1.delete((void*)buffer);
 			*(int*)((void*)thisPtr) = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1853,12 +1851,12 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(al* thisPtr, bool* DeleteMemory)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
-				Module1.delete((void*)num);
+				Module1.delete((void*)buffer);
 				*(int*)((void*)thisPtr) = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
@@ -1873,12 +1871,12 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static ca* ConstructPointNormal(ca* thisPtr, float* X, float* Y, float* Z, float* I, float* J, float* K)
 	{
-		*(float*)((void*)thisPtr) = *(float*)I;
-		*(float*)((byte*)thisPtr + 4) = *(float*)J;
-		*(float*)((byte*)thisPtr + 8) = *(float*)K;
-		*(float*)((byte*)thisPtr + 12) = *(float*)X;
-		*(float*)((byte*)thisPtr + 12 + 4) = *(float*)Y;
-		*(float*)((byte*)thisPtr + 12 + 8) = *(float*)Z;
+		*(float*)((void*)thisPtr) = *I;
+		*(float*)((byte*)thisPtr + 4) = *J;
+		*(float*)((byte*)thisPtr + 8) = *K;
+		*(float*)((byte*)thisPtr + 12) = *X;
+		*(float*)((byte*)thisPtr + 12 + 4) = *Y;
+		*(float*)((byte*)thisPtr + 12 + 8) = *Z;
 		Module1.NormalizeVector((n*)thisPtr);
 		return thisPtr;
 	}
@@ -1927,12 +1925,12 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(r* thisPtr, bool* DeleteMemory)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
-				Module1.delete((void*)num);
+				Module1.delete((void*)buffer);
 				*(int*)((void*)thisPtr) = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
@@ -1945,12 +1943,12 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(v* thisPtr, bool* DeleteMemory)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
-				Module1.delete((void*)num);
+				Module1.delete((void*)buffer);
 				*(int*)((void*)thisPtr) = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
@@ -1963,12 +1961,12 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(w* thisPtr, bool* DeleteMemory)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
-				Module1.delete((void*)num);
+				Module1.delete((void*)buffer);
 				*(int*)((void*)thisPtr) = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
@@ -2036,10 +2034,10 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void NormalizeDoubleVector(bi* thisPtr)
 	{
-		double value = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
-		*(double*)((void*)thisPtr) = *(double*)thisPtr / value;
-		*(double*)((byte*)thisPtr + 8) = *(double*)((byte*)thisPtr + 8) / value;
-		*(double*)((byte*)thisPtr + 16) = *(double*)((byte*)thisPtr + 16) / value;
+		double length = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
+		*(double*)((void*)thisPtr) = *(double*)thisPtr / length;
+		*(double*)((byte*)thisPtr + 8) = *(double*)((byte*)thisPtr + 8) / length;
+		*(double*)((byte*)thisPtr + 16) = *(double*)((byte*)thisPtr + 16) / length;
 	}
 	
 	/// <summary>
@@ -2061,9 +2059,9 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool FloatsEqual(float* Value1, float* Value2, float* Tol)
 	{
-		float num = (float)((double)(*Value1) - (double)(*Value2));
+		float difference = (float)((double)(*Value1) - (double)(*Value2));
 		bool result;
-		if ((double)num <= (double)(*Tol) && num >= 0f - *Tol)
+		if ((double)difference <= (double)(*Tol) && difference >= 0f - *Tol)
 		{
 			result = true;
 		}
@@ -2079,12 +2077,12 @@ internal unsafe partial class Module1
 		return (uint)(*(int*)((byte*)thisPtr + 12));
 	}
 	
-	internal unsafe static bx* ConstructDoublePoint(bx* vertex)
+	internal unsafe static bx* ConstructDoublePoint(bx* thisPtr)
 	{
-		*(double*)((void*)vertex) = 0.0;
-		*(double*)((byte*)vertex + 8) = 0.0;
-		*(double*)((byte*)vertex + 16) = 0.0;
-		return vertex;
+		*(double*)((void*)thisPtr) = 0.0;
+		*(double*)((byte*)thisPtr + 8) = 0.0;
+		*(double*)((byte*)thisPtr + 16) = 0.0;
+		return thisPtr;
 	}
 	
 	/// <summary>
@@ -2110,9 +2108,9 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool DoublesEqual(double* Value1, double* Value2, double* Tol)
 	{
-		double num = *Value1 - *Value2;
+		double difference = *Value1 - *Value2;
 		bool result;
-		if (num <= *Tol && num >= 0.0 - *Tol)
+		if (difference <= *Tol && difference >= 0.0 - *Tol)
 		{
 			result = true;
 		}
@@ -2129,11 +2127,11 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static bi* MultiplyDoubleMatrixVector(bh* left, bi* result, bi* that)
 	{
-		double value = *(double*)((byte*)left + 56) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 48) * *(double*)that + *(double*)((byte*)left + 64) * *(double*)((byte*)that + 16);
-		double value2 = *(double*)((byte*)left + 32) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 24) * *(double*)that + *(double*)((byte*)left + 40) * *(double*)((byte*)that + 16);
+		double z = *(double*)((byte*)left + 56) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 48) * *(double*)that + *(double*)((byte*)left + 64) * *(double*)((byte*)that + 16);
+		double y = *(double*)((byte*)left + 32) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 24) * *(double*)that + *(double*)((byte*)left + 40) * *(double*)((byte*)that + 16);
 		*(double*)result = *(double*)((byte*)left + 8) * *(double*)((byte*)that + 8) + *(double*)that * *(double*)left + *(double*)((byte*)left + 16) * *(double*)((byte*)that + 16);
-		*(double*)((byte*)result + 8) = value2;
-		*(double*)((byte*)result + 16) = value;
+		*(double*)((byte*)result + 8) = y;
+		*(double*)((byte*)result + 16) = z;
 		return result;
 	}
 	
@@ -2214,18 +2212,18 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static double Hypotenuse(double* A, double* B)
 	{
-		double num = Math.Abs(*A);
-		double num2 = Math.Abs(*B);
+		double absA = Math.Abs(*A);
+		double absB = Math.Abs(*B);
 		double result = 0.0;
-		if (num > num2)
+		if (absA > absB)
 		{
-			double num3 = num2 / num;
-			result = Math.Sqrt(num3 * num3 + 1.0) * num;
+			double ratio = absB / absA;
+			result = Math.Sqrt(ratio * ratio + 1.0) * absA;
 		}
-		else if (num2 != 0.0)
+		else if (absB != 0.0)
 		{
-			double num3 = num / num2;
-			result = Math.Sqrt(num3 * num3 + 1.0) * num2;
+			double ratio = absA / absB;
+			result = Math.Sqrt(ratio * ratio + 1.0) * absB;
 		}
 		return result;
 	}
@@ -2328,10 +2326,10 @@ internal unsafe partial class Module1
 	}
 	
 	[DebuggerStepThrough]
-	internal unsafe static DotNetScannerObserverWrapper* SetScannerObserver(DotNetScannerObserverWrapper* thisPtr, IScannerControllerObserver messageString)
+	internal unsafe static DotNetScannerObserverWrapper* SetScannerObserver(DotNetScannerObserverWrapper* thisPtr, IScannerControllerObserver observer)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)thisPtr);
-		gCHandle.Target = messageString;
+		gCHandle.Target = observer;
 		return thisPtr;
 	}
 	
@@ -2342,13 +2340,13 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// Same convention as DeleteScannerObserverConv: bit 0 of param1 decides whether the storage is
+	/// Same convention as DeleteScannerObserverConv: bit 0 of flags decides whether the storage is
 	/// freed after destruction.
 	/// </summary>
-	internal unsafe static void* DeleteStylusDetails(CStylusDetails* thisPtr, uint param1)
+	internal unsafe static void* DeleteStylusDetails(CStylusDetails* thisPtr, uint flags)
 	{
 		Module1.DestroyStylusDetails(thisPtr);
-		if ((param1 & 1u) != 0u)
+		if ((flags & 1u) != 0u)
 		{
 			Module1.delete((void*)thisPtr);
 		}
@@ -2393,10 +2391,10 @@ internal unsafe partial class Module1
 	}
 	
 	[DebuggerStepThrough]
-	internal unsafe static DotNetSurfacingObserverWrapper* SetSurfacingObserver(DotNetSurfacingObserverWrapper* thisPtr, ISurfacingObserver messageString)
+	internal unsafe static DotNetSurfacingObserverWrapper* SetSurfacingObserver(DotNetSurfacingObserverWrapper* thisPtr, ISurfacingObserver observer)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)thisPtr);
-		gCHandle.Target = messageString;
+		gCHandle.Target = observer;
 		return thisPtr;
 	}
 	
