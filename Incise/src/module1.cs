@@ -812,7 +812,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsDefaultDomainReady()
 	{
-		return di;
+		return defaultDomainReady;
 	}
 	
 	internal static void ResetInitialized()
@@ -907,8 +907,8 @@ internal unsafe partial class Module1
 			if (Interlocked.Exchange(ref unloadStarted, 1) == 0)
 			{
 				// The decrement result is captured before the callback, so jr runs only for the
-				// domain that drops dk to zero.
-				bool lastDomain = Interlocked.Decrement(ref dk) == 0;
+				// domain that drops domainCount to zero.
+				bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 				_app_exit_callback();
 				if (lastDomain)
 				{
@@ -919,7 +919,7 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// Undoes the dk increment from Initialize, and when it was the last reference also runs jr.
+	/// Undoes the domainCount increment from Initialize, and when it was the last reference also runs jr.
 	/// Any exception here is reported together with the original failure instead of replacing it.
 	/// </summary>
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -928,7 +928,7 @@ internal unsafe partial class Module1
 	{
 		try
 		{
-			bool lastDomain = Interlocked.Decrement(ref dk) == 0;
+			bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 			CallAppExitCallback();
 			if (lastDomain)
 			{
@@ -946,8 +946,8 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// The increment of dk runs in a finally inside a constrained region, so a thread abort cannot
-	/// land between the increment and setting incremented, which then tells the catch blocks whether dk
+	/// The increment of domainCount runs in a finally inside a constrained region, so a thread abort cannot
+	/// land between the increment and setting incremented, which then tells the catch blocks whether domainCount
 	/// must be undone by CleanupAfterFailure.
 	/// </summary>
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -967,7 +967,7 @@ internal unsafe partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref dk);
+				Interlocked.Increment(ref domainCount);
 				incremented = true;
 			}
 			jo(managedHandle);
@@ -1180,9 +1180,9 @@ internal unsafe partial class Module1
 		if (AddLockReferenceAndCheck())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			dy = _encode_pointer((void*)intPtr);
-			dz = dy;
-			dx = 32u;
+			__onexitbegin_m = _encode_pointer((void*)intPtr);
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size_m = 32u;
 			result = 1;
 		}
 		return result;

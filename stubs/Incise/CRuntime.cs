@@ -16,14 +16,14 @@ internal unsafe partial class Module1
 	internal static uint __native_dllmain_reason;
 	internal static uint __native_vcclrit_reason;
 	internal static __enative_startup_state __native_startup_state;
-	internal static int dk;
+	internal static int domainCount;
 	internal static bool dh;
-	internal static bool di;
+	internal static bool defaultDomainReady;
 	internal static bool dj;
 	internal static bool dt;
-	internal static uint dx;
-	internal static void* dy;
-	internal static void* dz;
+	internal static uint __exit_list_size_m;
+	internal static void* __onexitbegin_m;
+	internal static void* __onexitend_m;
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
 	internal static extern bool iw();
