@@ -351,7 +351,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int GetMeshPoint(CMesh* p0, m* p1);
+	public static extern int GetMeshPoint(CMesh* p0, CPoint* p1);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -387,7 +387,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int OffsetPoints(CPoint2DOffsetter* p0, l* p1, float p2, float p3, l* p4);
+	public static extern int OffsetPoints(CPoint2DOffsetter* p0, CPointList* p1, float p2, float p3, CPointList* p4);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -399,11 +399,11 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int AddPointsToIndex(CPointVolumetricIndex* p0, l* p1);
+	public static extern int AddPointsToIndex(CPointVolumetricIndex* p0, CPointList* p1);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int SectionMesh(CMesh* p0, float* p1, l* p2);
+	public static extern int SectionMesh(CMesh* p0, float* p1, CPointList* p2);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -419,7 +419,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int GetMeshBounds(CMesh* p0, m* p1, m* p2);
+	public static extern int GetMeshBounds(CMesh* p0, CPoint* p1, CPoint* p2);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -499,7 +499,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern CVertex* ConstructVertex(CVertex* p0, m* p1, n* p2, uint p3);
+	public static extern CVertex* ConstructVertex(CVertex* p0, CPoint* p1, CVector* p2, uint p3);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -527,7 +527,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int GetScanSetBounds(CScanSet* p0, m* p1, m* p2);
+	public static extern int GetScanSetBounds(CScanSet* p0, CPoint* p1, CPoint* p2);
 	
 	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -1223,11 +1223,11 @@ internal unsafe partial class Module1
 		return (void*)functionPointer;
 	}
 	
-	internal unsafe static void DestroyPoint(m* thisPtr)
+	internal unsafe static void DestroyPoint(CPoint* thisPtr)
 	{
 	}
 	
-	internal unsafe static void DestroyVector(n* thisPtr)
+	internal unsafe static void DestroyVector(CVector* thisPtr)
 	{
 	}
 	
@@ -1369,7 +1369,7 @@ internal unsafe partial class Module1
 	}
 	
 	[SpecialName]
-	internal unsafe static m* AssignPoint(m* left, m* that)
+	internal unsafe static CPoint* AssignPoint(CPoint* left, CPoint* that)
 	{
 		*(float*)((void*)left) = *(float*)((void*)that);
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
@@ -1378,7 +1378,7 @@ internal unsafe partial class Module1
 	}
 	
 	[SpecialName]
-	internal unsafe static n* AssignVector(n* left, n* that)
+	internal unsafe static CVector* AssignVector(CVector* left, CVector* that)
 	{
 		*(float*)((void*)left) = *(float*)((void*)that);
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
@@ -1389,7 +1389,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// I, J and K are passed by pointer and copied once. The caller keeps ownership of them.
 	/// </summary>
-	internal unsafe static n* ConstructVector(n* thisPtr, float* I, float* J, float* K)
+	internal unsafe static CVector* ConstructVector(CVector* thisPtr, float* I, float* J, float* K)
 	{
 		*(float*)((void*)thisPtr) = *I;
 		*(float*)((byte*)thisPtr + 4) = *J;
@@ -1397,7 +1397,7 @@ internal unsafe partial class Module1
 		return thisPtr;
 	}
 	
-	internal unsafe static n* ConstructVector(n* thisPtr)
+	internal unsafe static CVector* ConstructVector(CVector* thisPtr)
 	{
 		*(float*)((void*)thisPtr) = 0f;
 		*(float*)((byte*)thisPtr + 4) = 0f;
@@ -1409,7 +1409,7 @@ internal unsafe partial class Module1
 	/// Each component is summed in double and rounded back to float. result may be the same as left
 	/// or that, since each component reads only its own index.
 	/// </summary>
-	internal unsafe static n* AddVectors(n* left, n* result, n* that)
+	internal unsafe static CVector* AddVectors(CVector* left, CVector* result, CVector* that)
 	{
 		*(float*)result = (float)((double)(*(float*)that) + (double)(*(float*)left));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 4)));
@@ -1417,7 +1417,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static n* AddToVector(n* left, n* that)
+	internal unsafe static CVector* AddToVector(CVector* left, CVector* that)
 	{
 		*(float*)((void*)left) = (float)((double)(*(float*)that) + (double)(*(float*)left));
 		*(float*)((byte*)left + 4) = (float)((double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 4)));
@@ -1425,7 +1425,7 @@ internal unsafe partial class Module1
 		return left;
 	}
 	
-	internal unsafe static n* SubtractVectors(n* left, n* result, n* that)
+	internal unsafe static CVector* SubtractVectors(CVector* left, CVector* result, CVector* that)
 	{
 		*(float*)result = (float)((double)(*(float*)left) - (double)(*(float*)that));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)left + 4)) - (double)(*(float*)((byte*)that + 4)));
@@ -1433,7 +1433,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static n* SubtractFromVector(n* left, n* that)
+	internal unsafe static CVector* SubtractFromVector(CVector* left, CVector* that)
 	{
 		*(float*)((void*)left) = (float)((double)(*(float*)left) - (double)(*(float*)that));
 		*(float*)((byte*)left + 4) = (float)((double)(*(float*)((byte*)left + 4)) - (double)(*(float*)((byte*)that + 4)));
@@ -1446,7 +1446,7 @@ internal unsafe partial class Module1
 	/// (0,0,1). result must not alias left or that, because x is written before y and z read the
 	/// inputs.
 	/// </summary>
-	internal unsafe static n* CrossProduct(n* left, n* result, n* that)
+	internal unsafe static CVector* CrossProduct(CVector* left, CVector* result, CVector* that)
 	{
 		*(float*)result = (float)((double)(*(float*)((byte*)that + 8)) * (double)(*(float*)((byte*)left + 4)) - (double)(*(float*)((byte*)that + 4)) * (double)(*(float*)((byte*)left + 8)));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)left + 8)) * (double)(*(float*)that) - (double)(*(float*)left) * (double)(*(float*)((byte*)that + 8)));
@@ -1454,7 +1454,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static n* MultiplyVector(n* left, n* result, float* Scalar)
+	internal unsafe static CVector* MultiplyVector(CVector* left, CVector* result, float* Scalar)
 	{
 		*(float*)result = (float)((double)(*Scalar) * (double)(*(float*)left));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)left + 4)) * (double)(*Scalar));
@@ -1466,7 +1466,7 @@ internal unsafe partial class Module1
 	/// Scales in place. The results of MultiplyVector and ScalarTimesVector give the same
 	/// components.
 	/// </summary>
-	internal unsafe static n* ScaleVector(n* left, float* Scalar)
+	internal unsafe static CVector* ScaleVector(CVector* left, float* Scalar)
 	{
 		*(float*)((void*)left) = (float)((double)(*Scalar) * (double)(*(float*)left));
 		*(float*)((byte*)left + 4) = (float)((double)(*Scalar) * (double)(*(float*)((byte*)left + 4)));
@@ -1478,7 +1478,7 @@ internal unsafe partial class Module1
 	/// Division by a zero Scalar gives infinities, or NaN for zero components, rather than
 	/// throwing, because the arithmetic is floating point.
 	/// </summary>
-	internal unsafe static n* DivideVector(n* left, n* result, float* Scalar)
+	internal unsafe static CVector* DivideVector(CVector* left, CVector* result, float* Scalar)
 	{
 		*(float*)result = (float)((double)(*(float*)left) / (double)(*Scalar));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)left + 4)) / (double)(*Scalar));
@@ -1490,13 +1490,13 @@ internal unsafe partial class Module1
 	/// The sum of squares is rounded to float before the square root, so this matches
 	/// VectorLengthSquared exactly before the root is taken.
 	/// </summary>
-	internal unsafe static float VectorLength(n* thisPtr)
+	internal unsafe static float VectorLength(CVector* thisPtr)
 	{
 		float result = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
 		return result;
 	}
 	
-	internal unsafe static float VectorLengthSquared(n* thisPtr)
+	internal unsafe static float VectorLengthSquared(CVector* thisPtr)
 	{
 		float result = (float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8)));
 		return result;
@@ -1506,7 +1506,7 @@ internal unsafe partial class Module1
 	/// Divides each component by the length. A zero vector yields NaN components, because 0/0 in
 	/// double is NaN.
 	/// </summary>
-	internal unsafe static void NormalizeVector(n* thisPtr)
+	internal unsafe static void NormalizeVector(CVector* thisPtr)
 	{
 		float length = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
 		*(float*)((void*)thisPtr) = (float)((double)(*(float*)thisPtr) / (double)length);
@@ -1518,7 +1518,7 @@ internal unsafe partial class Module1
 	/// Copies a vector into a point component by component, relying on both types using the same
 	/// three-float layout.
 	/// </summary>
-	internal unsafe static m* AssignPoint(m* left, n* that)
+	internal unsafe static CPoint* AssignPoint(CPoint* left, CVector* that)
 	{
 		*(float*)((void*)left) = *(float*)((void*)that);
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
@@ -1526,7 +1526,7 @@ internal unsafe partial class Module1
 		return left;
 	}
 	
-	internal unsafe static m* ConstructPoint(m* thisPtr, float* X, float* Y, float* Z)
+	internal unsafe static CPoint* ConstructPoint(CPoint* thisPtr, float* X, float* Y, float* Z)
 	{
 		*(float*)((void*)thisPtr) = *X;
 		*(float*)((byte*)thisPtr + 4) = *Y;
@@ -1534,7 +1534,7 @@ internal unsafe partial class Module1
 		return thisPtr;
 	}
 	
-	internal unsafe static m* ConstructPoint(m* thisPtr)
+	internal unsafe static CPoint* ConstructPoint(CPoint* thisPtr)
 	{
 		*(float*)((void*)thisPtr) = 0f;
 		*(float*)((byte*)thisPtr + 4) = 0f;
@@ -1545,7 +1545,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The count lives at +12 for every list type here.
 	/// </summary>
-	internal unsafe static uint GetCount(l* thisPtr)
+	internal unsafe static uint GetCount(CPointList* thisPtr)
 	{
 		return (uint)(*(int*)((byte*)thisPtr + 12));
 	}
@@ -1555,7 +1555,7 @@ internal unsafe partial class Module1
 	/// count, otherwise the byte count below underflows. For example, with count 5 and Index 1, (5
 	/// - 1 - 1) * 12 = 36 bytes, i.e. three elements, move from slot 2 to slot 1.
 	/// </summary>
-	internal unsafe static void RemovePointAt(l* thisPtr, uint Index)
+	internal unsafe static void RemovePointAt(CPointList* thisPtr, uint Index)
 	{
 		int element = *(int*)thisPtr + (int)Index * 12;
 		// memmove is used because the source and destination ranges overlap.
@@ -1719,13 +1719,13 @@ internal unsafe partial class Module1
 	/// This list delegates to pa through a cast to bw*, so the two types must share the same
 	/// layout.
 	/// </summary>
-	internal unsafe static bg* ConstructList(bg* thisPtr, uint ListSize, uint GrowSize)
+	internal unsafe static CDoublePointList* ConstructList(CDoublePointList* thisPtr, uint ListSize, uint GrowSize)
 	{
 		Module1.pa((bw*)thisPtr, ListSize, GrowSize);
 		return thisPtr;
 	}
 	
-	internal unsafe static bi* ConstructDoubleVector(bi* thisPtr)
+	internal unsafe static CDoubleVector* ConstructDoubleVector(CDoubleVector* thisPtr)
 	{
 		*(double*)((void*)thisPtr) = 0.0;
 		*(double*)((byte*)thisPtr + 8) = 0.0;
@@ -1733,11 +1733,11 @@ internal unsafe partial class Module1
 		return thisPtr;
 	}
 	
-	internal unsafe static void DestroyDoubleVector(bi* thisPtr)
+	internal unsafe static void DestroyDoubleVector(CDoubleVector* thisPtr)
 	{
 	}
 	
-	internal unsafe static bx* ConstructDoublePoint(bx* thisPtr, double* X, double* Y, double* Z)
+	internal unsafe static CDoublePoint* ConstructDoublePoint(CDoublePoint* thisPtr, double* X, double* Y, double* Z)
 	{
 		*(double*)((void*)thisPtr) = *X;
 		*(double*)((byte*)thisPtr + 8) = *Y;
@@ -1745,11 +1745,11 @@ internal unsafe partial class Module1
 		return thisPtr;
 	}
 	
-	internal unsafe static void DestroyDoublePoint(bx* thisPtr)
+	internal unsafe static void DestroyDoublePoint(CDoublePoint* thisPtr)
 	{
 	}
 	
-	internal unsafe static void DestroyDoubleMatrix(bh* thisPtr)
+	internal unsafe static void DestroyDoubleMatrix(CDoubleMatrix* thisPtr)
 	{
 	}
 	
@@ -1757,7 +1757,7 @@ internal unsafe partial class Module1
 	/// Rows are three doubles, so the stride is 24 bytes. For example, row 2 starts at byte 48.
 	/// Index is not range checked.
 	/// </summary>
-	internal unsafe static double* GetMatrixRow(bh* thisPtr, uint Index)
+	internal unsafe static double* GetMatrixRow(CDoubleMatrix* thisPtr, uint Index)
 	{
 		return (double*)((byte*)thisPtr + (int)(Index * 24u));
 	}
@@ -1766,7 +1766,7 @@ internal unsafe partial class Module1
 	/// The parameters arrive as E00, E10, E20, ... but are stored row by row: the first index picks
 	/// the row, 12 bytes apart, and the second picks the column, 4 bytes apart.
 	/// </summary>
-	internal unsafe static bz* ConstructFloatMatrix(bz* thisPtr, float* E00, float* E10, float* E20, float* E01, float* E11, float* E21, float* E02, float* E12, float* E22)
+	internal unsafe static CFloatMatrix* ConstructFloatMatrix(CFloatMatrix* thisPtr, float* E00, float* E10, float* E20, float* E01, float* E11, float* E21, float* E02, float* E12, float* E22)
 	{
 		*(float*)((void*)thisPtr) = *E00;
 		*(float*)((byte*)thisPtr + 12) = *E10;
@@ -1780,7 +1780,7 @@ internal unsafe partial class Module1
 		return thisPtr;
 	}
 	
-	internal unsafe static void DestroyFloatMatrix(bz* thisPtr)
+	internal unsafe static void DestroyFloatMatrix(CFloatMatrix* thisPtr)
 	{
 	}
 	
@@ -1789,7 +1789,7 @@ internal unsafe partial class Module1
 	/// matching ConstructFloatMatrix. Each result component is the dot product of one row with the
 	/// vector. Products are summed in double and rounded to float once per component.
 	/// </summary>
-	internal unsafe static n* MultiplyMatrixVector(bz* left, n* result, n* that)
+	internal unsafe static CVector* MultiplyMatrixVector(CFloatMatrix* left, CVector* result, CVector* that)
 	{
 		// The y and z results are held in locals before x is written. This keeps the values
 		// correct even when result and that point to the same vector.
@@ -1866,10 +1866,10 @@ internal unsafe partial class Module1
 	
 	/// <summary>
 	/// The normal is stored first, at offset 0, and the point follows at offset 12. Keeping the
-	/// normal first is what lets the n* cast below normalize it. A zero-length normal comes out
+	/// normal first is what lets the CVector* cast below normalize it. A zero-length normal comes out
 	/// with NaN components.
 	/// </summary>
-	internal unsafe static ca* ConstructPointNormal(ca* thisPtr, float* X, float* Y, float* Z, float* I, float* J, float* K)
+	internal unsafe static CPointNormal* ConstructPointNormal(CPointNormal* thisPtr, float* X, float* Y, float* Z, float* I, float* J, float* K)
 	{
 		*(float*)((void*)thisPtr) = *I;
 		*(float*)((byte*)thisPtr + 4) = *J;
@@ -1877,18 +1877,18 @@ internal unsafe partial class Module1
 		*(float*)((byte*)thisPtr + 12) = *X;
 		*(float*)((byte*)thisPtr + 12 + 4) = *Y;
 		*(float*)((byte*)thisPtr + 12 + 8) = *Z;
-		Module1.NormalizeVector((n*)thisPtr);
+		Module1.NormalizeVector((CVector*)thisPtr);
 		return thisPtr;
 	}
 	
-	internal unsafe static void DestroyPointNormal(ca* thisPtr)
+	internal unsafe static void DestroyPointNormal(CPointNormal* thisPtr)
 	{
 	}
 	
 	/// <summary>
 	/// The scalar comes first here. The components match MultiplyVector with the operands swapped.
 	/// </summary>
-	internal unsafe static n* ScalarTimesVector(n* result, float* Scalar, n* Vector)
+	internal unsafe static CVector* ScalarTimesVector(CVector* result, float* Scalar, CVector* Vector)
 	{
 		*(float*)result = (float)((double)(*Scalar) * (double)(*(float*)Vector));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)Vector + 4)) * (double)(*Scalar));
@@ -1914,7 +1914,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Summed in double and rounded to float once.
 	/// </summary>
-	internal unsafe static float DotProduct(n* left, n* that)
+	internal unsafe static float DotProduct(CVector* left, CVector* that)
 	{
 		float result = (float)((double)(*(float*)((byte*)that + 4)) * (double)(*(float*)((byte*)left + 4)) + (double)(*(float*)that) * (double)(*(float*)left) + (double)(*(float*)((byte*)that + 8)) * (double)(*(float*)((byte*)left + 8)));
 		return result;
@@ -1974,7 +1974,7 @@ internal unsafe partial class Module1
 		}
 	}
 	
-	internal unsafe static uint GetCount(bg* thisPtr)
+	internal unsafe static uint GetCount(CDoublePointList* thisPtr)
 	{
 		return (uint)(*(int*)((byte*)thisPtr + 12));
 	}
@@ -1982,12 +1982,12 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Elements are 24-byte double points. Index is not checked against the count at +12.
 	/// </summary>
-	internal unsafe static bx* GetPointAt(bg* thisPtr, uint Index)
+	internal unsafe static CDoublePoint* GetPointAt(CDoublePointList* thisPtr, uint Index)
 	{
-		return (bx*)((int)(Index * 24u) + *(int*)((void*)thisPtr));
+		return (CDoublePoint*)((int)(Index * 24u) + *(int*)((void*)thisPtr));
 	}
 	
-	internal unsafe static bi* ConstructDoubleVector(bi* result, double* I, double* J, double* K)
+	internal unsafe static CDoubleVector* ConstructDoubleVector(CDoubleVector* result, double* I, double* J, double* K)
 	{
 		*(double*)((void*)result) = *I;
 		*(double*)((byte*)result + 8) = *J;
@@ -1995,7 +1995,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static bi* AddToDoubleVector(bi* left, bi* that)
+	internal unsafe static CDoubleVector* AddToDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
 		*(double*)((void*)left) = *(double*)that + *(double*)left;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8) + *(double*)((byte*)left + 8);
@@ -2003,7 +2003,7 @@ internal unsafe partial class Module1
 		return left;
 	}
 	
-	internal unsafe static bi* SubtractDoubleVectors(bi* left, bi* result, bi* that)
+	internal unsafe static CDoubleVector* SubtractDoubleVectors(CDoubleVector* left, CDoubleVector* result, CDoubleVector* that)
 	{
 		*(double*)result = *(double*)left - *(double*)that;
 		*(double*)((byte*)result + 8) = *(double*)((byte*)left + 8) - *(double*)((byte*)that + 8);
@@ -2015,7 +2015,7 @@ internal unsafe partial class Module1
 	/// Computes left × that in double precision. result must not alias either input, because
 	/// components are written while the inputs are still being read.
 	/// </summary>
-	internal unsafe static bi* DoubleCrossProduct(bi* left, bi* result, bi* that)
+	internal unsafe static CDoubleVector* DoubleCrossProduct(CDoubleVector* left, CDoubleVector* result, CDoubleVector* that)
 	{
 		*(double*)result = *(double*)((byte*)left + 8) * *(double*)((byte*)that + 16) - *(double*)((byte*)left + 16) * *(double*)((byte*)that + 8);
 		*(double*)((byte*)result + 8) = *(double*)((byte*)left + 16) * *(double*)that - *(double*)left * *(double*)((byte*)that + 16);
@@ -2023,7 +2023,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static double DoubleVectorLength(bi* thisPtr)
+	internal unsafe static double DoubleVectorLength(CDoubleVector* thisPtr)
 	{
 		double result = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
 		return result;
@@ -2032,7 +2032,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A zero vector yields NaN components. Nothing here checks for it.
 	/// </summary>
-	internal unsafe static void NormalizeDoubleVector(bi* thisPtr)
+	internal unsafe static void NormalizeDoubleVector(CDoubleVector* thisPtr)
 	{
 		double length = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
 		*(double*)((void*)thisPtr) = *(double*)thisPtr / length;
@@ -2044,7 +2044,7 @@ internal unsafe partial class Module1
 	/// Copies a double vector into a double point, relying on both types using the same 24-byte
 	/// layout.
 	/// </summary>
-	internal unsafe static bx* AssignDoublePoint(bx* left, bi* that)
+	internal unsafe static CDoublePoint* AssignDoublePoint(CDoublePoint* left, CDoubleVector* that)
 	{
 		*(double*)((void*)left) = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
@@ -2077,7 +2077,7 @@ internal unsafe partial class Module1
 		return (uint)(*(int*)((byte*)thisPtr + 12));
 	}
 	
-	internal unsafe static bx* ConstructDoublePoint(bx* thisPtr)
+	internal unsafe static CDoublePoint* ConstructDoublePoint(CDoublePoint* thisPtr)
 	{
 		*(double*)((void*)thisPtr) = 0.0;
 		*(double*)((byte*)thisPtr + 8) = 0.0;
@@ -2088,7 +2088,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// All three fields start at zero, giving an empty matrix with no storage.
 	/// </summary>
-	internal unsafe static cb* ConstructMatrix(cb* thisPtr)
+	internal unsafe static CMatrix* ConstructMatrix(CMatrix* thisPtr)
 	{
 		*(int*)((void*)thisPtr) = 0;
 		*(int*)((byte*)thisPtr + 4) = 0;
@@ -2096,7 +2096,7 @@ internal unsafe partial class Module1
 		return thisPtr;
 	}
 	
-	internal unsafe static cb* AssignMatrix(cb* left, cb* that)
+	internal unsafe static CMatrix* AssignMatrix(CMatrix* left, CMatrix* that)
 	{
 		Module1.ql(left, that);
 		return left;
@@ -2125,7 +2125,7 @@ internal unsafe partial class Module1
 	/// A 3x3 double matrix stored by rows at 24-byte strides, the same layout GetMatrixRow uses.
 	/// The y and z results are computed into locals before x is written, so result may alias that.
 	/// </summary>
-	internal unsafe static bi* MultiplyDoubleMatrixVector(bh* left, bi* result, bi* that)
+	internal unsafe static CDoubleVector* MultiplyDoubleMatrixVector(CDoubleMatrix* left, CDoubleVector* result, CDoubleVector* that)
 	{
 		double z = *(double*)((byte*)left + 56) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 48) * *(double*)that + *(double*)((byte*)left + 64) * *(double*)((byte*)that + 16);
 		double y = *(double*)((byte*)left + 32) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 24) * *(double*)that + *(double*)((byte*)left + 40) * *(double*)((byte*)that + 16);
@@ -2136,7 +2136,7 @@ internal unsafe partial class Module1
 	}
 	
 	[SpecialName]
-	internal unsafe static bi* AssignDoubleVector(bi* left, bi* that)
+	internal unsafe static CDoubleVector* AssignDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
 		*(double*)((void*)left) = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
@@ -2144,7 +2144,7 @@ internal unsafe partial class Module1
 		return left;
 	}
 	
-	internal unsafe static bi* AddDoubleVectors(bi* left, bi* result, bi* that)
+	internal unsafe static CDoubleVector* AddDoubleVectors(CDoubleVector* left, CDoubleVector* result, CDoubleVector* that)
 	{
 		*(double*)result = *(double*)that + *(double*)left;
 		*(double*)((byte*)result + 8) = *(double*)((byte*)that + 8) + *(double*)((byte*)left + 8);
@@ -2152,13 +2152,13 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static double DoubleVectorLengthSquared(bi* thisPtr)
+	internal unsafe static double DoubleVectorLengthSquared(CDoubleVector* thisPtr)
 	{
 		return *(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16);
 	}
 	
 	[SpecialName]
-	internal unsafe static bx* AssignDoublePoint(bx* left, bx* that)
+	internal unsafe static CDoublePoint* AssignDoublePoint(CDoublePoint* left, CDoublePoint* that)
 	{
 		*(double*)((void*)left) = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
@@ -2166,7 +2166,7 @@ internal unsafe partial class Module1
 		return left;
 	}
 	
-	internal unsafe static bi* SubtractFromDoubleVector(bi* left, bi* that)
+	internal unsafe static CDoubleVector* SubtractFromDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
 		*(double*)((void*)left) = *(double*)left - *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)left + 8) - *(double*)((byte*)that + 8);
@@ -2174,7 +2174,7 @@ internal unsafe partial class Module1
 		return left;
 	}
 	
-	internal unsafe static bi* DivideDoubleVector(bi* left, double* Scalar)
+	internal unsafe static CDoubleVector* DivideDoubleVector(CDoubleVector* left, double* Scalar)
 	{
 		*(double*)((void*)left) = *(double*)left / *Scalar;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)left + 8) / *Scalar;
@@ -2186,7 +2186,7 @@ internal unsafe partial class Module1
 	/// The first field is zeroed before qo runs, so qo starts from an empty matrix and not from
 	/// leftover memory.
 	/// </summary>
-	internal unsafe static cb* ConstructMatrix(cb* thisPtr, uint M, uint N)
+	internal unsafe static CMatrix* ConstructMatrix(CMatrix* thisPtr, uint M, uint N)
 	{
 		*(int*)((void*)thisPtr) = 0;
 		Module1.qo(thisPtr, M, N);
@@ -2198,7 +2198,7 @@ internal unsafe partial class Module1
 	/// uninitialized memory.
 	/// </summary>
 	[SpecialName]
-	internal unsafe static cb* CopyConstructMatrix(cb* left, cb* that)
+	internal unsafe static CMatrix* CopyConstructMatrix(CMatrix* left, CMatrix* that)
 	{
 		*(int*)((void*)left) = 0;
 		Module1.ql(left, that);

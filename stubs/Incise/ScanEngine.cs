@@ -1,14 +1,14 @@
 // Stand-in for the native scan and mesh engine that Incise's module1.cs names (scanner controller,
 // scan definitions and scan sets, meshes, surfaces, RBF and STL files, and the engine's small
-// geometry structs n, m, bi, ... and lists), and the engine functions that module1.cs and
+// geometry structs: points, vectors, matrices and lists), and the engine functions that module1.cs and
 // NativeValue.cs call but no file declares. Types only, as empty unmanaged structs and enums, and
 // declarations only; the engine itself cannot be had here, and the lab client's jobs call none of it.
 using System.Runtime.InteropServices;
 
 // Geometry structs and lists of the engine.
-internal struct l { }
-internal struct m { }
-internal struct n { }
+internal struct CPointList { }
+internal struct CPoint { }
+internal struct CVector { }
 internal struct o { }
 internal struct p { }
 internal struct r { }
@@ -16,17 +16,17 @@ internal struct u { }
 internal struct v { }
 internal struct w { }
 internal struct al { }
-internal struct bg { }
-internal struct bh { }
-internal struct bi { }
+internal struct CDoublePointList { }
+internal struct CDoubleMatrix { }
+internal struct CDoubleVector { }
 internal struct bn { }
 internal struct bo { }
 internal struct bq { }
 internal struct bw { }
-internal struct bx { }
-internal struct bz { }
-internal struct ca { }
-internal struct cb { }
+internal struct CDoublePoint { }
+internal struct CFloatMatrix { }
+internal struct CPointNormal { }
+internal struct CMatrix { }
 
 // Mesh, surface and file objects.
 internal struct SBox { }
@@ -93,10 +93,10 @@ internal enum UserInstruction
 internal unsafe partial class Module1
 {
 	[DllImport("InciseScanEngine.dll", CallingConvention = CallingConvention.ThisCall)]
-	internal static extern void ql(cb* p0, cb* p1);
+	internal static extern void ql(CMatrix* p0, CMatrix* p1);
 
 	[DllImport("InciseScanEngine.dll", CallingConvention = CallingConvention.ThisCall)]
-	internal static extern void qo(cb* p0, uint p1, uint p2);
+	internal static extern void qo(CMatrix* p0, uint p1, uint p2);
 
 	[DllImport("InciseScanEngine.dll", CallingConvention = CallingConvention.ThisCall)]
 	internal static extern void qq(CScannerObserverConv* p0);
