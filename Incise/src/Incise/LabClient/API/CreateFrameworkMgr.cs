@@ -106,7 +106,7 @@ namespace Incise.LabClient.API
                     // Every one of the 32 tooth positions is visited, including empty ones;
                     // AddNewUnit drops positions whose type is NoUnit or NotDefined, so
                     // gcpNewUnits can end up shorter than 32, or empty.
-                    while (iNewToothConfigurIndex < 32)       // Loop for each tooth
+                    while (iNewToothConfigurIndex < Incise.FrameworkConfiguration.FrameworkConfiguration.TOOTH_COUNT)       // Loop for each tooth
                     {
                         UnitTypeDescriptor CurrentToothUnit = objNativeToothConfiguration.GetToothUnit(iNewToothConfigurIndex);
                         // The configuration index is zero-based but tooth ids are one-based: index
