@@ -1051,7 +1051,7 @@ internal unsafe partial class Module1
 		if (value != null)
 		{
 			IntPtr hObject = (IntPtr)value;
-			return (ValueType)GCHandle.FromIntPtr(hObject);
+			return GCHandle.FromIntPtr(hObject);
 		}
 		return null;
 	}
@@ -1261,7 +1261,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CRBFPoints* ConstructRbfPoints(CRBFPoints* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1270,7 +1270,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFVectors* ConstructRbfVectors(CRBFVectors* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1279,7 +1279,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFTriangleAdjacency* ConstructRbfTriangleAdjacency(CRBFTriangleAdjacency* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1288,7 +1288,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFPPAdjacency* ConstructRbfPPAdjacency(CRBFPPAdjacency* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1301,11 +1301,11 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void DestroyRbfPPAdjacency(CRBFPPAdjacency* thisPtr)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			Module1.delete((void*)buffer);
-			*(int*)((void*)thisPtr) = 0;
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1313,7 +1313,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFPTAdjacency* ConstructRbfPTAdjacency(CRBFPTAdjacency* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1322,11 +1322,11 @@ internal unsafe partial class Module1
 	
 	internal unsafe static void DestroyRbfPTAdjacency(CRBFPTAdjacency* thisPtr)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			Module1.delete((void*)buffer);
-			*(int*)((void*)thisPtr) = 0;
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1334,7 +1334,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFVertStatusSet* ConstructRbfVertStatusSet(CRBFVertStatusSet* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1343,11 +1343,11 @@ internal unsafe partial class Module1
 	
 	internal unsafe static void DestroyRbfVertStatusSet(CRBFVertStatusSet* thisPtr)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			Module1.delete((void*)buffer);
-			*(int*)((void*)thisPtr) = 0;
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1363,15 +1363,15 @@ internal unsafe partial class Module1
 		Module1.qq(thisPtr);
 		if ((flags & 1u) != 0u)
 		{
-			Module1.delete((void*)thisPtr);
+			Module1.delete(thisPtr);
 		}
-		return (void*)thisPtr;
+		return thisPtr;
 	}
 	
 	[SpecialName]
 	internal unsafe static CPoint* AssignPoint(CPoint* left, CPoint* that)
 	{
-		*(float*)((void*)left) = *(float*)((void*)that);
+		*(float*)left = *(float*)that;
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
 		*(float*)((byte*)left + 8) = *(float*)((byte*)that + 8);
 		return left;
@@ -1380,7 +1380,7 @@ internal unsafe partial class Module1
 	[SpecialName]
 	internal unsafe static CVector* AssignVector(CVector* left, CVector* that)
 	{
-		*(float*)((void*)left) = *(float*)((void*)that);
+		*(float*)left = *(float*)that;
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
 		*(float*)((byte*)left + 8) = *(float*)((byte*)that + 8);
 		return left;
@@ -1391,7 +1391,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CVector* ConstructVector(CVector* thisPtr, float* I, float* J, float* K)
 	{
-		*(float*)((void*)thisPtr) = *I;
+		*(float*)thisPtr = *I;
 		*(float*)((byte*)thisPtr + 4) = *J;
 		*(float*)((byte*)thisPtr + 8) = *K;
 		return thisPtr;
@@ -1399,7 +1399,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CVector* ConstructVector(CVector* thisPtr)
 	{
-		*(float*)((void*)thisPtr) = 0f;
+		*(float*)thisPtr = 0f;
 		*(float*)((byte*)thisPtr + 4) = 0f;
 		*(float*)((byte*)thisPtr + 8) = 0f;
 		return thisPtr;
@@ -1419,7 +1419,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CVector* AddToVector(CVector* left, CVector* that)
 	{
-		*(float*)((void*)left) = (float)((double)(*(float*)that) + (double)(*(float*)left));
+		*(float*)left = (float)((double)(*(float*)that) + (double)(*(float*)left));
 		*(float*)((byte*)left + 4) = (float)((double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 4)));
 		*(float*)((byte*)left + 8) = (float)((double)(*(float*)((byte*)that + 8)) + (double)(*(float*)((byte*)left + 8)));
 		return left;
@@ -1435,7 +1435,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CVector* SubtractFromVector(CVector* left, CVector* that)
 	{
-		*(float*)((void*)left) = (float)((double)(*(float*)left) - (double)(*(float*)that));
+		*(float*)left = (float)((double)(*(float*)left) - (double)(*(float*)that));
 		*(float*)((byte*)left + 4) = (float)((double)(*(float*)((byte*)left + 4)) - (double)(*(float*)((byte*)that + 4)));
 		*(float*)((byte*)left + 8) = (float)((double)(*(float*)((byte*)left + 8)) - (double)(*(float*)((byte*)that + 8)));
 		return left;
@@ -1468,7 +1468,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CVector* ScaleVector(CVector* left, float* Scalar)
 	{
-		*(float*)((void*)left) = (float)((double)(*Scalar) * (double)(*(float*)left));
+		*(float*)left = (float)((double)(*Scalar) * (double)(*(float*)left));
 		*(float*)((byte*)left + 4) = (float)((double)(*Scalar) * (double)(*(float*)((byte*)left + 4)));
 		*(float*)((byte*)left + 8) = (float)((double)(*(float*)((byte*)left + 8)) * (double)(*Scalar));
 		return left;
@@ -1509,7 +1509,7 @@ internal unsafe partial class Module1
 	internal unsafe static void NormalizeVector(CVector* thisPtr)
 	{
 		float length = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
-		*(float*)((void*)thisPtr) = (float)((double)(*(float*)thisPtr) / (double)length);
+		*(float*)thisPtr = (float)((double)(*(float*)thisPtr) / (double)length);
 		*(float*)((byte*)thisPtr + 4) = (float)((double)(*(float*)((byte*)thisPtr + 4)) / (double)length);
 		*(float*)((byte*)thisPtr + 8) = (float)((double)(*(float*)((byte*)thisPtr + 8)) / (double)length);
 	}
@@ -1520,7 +1520,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CPoint* AssignPoint(CPoint* left, CVector* that)
 	{
-		*(float*)((void*)left) = *(float*)((void*)that);
+		*(float*)left = *(float*)that;
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
 		*(float*)((byte*)left + 8) = *(float*)((byte*)that + 8);
 		return left;
@@ -1528,7 +1528,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CPoint* ConstructPoint(CPoint* thisPtr, float* X, float* Y, float* Z)
 	{
-		*(float*)((void*)thisPtr) = *X;
+		*(float*)thisPtr = *X;
 		*(float*)((byte*)thisPtr + 4) = *Y;
 		*(float*)((byte*)thisPtr + 8) = *Z;
 		return thisPtr;
@@ -1536,7 +1536,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CPoint* ConstructPoint(CPoint* thisPtr)
 	{
-		*(float*)((void*)thisPtr) = 0f;
+		*(float*)thisPtr = 0f;
 		*(float*)((byte*)thisPtr + 4) = 0f;
 		*(float*)((byte*)thisPtr + 8) = 0f;
 		return thisPtr;
@@ -1580,7 +1580,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static r* ConstructList(r* thisPtr, uint ListSize, uint GrowSize)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = (int)GrowSize;
 		*(int*)((byte*)thisPtr + 8) = (int)ListSize;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1599,7 +1599,7 @@ internal unsafe partial class Module1
 			{
 				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(byteCount);
+			*(int*)thisPtr = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
@@ -1610,11 +1610,11 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void DestroyList(r* thisPtr)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			Module1.delete((void*)buffer);
-			*(int*)((void*)thisPtr) = 0;
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1636,7 +1636,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static v* ConstructList(v* thisPtr, uint ListSize, uint GrowSize)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = (int)GrowSize;
 		*(int*)((byte*)thisPtr + 8) = (int)ListSize;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1651,18 +1651,18 @@ internal unsafe partial class Module1
 			{
 				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(byteCount);
+			*(int*)thisPtr = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(v* thisPtr)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			Module1.delete((void*)buffer);
-			*(int*)((void*)thisPtr) = 0;
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1673,7 +1673,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static w* ConstructList(w* thisPtr, uint ListSize, uint GrowSize)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = (int)GrowSize;
 		*(int*)((byte*)thisPtr + 8) = (int)ListSize;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1688,18 +1688,18 @@ internal unsafe partial class Module1
 			{
 				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(byteCount);
+			*(int*)thisPtr = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(w* thisPtr)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			Module1.delete((void*)buffer);
-			*(int*)((void*)thisPtr) = 0;
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1727,7 +1727,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CDoubleVector* ConstructDoubleVector(CDoubleVector* thisPtr)
 	{
-		*(double*)((void*)thisPtr) = 0.0;
+		*(double*)thisPtr = 0.0;
 		*(double*)((byte*)thisPtr + 8) = 0.0;
 		*(double*)((byte*)thisPtr + 16) = 0.0;
 		return thisPtr;
@@ -1739,7 +1739,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CDoublePoint* ConstructDoublePoint(CDoublePoint* thisPtr, double* X, double* Y, double* Z)
 	{
-		*(double*)((void*)thisPtr) = *X;
+		*(double*)thisPtr = *X;
 		*(double*)((byte*)thisPtr + 8) = *Y;
 		*(double*)((byte*)thisPtr + 16) = *Z;
 		return thisPtr;
@@ -1768,7 +1768,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CFloatMatrix* ConstructFloatMatrix(CFloatMatrix* thisPtr, float* E00, float* E10, float* E20, float* E01, float* E11, float* E21, float* E02, float* E12, float* E22)
 	{
-		*(float*)((void*)thisPtr) = *E00;
+		*(float*)thisPtr = *E00;
 		*(float*)((byte*)thisPtr + 12) = *E10;
 		*(float*)((byte*)thisPtr + 24) = *E20;
 		*(float*)((byte*)thisPtr + 4) = *E01;
@@ -1807,7 +1807,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static al* ConstructList(al* thisPtr, uint ListSize, uint GrowSize)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = (int)GrowSize;
 		*(int*)((byte*)thisPtr + 8) = (int)ListSize;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1822,18 +1822,18 @@ internal unsafe partial class Module1
 			{
 				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(byteCount);
+			*(int*)thisPtr = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(al* thisPtr)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			Module1.delete((void*)buffer);
-			*(int*)((void*)thisPtr) = 0;
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1851,13 +1851,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(al* thisPtr, bool* DeleteMemory)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
 				Module1.delete((void*)buffer);
-				*(int*)((void*)thisPtr) = 0;
+				*(int*)thisPtr = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1871,7 +1871,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CPointNormal* ConstructPointNormal(CPointNormal* thisPtr, float* X, float* Y, float* Z, float* I, float* J, float* K)
 	{
-		*(float*)((void*)thisPtr) = *I;
+		*(float*)thisPtr = *I;
 		*(float*)((byte*)thisPtr + 4) = *J;
 		*(float*)((byte*)thisPtr + 8) = *K;
 		*(float*)((byte*)thisPtr + 12) = *X;
@@ -1925,13 +1925,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(r* thisPtr, bool* DeleteMemory)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
 				Module1.delete((void*)buffer);
-				*(int*)((void*)thisPtr) = 0;
+				*(int*)thisPtr = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1943,13 +1943,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(v* thisPtr, bool* DeleteMemory)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
 				Module1.delete((void*)buffer);
-				*(int*)((void*)thisPtr) = 0;
+				*(int*)thisPtr = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1961,13 +1961,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(w* thisPtr, bool* DeleteMemory)
 	{
-		uint buffer = (uint)(*(int*)((void*)thisPtr));
+		uint buffer = (uint)(*(int*)thisPtr);
 		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
 				Module1.delete((void*)buffer);
-				*(int*)((void*)thisPtr) = 0;
+				*(int*)thisPtr = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1984,12 +1984,12 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CDoublePoint* GetPointAt(CDoublePointList* thisPtr, uint Index)
 	{
-		return (CDoublePoint*)((int)(Index * 24u) + *(int*)((void*)thisPtr));
+		return (CDoublePoint*)((int)(Index * 24u) + *(int*)thisPtr);
 	}
 	
 	internal unsafe static CDoubleVector* ConstructDoubleVector(CDoubleVector* result, double* I, double* J, double* K)
 	{
-		*(double*)((void*)result) = *I;
+		*(double*)result = *I;
 		*(double*)((byte*)result + 8) = *J;
 		*(double*)((byte*)result + 16) = *K;
 		return result;
@@ -1997,7 +1997,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CDoubleVector* AddToDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
-		*(double*)((void*)left) = *(double*)that + *(double*)left;
+		*(double*)left = *(double*)that + *(double*)left;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8) + *(double*)((byte*)left + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)that + 16) + *(double*)((byte*)left + 16);
 		return left;
@@ -2035,7 +2035,7 @@ internal unsafe partial class Module1
 	internal unsafe static void NormalizeDoubleVector(CDoubleVector* thisPtr)
 	{
 		double length = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
-		*(double*)((void*)thisPtr) = *(double*)thisPtr / length;
+		*(double*)thisPtr = *(double*)thisPtr / length;
 		*(double*)((byte*)thisPtr + 8) = *(double*)((byte*)thisPtr + 8) / length;
 		*(double*)((byte*)thisPtr + 16) = *(double*)((byte*)thisPtr + 16) / length;
 	}
@@ -2046,7 +2046,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CDoublePoint* AssignDoublePoint(CDoublePoint* left, CDoubleVector* that)
 	{
-		*(double*)((void*)left) = *(double*)that;
+		*(double*)left = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)that + 16);
 		return left;
@@ -2079,7 +2079,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CDoublePoint* ConstructDoublePoint(CDoublePoint* thisPtr)
 	{
-		*(double*)((void*)thisPtr) = 0.0;
+		*(double*)thisPtr = 0.0;
 		*(double*)((byte*)thisPtr + 8) = 0.0;
 		*(double*)((byte*)thisPtr + 16) = 0.0;
 		return thisPtr;
@@ -2090,7 +2090,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CMatrix* ConstructMatrix(CMatrix* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 0;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		return thisPtr;
@@ -2138,7 +2138,7 @@ internal unsafe partial class Module1
 	[SpecialName]
 	internal unsafe static CDoubleVector* AssignDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
-		*(double*)((void*)left) = *(double*)that;
+		*(double*)left = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)that + 16);
 		return left;
@@ -2160,7 +2160,7 @@ internal unsafe partial class Module1
 	[SpecialName]
 	internal unsafe static CDoublePoint* AssignDoublePoint(CDoublePoint* left, CDoublePoint* that)
 	{
-		*(double*)((void*)left) = *(double*)that;
+		*(double*)left = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)that + 16);
 		return left;
@@ -2168,7 +2168,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CDoubleVector* SubtractFromDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
-		*(double*)((void*)left) = *(double*)left - *(double*)that;
+		*(double*)left = *(double*)left - *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)left + 8) - *(double*)((byte*)that + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)left + 16) - *(double*)((byte*)that + 16);
 		return left;
@@ -2176,7 +2176,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CDoubleVector* DivideDoubleVector(CDoubleVector* left, double* Scalar)
 	{
-		*(double*)((void*)left) = *(double*)left / *Scalar;
+		*(double*)left = *(double*)left / *Scalar;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)left + 8) / *Scalar;
 		*(double*)((byte*)left + 16) = *(double*)((byte*)left + 16) / *Scalar;
 		return left;
@@ -2188,7 +2188,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CMatrix* ConstructMatrix(CMatrix* thisPtr, uint M, uint N)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		Module1.qo(thisPtr, M, N);
 		return thisPtr;
 	}
@@ -2200,7 +2200,7 @@ internal unsafe partial class Module1
 	[SpecialName]
 	internal unsafe static CMatrix* CopyConstructMatrix(CMatrix* left, CMatrix* that)
 	{
-		*(int*)((void*)left) = 0;
+		*(int*)left = 0;
 		Module1.ql(left, that);
 		return left;
 	}
@@ -2348,9 +2348,9 @@ internal unsafe partial class Module1
 		Module1.DestroyStylusDetails(thisPtr);
 		if ((flags & 1u) != 0u)
 		{
-			Module1.delete((void*)thisPtr);
+			Module1.delete(thisPtr);
 		}
-		return (void*)thisPtr;
+		return thisPtr;
 	}
 	
 	/// <summary>
