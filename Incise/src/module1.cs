@@ -792,13 +792,13 @@ internal unsafe partial class Module1
 	
 	/// <summary>
 	/// Native initialization is still needed when either startup path has not completed. The second
-	/// path also requires the native startup state to still be 0.
+	/// path also requires the native startup state to still be uninitialized.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool NeedsNativeInitialization()
 	{
 		int result;
-		if (iw() && !dh || ix() && !dj && (int)__native_startup_state == 0)
+		if (iw() && !dh || ix() && !dj && __native_startup_state == __enative_startup_state.uninitialized)
 		{
 			result = 1;
 		}
@@ -1242,7 +1242,7 @@ internal unsafe partial class Module1
 	
 	internal static float sqrtf(float _X)
 	{
-		return (float)Math.Sqrt((double)_X);
+		return (float)Math.Sqrt(_X);
 	}
 	
 	internal static float fabs(float _X)
@@ -1252,7 +1252,7 @@ internal unsafe partial class Module1
 	
 	internal static float sqrt(float _X)
 	{
-		return (float)Math.Sqrt((double)_X);
+		return (float)Math.Sqrt(_X);
 	}
 	
 	/// <summary>
