@@ -351,7 +351,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int GetMeshPoint(CMesh* p0, m* p1);
+	public static extern int GetMeshPoint(CMesh* p0, CPoint* p1);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -387,7 +387,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int OffsetPoints(CPoint2DOffsetter* p0, l* p1, float p2, float p3, l* p4);
+	public static extern int OffsetPoints(CPoint2DOffsetter* p0, CPointList* p1, float p2, float p3, CPointList* p4);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -399,11 +399,11 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int AddPointsToIndex(CPointVolumetricIndex* p0, l* p1);
+	public static extern int AddPointsToIndex(CPointVolumetricIndex* p0, CPointList* p1);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int SectionMesh(CMesh* p0, float* p1, l* p2);
+	public static extern int SectionMesh(CMesh* p0, float* p1, CPointList* p2);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -419,7 +419,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int GetMeshBounds(CMesh* p0, m* p1, m* p2);
+	public static extern int GetMeshBounds(CMesh* p0, CPoint* p1, CPoint* p2);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -499,7 +499,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern CVertex* ConstructVertex(CVertex* p0, m* p1, n* p2, uint p3);
+	public static extern CVertex* ConstructVertex(CVertex* p0, CPoint* p1, CVector* p2, uint p3);
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -527,7 +527,7 @@ internal unsafe partial class Module1
 	
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int GetScanSetBounds(CScanSet* p0, m* p1, m* p2);
+	public static extern int GetScanSetBounds(CScanSet* p0, CPoint* p1, CPoint* p2);
 	
 	[DllImport("InciseScanEngine.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -732,7 +732,7 @@ internal unsafe partial class Module1
 	internal static unsafe bool IsInDllMain()
 	{
 		bool result;
-		if (__native_dllmain_reason == unchecked((uint)((int)(-1))))
+		if (__native_dllmain_reason == uint.MaxValue)
 		{
 			result = false;
 		}
@@ -759,7 +759,7 @@ internal unsafe partial class Module1
 	internal static unsafe bool IsInVcclrit()
 	{
 		bool result;
-		if (__native_vcclrit_reason == unchecked((uint)((int)(-1))))
+		if (__native_vcclrit_reason == uint.MaxValue)
 		{
 			result = false;
 		}
@@ -792,13 +792,13 @@ internal unsafe partial class Module1
 	
 	/// <summary>
 	/// Native initialization is still needed when either startup path has not completed. The second
-	/// path also requires the native startup state to still be 0.
+	/// path also requires the native startup state to still be uninitialized.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool NeedsNativeInitialization()
 	{
 		int result;
-		if (iw() && !dh || ix() && !dj && (int)__native_startup_state == 0)
+		if (iw() && !dh || ix() && !dj && __native_startup_state == __enative_startup_state.uninitialized)
 		{
 			result = 1;
 		}
@@ -806,13 +806,13 @@ internal unsafe partial class Module1
 		{
 			result = 0;
 		}
-		return unchecked((byte)result) != 0;
+		return result != 0;
 	}
 	
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsDefaultDomainReady()
 	{
-		return di;
+		return defaultDomainReady;
 	}
 	
 	internal static void ResetInitialized()
@@ -907,10 +907,10 @@ internal unsafe partial class Module1
 			if (Interlocked.Exchange(ref unloadStarted, 1) == 0)
 			{
 				// The decrement result is captured before the callback, so jr runs only for the
-				// domain that drops dk to zero.
-				bool flag = Interlocked.Decrement(ref dk) == 0;
+				// domain that drops domainCount to zero.
+				bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 				_app_exit_callback();
-				if (flag)
+				if (lastDomain)
 				{
 					jr();
 				}
@@ -919,7 +919,7 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// Undoes the dk increment from Initialize, and when it was the last reference also runs jr.
+	/// Undoes the domainCount increment from Initialize, and when it was the last reference also runs jr.
 	/// Any exception here is reported together with the original failure instead of replacing it.
 	/// </summary>
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -928,16 +928,16 @@ internal unsafe partial class Module1
 	{
 		try
 		{
-			bool flag = Interlocked.Decrement(ref dk) == 0;
+			bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 			CallAppExitCallback();
-			if (flag)
+			if (lastDomain)
 			{
 				jr();
 			}
 		}
-		catch (Exception expr_0E)
+		catch (Exception exception)
 		{
-			ThrowCleanupException(innerException, expr_0E);
+			ThrowCleanupException(innerException, exception);
 		}
 		catch
 		{
@@ -946,15 +946,15 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// The increment of dk runs in a finally inside a constrained region, so a thread abort cannot
-	/// land between the increment and setting flag. flag then tells the catch blocks whether dk
+	/// The increment of domainCount runs in a finally inside a constrained region, so a thread abort cannot
+	/// land between the increment and setting incremented, which then tells the catch blocks whether domainCount
 	/// must be undone by CleanupAfterFailure.
 	/// </summary>
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
 	internal unsafe static void Initialize(LanguageSupport* managedHandle)
 	{
-		bool flag = false;
+		bool incremented = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
@@ -967,28 +967,28 @@ internal unsafe partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref dk);
-				flag = true;
+				Interlocked.Increment(ref domainCount);
+				incremented = true;
 			}
 			jo(managedHandle);
 		}
-		catch (Exception expr_0A)
+		catch (Exception exception)
 		{
-			if (flag)
+			if (incremented)
 			{
-				CleanupAfterFailure(managedHandle, expr_0A);
+				CleanupAfterFailure(managedHandle, exception);
 			}
 			// Cleanup runs before the load exception is thrown, so the counter is restored even
 			// though this call does not return normally.
-			ThrowModuleLoadException(GetHandleMessage((_LanguageSupportHandle*)managedHandle), expr_0A);
+			ThrowModuleLoadException(GetHandleMessage((_LanguageSupportHandle*)managedHandle), exception);
 		}
 		catch
 		{
-			if (flag)
+			if (incremented)
 			{
 				CleanupAfterFailure(managedHandle, null);
 			}
-			ThrowModuleLoadException(GetHandleMessage((_LanguageSupportHandle*)managedHandle), (Exception)null);
+			ThrowModuleLoadException(GetHandleMessage((_LanguageSupportHandle*)managedHandle), null);
 		}
 	}
 	
@@ -1051,7 +1051,7 @@ internal unsafe partial class Module1
 		if (value != null)
 		{
 			IntPtr hObject = (IntPtr)value;
-			return (ValueType)GCHandle.FromIntPtr(hObject);
+			return GCHandle.FromIntPtr(hObject);
 		}
 		return null;
 	}
@@ -1176,14 +1176,13 @@ internal unsafe partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
 	{
-		bool flag = true;
 		int result = 0;
-		if (AddLockReferenceAndCheck() == flag)
+		if (AddLockReferenceAndCheck())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			dy = (void*)_encode_pointer((void*)intPtr);
-			dz = dy;
-			dx = 32u;
+			__onexitbegin_m = _encode_pointer((void*)intPtr);
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size_m = 32u;
 			result = 1;
 		}
 		return result;
@@ -1196,11 +1195,10 @@ internal unsafe partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool flag = true;
-		if (AddLockReferenceAndCheck() == flag)
+		if (AddLockReferenceAndCheck())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			__onexitbegin_app_domain = (void*)_encode_pointer((void*)intPtr);
+			__onexitbegin_app_domain = _encode_pointer((void*)intPtr);
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32u;
 		}
@@ -1225,11 +1223,11 @@ internal unsafe partial class Module1
 		return (void*)functionPointer;
 	}
 	
-	internal unsafe static void DestroyPoint(m* thisPtr)
+	internal unsafe static void DestroyPoint(CPoint* thisPtr)
 	{
 	}
 	
-	internal unsafe static void DestroyVector(n* thisPtr)
+	internal unsafe static void DestroyVector(CVector* thisPtr)
 	{
 	}
 	
@@ -1244,7 +1242,7 @@ internal unsafe partial class Module1
 	
 	internal static float sqrtf(float _X)
 	{
-		return (float)Math.Sqrt((double)_X);
+		return (float)Math.Sqrt(_X);
 	}
 	
 	internal static float fabs(float _X)
@@ -1254,7 +1252,7 @@ internal unsafe partial class Module1
 	
 	internal static float sqrt(float _X)
 	{
-		return (float)Math.Sqrt((double)_X);
+		return (float)Math.Sqrt(_X);
 	}
 	
 	/// <summary>
@@ -1263,7 +1261,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static CRBFPoints* ConstructRbfPoints(CRBFPoints* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1272,7 +1270,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFVectors* ConstructRbfVectors(CRBFVectors* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1281,7 +1279,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFTriangleAdjacency* ConstructRbfTriangleAdjacency(CRBFTriangleAdjacency* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1290,7 +1288,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFPPAdjacency* ConstructRbfPPAdjacency(CRBFPPAdjacency* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1303,11 +1301,11 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void DestroyRbfPPAdjacency(CRBFPPAdjacency* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
-			*(int*)((void*)thisPtr) = 0;
+			Module1.delete((void*)buffer);
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1315,7 +1313,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFPTAdjacency* ConstructRbfPTAdjacency(CRBFPTAdjacency* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1324,11 +1322,11 @@ internal unsafe partial class Module1
 	
 	internal unsafe static void DestroyRbfPTAdjacency(CRBFPTAdjacency* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
-			*(int*)((void*)thisPtr) = 0;
+			Module1.delete((void*)buffer);
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1336,7 +1334,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CRBFVertStatusSet* ConstructRbfVertStatusSet(CRBFVertStatusSet* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 1000;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		*(int*)((byte*)thisPtr + 12) = 0;
@@ -1345,44 +1343,44 @@ internal unsafe partial class Module1
 	
 	internal unsafe static void DestroyRbfVertStatusSet(CRBFVertStatusSet* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
-			*(int*)((void*)thisPtr) = 0;
+			Module1.delete((void*)buffer);
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
 	}
 	
 	/// <summary>
-	/// Deleting-destructor convention: the destructor always runs, and bit 0 of param1 also frees
+	/// Deleting-destructor convention: the destructor always runs, and bit 0 of flags also frees
 	/// the object's memory. Passing 0 destroys it in place, for objects the caller does not own the
 	/// storage of.
 	/// </summary>
-	internal unsafe static void* DeleteScannerObserverConv(CScannerObserverConv* thisPtr, uint param1)
+	internal unsafe static void* DeleteScannerObserverConv(CScannerObserverConv* thisPtr, uint flags)
 	{
 		Module1.qq(thisPtr);
-		if ((param1 & 1u) != 0u)
+		if ((flags & 1u) != 0u)
 		{
-			Module1.delete((void*)thisPtr);
+			Module1.delete(thisPtr);
 		}
-		return (void*)thisPtr;
+		return thisPtr;
 	}
 	
 	[SpecialName]
-	internal unsafe static m* AssignPoint(m* left, m* that)
+	internal unsafe static CPoint* AssignPoint(CPoint* left, CPoint* that)
 	{
-		*(float*)((void*)left) = *(float*)((void*)that);
+		*(float*)left = *(float*)that;
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
 		*(float*)((byte*)left + 8) = *(float*)((byte*)that + 8);
 		return left;
 	}
 	
 	[SpecialName]
-	internal unsafe static n* AssignVector(n* left, n* that)
+	internal unsafe static CVector* AssignVector(CVector* left, CVector* that)
 	{
-		*(float*)((void*)left) = *(float*)((void*)that);
+		*(float*)left = *(float*)that;
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
 		*(float*)((byte*)left + 8) = *(float*)((byte*)that + 8);
 		return left;
@@ -1391,17 +1389,17 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// I, J and K are passed by pointer and copied once. The caller keeps ownership of them.
 	/// </summary>
-	internal unsafe static n* ConstructVector(n* thisPtr, float* I, float* J, float* K)
+	internal unsafe static CVector* ConstructVector(CVector* thisPtr, float* I, float* J, float* K)
 	{
-		*(float*)((void*)thisPtr) = *I;
+		*(float*)thisPtr = *I;
 		*(float*)((byte*)thisPtr + 4) = *J;
 		*(float*)((byte*)thisPtr + 8) = *K;
 		return thisPtr;
 	}
 	
-	internal unsafe static n* ConstructVector(n* thisPtr)
+	internal unsafe static CVector* ConstructVector(CVector* thisPtr)
 	{
-		*(float*)((void*)thisPtr) = 0f;
+		*(float*)thisPtr = 0f;
 		*(float*)((byte*)thisPtr + 4) = 0f;
 		*(float*)((byte*)thisPtr + 8) = 0f;
 		return thisPtr;
@@ -1411,7 +1409,7 @@ internal unsafe partial class Module1
 	/// Each component is summed in double and rounded back to float. result may be the same as left
 	/// or that, since each component reads only its own index.
 	/// </summary>
-	internal unsafe static n* AddVectors(n* left, n* result, n* that)
+	internal unsafe static CVector* AddVectors(CVector* left, CVector* result, CVector* that)
 	{
 		*(float*)result = (float)((double)(*(float*)that) + (double)(*(float*)left));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 4)));
@@ -1419,15 +1417,15 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static n* AddToVector(n* left, n* that)
+	internal unsafe static CVector* AddToVector(CVector* left, CVector* that)
 	{
-		*(float*)((void*)left) = (float)((double)(*(float*)that) + (double)(*(float*)left));
+		*(float*)left = (float)((double)(*(float*)that) + (double)(*(float*)left));
 		*(float*)((byte*)left + 4) = (float)((double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 4)));
 		*(float*)((byte*)left + 8) = (float)((double)(*(float*)((byte*)that + 8)) + (double)(*(float*)((byte*)left + 8)));
 		return left;
 	}
 	
-	internal unsafe static n* SubtractVectors(n* left, n* result, n* that)
+	internal unsafe static CVector* SubtractVectors(CVector* left, CVector* result, CVector* that)
 	{
 		*(float*)result = (float)((double)(*(float*)left) - (double)(*(float*)that));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)left + 4)) - (double)(*(float*)((byte*)that + 4)));
@@ -1435,9 +1433,9 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static n* SubtractFromVector(n* left, n* that)
+	internal unsafe static CVector* SubtractFromVector(CVector* left, CVector* that)
 	{
-		*(float*)((void*)left) = (float)((double)(*(float*)left) - (double)(*(float*)that));
+		*(float*)left = (float)((double)(*(float*)left) - (double)(*(float*)that));
 		*(float*)((byte*)left + 4) = (float)((double)(*(float*)((byte*)left + 4)) - (double)(*(float*)((byte*)that + 4)));
 		*(float*)((byte*)left + 8) = (float)((double)(*(float*)((byte*)left + 8)) - (double)(*(float*)((byte*)that + 8)));
 		return left;
@@ -1448,7 +1446,7 @@ internal unsafe partial class Module1
 	/// (0,0,1). result must not alias left or that, because x is written before y and z read the
 	/// inputs.
 	/// </summary>
-	internal unsafe static n* CrossProduct(n* left, n* result, n* that)
+	internal unsafe static CVector* CrossProduct(CVector* left, CVector* result, CVector* that)
 	{
 		*(float*)result = (float)((double)(*(float*)((byte*)that + 8)) * (double)(*(float*)((byte*)left + 4)) - (double)(*(float*)((byte*)that + 4)) * (double)(*(float*)((byte*)left + 8)));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)left + 8)) * (double)(*(float*)that) - (double)(*(float*)left) * (double)(*(float*)((byte*)that + 8)));
@@ -1456,7 +1454,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static n* MultiplyVector(n* left, n* result, float* Scalar)
+	internal unsafe static CVector* MultiplyVector(CVector* left, CVector* result, float* Scalar)
 	{
 		*(float*)result = (float)((double)(*Scalar) * (double)(*(float*)left));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)left + 4)) * (double)(*Scalar));
@@ -1468,9 +1466,9 @@ internal unsafe partial class Module1
 	/// Scales in place. The results of MultiplyVector and ScalarTimesVector give the same
 	/// components.
 	/// </summary>
-	internal unsafe static n* ScaleVector(n* left, float* Scalar)
+	internal unsafe static CVector* ScaleVector(CVector* left, float* Scalar)
 	{
-		*(float*)((void*)left) = (float)((double)(*Scalar) * (double)(*(float*)left));
+		*(float*)left = (float)((double)(*Scalar) * (double)(*(float*)left));
 		*(float*)((byte*)left + 4) = (float)((double)(*Scalar) * (double)(*(float*)((byte*)left + 4)));
 		*(float*)((byte*)left + 8) = (float)((double)(*(float*)((byte*)left + 8)) * (double)(*Scalar));
 		return left;
@@ -1480,7 +1478,7 @@ internal unsafe partial class Module1
 	/// Division by a zero Scalar gives infinities, or NaN for zero components, rather than
 	/// throwing, because the arithmetic is floating point.
 	/// </summary>
-	internal unsafe static n* DivideVector(n* left, n* result, float* Scalar)
+	internal unsafe static CVector* DivideVector(CVector* left, CVector* result, float* Scalar)
 	{
 		*(float*)result = (float)((double)(*(float*)left) / (double)(*Scalar));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)left + 4)) / (double)(*Scalar));
@@ -1492,13 +1490,13 @@ internal unsafe partial class Module1
 	/// The sum of squares is rounded to float before the square root, so this matches
 	/// VectorLengthSquared exactly before the root is taken.
 	/// </summary>
-	internal unsafe static float VectorLength(n* thisPtr)
+	internal unsafe static float VectorLength(CVector* thisPtr)
 	{
 		float result = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
 		return result;
 	}
 	
-	internal unsafe static float VectorLengthSquared(n* thisPtr)
+	internal unsafe static float VectorLengthSquared(CVector* thisPtr)
 	{
 		float result = (float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8)));
 		return result;
@@ -1508,37 +1506,37 @@ internal unsafe partial class Module1
 	/// Divides each component by the length. A zero vector yields NaN components, because 0/0 in
 	/// double is NaN.
 	/// </summary>
-	internal unsafe static void NormalizeVector(n* thisPtr)
+	internal unsafe static void NormalizeVector(CVector* thisPtr)
 	{
-		float value = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
-		*(float*)((void*)thisPtr) = (float)((double)(*(float*)thisPtr) / (double)value);
-		*(float*)((byte*)thisPtr + 4) = (float)((double)(*(float*)((byte*)thisPtr + 4)) / (double)value);
-		*(float*)((byte*)thisPtr + 8) = (float)((double)(*(float*)((byte*)thisPtr + 8)) / (double)value);
+		float length = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
+		*(float*)thisPtr = (float)((double)(*(float*)thisPtr) / (double)length);
+		*(float*)((byte*)thisPtr + 4) = (float)((double)(*(float*)((byte*)thisPtr + 4)) / (double)length);
+		*(float*)((byte*)thisPtr + 8) = (float)((double)(*(float*)((byte*)thisPtr + 8)) / (double)length);
 	}
 	
 	/// <summary>
 	/// Copies a vector into a point component by component, relying on both types using the same
 	/// three-float layout.
 	/// </summary>
-	internal unsafe static m* AssignPoint(m* left, n* that)
+	internal unsafe static CPoint* AssignPoint(CPoint* left, CVector* that)
 	{
-		*(float*)((void*)left) = *(float*)((void*)that);
+		*(float*)left = *(float*)that;
 		*(float*)((byte*)left + 4) = *(float*)((byte*)that + 4);
 		*(float*)((byte*)left + 8) = *(float*)((byte*)that + 8);
 		return left;
 	}
 	
-	internal unsafe static m* ConstructPoint(m* thisPtr, float* X, float* Y, float* Z)
+	internal unsafe static CPoint* ConstructPoint(CPoint* thisPtr, float* X, float* Y, float* Z)
 	{
-		*(float*)((void*)thisPtr) = *X;
+		*(float*)thisPtr = *X;
 		*(float*)((byte*)thisPtr + 4) = *Y;
 		*(float*)((byte*)thisPtr + 8) = *Z;
 		return thisPtr;
 	}
 	
-	internal unsafe static m* ConstructPoint(m* thisPtr)
+	internal unsafe static CPoint* ConstructPoint(CPoint* thisPtr)
 	{
-		*(float*)((void*)thisPtr) = 0f;
+		*(float*)thisPtr = 0f;
 		*(float*)((byte*)thisPtr + 4) = 0f;
 		*(float*)((byte*)thisPtr + 8) = 0f;
 		return thisPtr;
@@ -1547,7 +1545,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The count lives at +12 for every list type here.
 	/// </summary>
-	internal unsafe static uint GetCount(l* thisPtr)
+	internal unsafe static uint GetCount(CPointList* thisPtr)
 	{
 		return (uint)(*(int*)((byte*)thisPtr + 12));
 	}
@@ -1557,11 +1555,11 @@ internal unsafe partial class Module1
 	/// count, otherwise the byte count below underflows. For example, with count 5 and Index 1, (5
 	/// - 1 - 1) * 12 = 36 bytes, i.e. three elements, move from slot 2 to slot 1.
 	/// </summary>
-	internal unsafe static void RemovePointAt(l* thisPtr, uint Index)
+	internal unsafe static void RemovePointAt(CPointList* thisPtr, uint Index)
 	{
-		int num = *(int*)thisPtr + (int)Index * 12;
+		int element = *(int*)thisPtr + (int)Index * 12;
 		// memmove is used because the source and destination ranges overlap.
-		memmove((void*)num, (void*)(num + 12), ((uint)(*(int*)((byte*)thisPtr + 12)) - Index - 1u) * 12u);
+		memmove((void*)element, (void*)(element + 12), ((uint)(*(int*)((byte*)thisPtr + 12)) - Index - 1u) * 12u);
 		*(int*)((byte*)thisPtr + 12) += -1;
 	}
 	
@@ -1582,26 +1580,26 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static r* ConstructList(r* thisPtr, uint ListSize, uint GrowSize)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = (int)GrowSize;
 		*(int*)((byte*)thisPtr + 8) = (int)ListSize;
 		*(int*)((byte*)thisPtr + 12) = 0;
 		if (ListSize > 0u)
 		{
-			uint num;
+			uint byteCount;
 			// 1073741823 is the largest count whose 4-byte size still fits in a uint: 1073741823 *
 			// 4 = 4294967292. One more element would wrap the product to a tiny size. Clamping to
 			// uint.MaxValue asks @new for an allocation it cannot satisfy instead of handing back
 			// an undersized buffer.
 			if (ListSize <= 1073741823u)
 			{
-				num = ListSize * 4u;
+				byteCount = ListSize * 4u;
 			}
 			else
 			{
-				num = uint.MaxValue;
+				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(num);
+			*(int*)thisPtr = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
@@ -1612,11 +1610,11 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void DestroyList(r* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
-			*(int*)((void*)thisPtr) = 0;
+			Module1.delete((void*)buffer);
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1638,33 +1636,33 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static v* ConstructList(v* thisPtr, uint ListSize, uint GrowSize)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = (int)GrowSize;
 		*(int*)((byte*)thisPtr + 8) = (int)ListSize;
 		*(int*)((byte*)thisPtr + 12) = 0;
 		if (ListSize > 0u)
 		{
-			uint num;
+			uint byteCount;
 			if (ListSize <= 1073741823u)
 			{
-				num = ListSize * 4u;
+				byteCount = ListSize * 4u;
 			}
 			else
 			{
-				num = uint.MaxValue;
+				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(num);
+			*(int*)thisPtr = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(v* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
-			*(int*)((void*)thisPtr) = 0;
+			Module1.delete((void*)buffer);
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1675,33 +1673,33 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static w* ConstructList(w* thisPtr, uint ListSize, uint GrowSize)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = (int)GrowSize;
 		*(int*)((byte*)thisPtr + 8) = (int)ListSize;
 		*(int*)((byte*)thisPtr + 12) = 0;
 		if (ListSize > 0u)
 		{
-			uint num;
+			uint byteCount;
 			if (ListSize <= 1073741823u)
 			{
-				num = ListSize * 4u;
+				byteCount = ListSize * 4u;
 			}
 			else
 			{
-				num = uint.MaxValue;
+				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(num);
+			*(int*)thisPtr = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(w* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
-			*(int*)((void*)thisPtr) = 0;
+			Module1.delete((void*)buffer);
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1721,37 +1719,37 @@ internal unsafe partial class Module1
 	/// This list delegates to pa through a cast to bw*, so the two types must share the same
 	/// layout.
 	/// </summary>
-	internal unsafe static bg* ConstructList(bg* thisPtr, uint ListSize, uint GrowSize)
+	internal unsafe static CDoublePointList* ConstructList(CDoublePointList* thisPtr, uint ListSize, uint GrowSize)
 	{
 		Module1.pa((bw*)thisPtr, ListSize, GrowSize);
 		return thisPtr;
 	}
 	
-	internal unsafe static bi* ConstructDoubleVector(bi* vertex)
+	internal unsafe static CDoubleVector* ConstructDoubleVector(CDoubleVector* thisPtr)
 	{
-		*(double*)((void*)vertex) = 0.0;
-		*(double*)((byte*)vertex + 8) = 0.0;
-		*(double*)((byte*)vertex + 16) = 0.0;
-		return vertex;
+		*(double*)thisPtr = 0.0;
+		*(double*)((byte*)thisPtr + 8) = 0.0;
+		*(double*)((byte*)thisPtr + 16) = 0.0;
+		return thisPtr;
 	}
 	
-	internal unsafe static void DestroyDoubleVector(bi* thisPtr)
+	internal unsafe static void DestroyDoubleVector(CDoubleVector* thisPtr)
 	{
 	}
 	
-	internal unsafe static bx* ConstructDoublePoint(bx* thisPtr, double* X, double* Y, double* Z)
+	internal unsafe static CDoublePoint* ConstructDoublePoint(CDoublePoint* thisPtr, double* X, double* Y, double* Z)
 	{
-		*(double*)((void*)thisPtr) = *X;
+		*(double*)thisPtr = *X;
 		*(double*)((byte*)thisPtr + 8) = *Y;
 		*(double*)((byte*)thisPtr + 16) = *Z;
 		return thisPtr;
 	}
 	
-	internal unsafe static void DestroyDoublePoint(bx* thisPtr)
+	internal unsafe static void DestroyDoublePoint(CDoublePoint* thisPtr)
 	{
 	}
 	
-	internal unsafe static void DestroyDoubleMatrix(bh* thisPtr)
+	internal unsafe static void DestroyDoubleMatrix(CDoubleMatrix* thisPtr)
 	{
 	}
 	
@@ -1759,7 +1757,7 @@ internal unsafe partial class Module1
 	/// Rows are three doubles, so the stride is 24 bytes. For example, row 2 starts at byte 48.
 	/// Index is not range checked.
 	/// </summary>
-	internal unsafe static double* GetMatrixRow(bh* thisPtr, uint Index)
+	internal unsafe static double* GetMatrixRow(CDoubleMatrix* thisPtr, uint Index)
 	{
 		return (double*)((byte*)thisPtr + (int)(Index * 24u));
 	}
@@ -1768,9 +1766,9 @@ internal unsafe partial class Module1
 	/// The parameters arrive as E00, E10, E20, ... but are stored row by row: the first index picks
 	/// the row, 12 bytes apart, and the second picks the column, 4 bytes apart.
 	/// </summary>
-	internal unsafe static bz* ConstructFloatMatrix(bz* thisPtr, float* E00, float* E10, float* E20, float* E01, float* E11, float* E21, float* E02, float* E12, float* E22)
+	internal unsafe static CFloatMatrix* ConstructFloatMatrix(CFloatMatrix* thisPtr, float* E00, float* E10, float* E20, float* E01, float* E11, float* E21, float* E02, float* E12, float* E22)
 	{
-		*(float*)((void*)thisPtr) = *E00;
+		*(float*)thisPtr = *E00;
 		*(float*)((byte*)thisPtr + 12) = *E10;
 		*(float*)((byte*)thisPtr + 24) = *E20;
 		*(float*)((byte*)thisPtr + 4) = *E01;
@@ -1782,7 +1780,7 @@ internal unsafe partial class Module1
 		return thisPtr;
 	}
 	
-	internal unsafe static void DestroyFloatMatrix(bz* thisPtr)
+	internal unsafe static void DestroyFloatMatrix(CFloatMatrix* thisPtr)
 	{
 	}
 	
@@ -1791,15 +1789,15 @@ internal unsafe partial class Module1
 	/// matching ConstructFloatMatrix. Each result component is the dot product of one row with the
 	/// vector. Products are summed in double and rounded to float once per component.
 	/// </summary>
-	internal unsafe static n* MultiplyMatrixVector(bz* left, n* result, n* that)
+	internal unsafe static CVector* MultiplyMatrixVector(CFloatMatrix* left, CVector* result, CVector* that)
 	{
 		// The y and z results are held in locals before x is written. This keeps the values
 		// correct even when result and that point to the same vector.
-		float value = (float)((double)(*(float*)((byte*)left + 24)) * (double)(*(float*)that) + (double)(*(float*)((byte*)left + 28)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 32)) * (double)(*(float*)((byte*)that + 8)));
-		float value2 = (float)((double)(*(float*)((byte*)left + 12)) * (double)(*(float*)that) + (double)(*(float*)((byte*)left + 16)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 20)) * (double)(*(float*)((byte*)that + 8)));
+		float z = (float)((double)(*(float*)((byte*)left + 24)) * (double)(*(float*)that) + (double)(*(float*)((byte*)left + 28)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 32)) * (double)(*(float*)((byte*)that + 8)));
+		float y = (float)((double)(*(float*)((byte*)left + 12)) * (double)(*(float*)that) + (double)(*(float*)((byte*)left + 16)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)((byte*)left + 20)) * (double)(*(float*)((byte*)that + 8)));
 		*(float*)result = (float)((double)(*(float*)((byte*)left + 4)) * (double)(*(float*)((byte*)that + 4)) + (double)(*(float*)that) * (double)(*(float*)left) + (double)(*(float*)((byte*)left + 8)) * (double)(*(float*)((byte*)that + 8)));
-		*(float*)((byte*)result + 4) = value2;
-		*(float*)((byte*)result + 8) = value;
+		*(float*)((byte*)result + 4) = y;
+		*(float*)((byte*)result + 8) = z;
 		return result;
 	}
 	
@@ -1809,33 +1807,33 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static al* ConstructList(al* thisPtr, uint ListSize, uint GrowSize)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = (int)GrowSize;
 		*(int*)((byte*)thisPtr + 8) = (int)ListSize;
 		*(int*)((byte*)thisPtr + 12) = 0;
 		if (ListSize > 0u)
 		{
-			uint num;
+			uint byteCount;
 			if (ListSize <= 1073741823u)
 			{
-				num = ListSize * 4u;
+				byteCount = ListSize * 4u;
 			}
 			else
 			{
-				num = uint.MaxValue;
+				byteCount = uint.MaxValue;
 			}
-			*(int*)((void*)thisPtr) = (int)Module1.@new(num);
+			*(int*)thisPtr = (int)Module1.@new(byteCount);
 		}
 		return thisPtr;
 	}
 	
 	internal unsafe static void DestroyList(al* thisPtr)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
-			Module1.delete((void*)num);
-			*(int*)((void*)thisPtr) = 0;
+			Module1.delete((void*)buffer);
+			*(int*)thisPtr = 0;
 			*(int*)((byte*)thisPtr + 8) = 0;
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
@@ -1853,13 +1851,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(al* thisPtr, bool* DeleteMemory)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
-				Module1.delete((void*)num);
-				*(int*)((void*)thisPtr) = 0;
+				Module1.delete((void*)buffer);
+				*(int*)thisPtr = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1868,29 +1866,29 @@ internal unsafe partial class Module1
 	
 	/// <summary>
 	/// The normal is stored first, at offset 0, and the point follows at offset 12. Keeping the
-	/// normal first is what lets the n* cast below normalize it. A zero-length normal comes out
+	/// normal first is what lets the CVector* cast below normalize it. A zero-length normal comes out
 	/// with NaN components.
 	/// </summary>
-	internal unsafe static ca* ConstructPointNormal(ca* thisPtr, float* X, float* Y, float* Z, float* I, float* J, float* K)
+	internal unsafe static CPointNormal* ConstructPointNormal(CPointNormal* thisPtr, float* X, float* Y, float* Z, float* I, float* J, float* K)
 	{
-		*(float*)((void*)thisPtr) = *(float*)I;
-		*(float*)((byte*)thisPtr + 4) = *(float*)J;
-		*(float*)((byte*)thisPtr + 8) = *(float*)K;
-		*(float*)((byte*)thisPtr + 12) = *(float*)X;
-		*(float*)((byte*)thisPtr + 12 + 4) = *(float*)Y;
-		*(float*)((byte*)thisPtr + 12 + 8) = *(float*)Z;
-		Module1.NormalizeVector((n*)thisPtr);
+		*(float*)thisPtr = *I;
+		*(float*)((byte*)thisPtr + 4) = *J;
+		*(float*)((byte*)thisPtr + 8) = *K;
+		*(float*)((byte*)thisPtr + 12) = *X;
+		*(float*)((byte*)thisPtr + 12 + 4) = *Y;
+		*(float*)((byte*)thisPtr + 12 + 8) = *Z;
+		Module1.NormalizeVector((CVector*)thisPtr);
 		return thisPtr;
 	}
 	
-	internal unsafe static void DestroyPointNormal(ca* thisPtr)
+	internal unsafe static void DestroyPointNormal(CPointNormal* thisPtr)
 	{
 	}
 	
 	/// <summary>
 	/// The scalar comes first here. The components match MultiplyVector with the operands swapped.
 	/// </summary>
-	internal unsafe static n* ScalarTimesVector(n* result, float* Scalar, n* Vector)
+	internal unsafe static CVector* ScalarTimesVector(CVector* result, float* Scalar, CVector* Vector)
 	{
 		*(float*)result = (float)((double)(*Scalar) * (double)(*(float*)Vector));
 		*(float*)((byte*)result + 4) = (float)((double)(*(float*)((byte*)Vector + 4)) * (double)(*Scalar));
@@ -1916,7 +1914,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Summed in double and rounded to float once.
 	/// </summary>
-	internal unsafe static float DotProduct(n* left, n* that)
+	internal unsafe static float DotProduct(CVector* left, CVector* that)
 	{
 		float result = (float)((double)(*(float*)((byte*)that + 4)) * (double)(*(float*)((byte*)left + 4)) + (double)(*(float*)that) * (double)(*(float*)left) + (double)(*(float*)((byte*)that + 8)) * (double)(*(float*)((byte*)left + 8)));
 		return result;
@@ -1927,13 +1925,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(r* thisPtr, bool* DeleteMemory)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
-				Module1.delete((void*)num);
-				*(int*)((void*)thisPtr) = 0;
+				Module1.delete((void*)buffer);
+				*(int*)thisPtr = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1945,13 +1943,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(v* thisPtr, bool* DeleteMemory)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
-				Module1.delete((void*)num);
-				*(int*)((void*)thisPtr) = 0;
+				Module1.delete((void*)buffer);
+				*(int*)thisPtr = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
 			*(int*)((byte*)thisPtr + 12) = 0;
@@ -1963,20 +1961,20 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ClearList(w* thisPtr, bool* DeleteMemory)
 	{
-		uint num = (uint)(*(int*)((void*)thisPtr));
-		if (num != 0u)
+		uint buffer = (uint)(*(int*)thisPtr);
+		if (buffer != 0u)
 		{
 			if (*(byte*)DeleteMemory != 0)
 			{
-				Module1.delete((void*)num);
-				*(int*)((void*)thisPtr) = 0;
+				Module1.delete((void*)buffer);
+				*(int*)thisPtr = 0;
 				*(int*)((byte*)thisPtr + 8) = 0;
 			}
 			*(int*)((byte*)thisPtr + 12) = 0;
 		}
 	}
 	
-	internal unsafe static uint GetCount(bg* thisPtr)
+	internal unsafe static uint GetCount(CDoublePointList* thisPtr)
 	{
 		return (uint)(*(int*)((byte*)thisPtr + 12));
 	}
@@ -1984,28 +1982,28 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Elements are 24-byte double points. Index is not checked against the count at +12.
 	/// </summary>
-	internal unsafe static bx* GetPointAt(bg* thisPtr, uint Index)
+	internal unsafe static CDoublePoint* GetPointAt(CDoublePointList* thisPtr, uint Index)
 	{
-		return (bx*)((int)(Index * 24u) + *(int*)((void*)thisPtr));
+		return (CDoublePoint*)((int)(Index * 24u) + *(int*)thisPtr);
 	}
 	
-	internal unsafe static bi* ConstructDoubleVector(bi* result, double* I, double* J, double* K)
+	internal unsafe static CDoubleVector* ConstructDoubleVector(CDoubleVector* result, double* I, double* J, double* K)
 	{
-		*(double*)((void*)result) = *I;
+		*(double*)result = *I;
 		*(double*)((byte*)result + 8) = *J;
 		*(double*)((byte*)result + 16) = *K;
 		return result;
 	}
 	
-	internal unsafe static bi* AddToDoubleVector(bi* left, bi* that)
+	internal unsafe static CDoubleVector* AddToDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
-		*(double*)((void*)left) = *(double*)that + *(double*)left;
+		*(double*)left = *(double*)that + *(double*)left;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8) + *(double*)((byte*)left + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)that + 16) + *(double*)((byte*)left + 16);
 		return left;
 	}
 	
-	internal unsafe static bi* SubtractDoubleVectors(bi* left, bi* result, bi* that)
+	internal unsafe static CDoubleVector* SubtractDoubleVectors(CDoubleVector* left, CDoubleVector* result, CDoubleVector* that)
 	{
 		*(double*)result = *(double*)left - *(double*)that;
 		*(double*)((byte*)result + 8) = *(double*)((byte*)left + 8) - *(double*)((byte*)that + 8);
@@ -2017,7 +2015,7 @@ internal unsafe partial class Module1
 	/// Computes left × that in double precision. result must not alias either input, because
 	/// components are written while the inputs are still being read.
 	/// </summary>
-	internal unsafe static bi* DoubleCrossProduct(bi* left, bi* result, bi* that)
+	internal unsafe static CDoubleVector* DoubleCrossProduct(CDoubleVector* left, CDoubleVector* result, CDoubleVector* that)
 	{
 		*(double*)result = *(double*)((byte*)left + 8) * *(double*)((byte*)that + 16) - *(double*)((byte*)left + 16) * *(double*)((byte*)that + 8);
 		*(double*)((byte*)result + 8) = *(double*)((byte*)left + 16) * *(double*)that - *(double*)left * *(double*)((byte*)that + 16);
@@ -2025,7 +2023,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static double DoubleVectorLength(bi* thisPtr)
+	internal unsafe static double DoubleVectorLength(CDoubleVector* thisPtr)
 	{
 		double result = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
 		return result;
@@ -2034,21 +2032,21 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A zero vector yields NaN components. Nothing here checks for it.
 	/// </summary>
-	internal unsafe static void NormalizeDoubleVector(bi* thisPtr)
+	internal unsafe static void NormalizeDoubleVector(CDoubleVector* thisPtr)
 	{
-		double value = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
-		*(double*)((void*)thisPtr) = *(double*)thisPtr / value;
-		*(double*)((byte*)thisPtr + 8) = *(double*)((byte*)thisPtr + 8) / value;
-		*(double*)((byte*)thisPtr + 16) = *(double*)((byte*)thisPtr + 16) / value;
+		double length = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
+		*(double*)thisPtr = *(double*)thisPtr / length;
+		*(double*)((byte*)thisPtr + 8) = *(double*)((byte*)thisPtr + 8) / length;
+		*(double*)((byte*)thisPtr + 16) = *(double*)((byte*)thisPtr + 16) / length;
 	}
 	
 	/// <summary>
 	/// Copies a double vector into a double point, relying on both types using the same 24-byte
 	/// layout.
 	/// </summary>
-	internal unsafe static bx* AssignDoublePoint(bx* left, bi* that)
+	internal unsafe static CDoublePoint* AssignDoublePoint(CDoublePoint* left, CDoubleVector* that)
 	{
-		*(double*)((void*)left) = *(double*)that;
+		*(double*)left = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)that + 16);
 		return left;
@@ -2061,9 +2059,9 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool FloatsEqual(float* Value1, float* Value2, float* Tol)
 	{
-		float num = (float)((double)(*Value1) - (double)(*Value2));
+		float difference = (float)((double)(*Value1) - (double)(*Value2));
 		bool result;
-		if ((double)num <= (double)(*Tol) && num >= 0f - *Tol)
+		if ((double)difference <= (double)(*Tol) && difference >= 0f - *Tol)
 		{
 			result = true;
 		}
@@ -2079,26 +2077,26 @@ internal unsafe partial class Module1
 		return (uint)(*(int*)((byte*)thisPtr + 12));
 	}
 	
-	internal unsafe static bx* ConstructDoublePoint(bx* vertex)
+	internal unsafe static CDoublePoint* ConstructDoublePoint(CDoublePoint* thisPtr)
 	{
-		*(double*)((void*)vertex) = 0.0;
-		*(double*)((byte*)vertex + 8) = 0.0;
-		*(double*)((byte*)vertex + 16) = 0.0;
-		return vertex;
+		*(double*)thisPtr = 0.0;
+		*(double*)((byte*)thisPtr + 8) = 0.0;
+		*(double*)((byte*)thisPtr + 16) = 0.0;
+		return thisPtr;
 	}
 	
 	/// <summary>
 	/// All three fields start at zero, giving an empty matrix with no storage.
 	/// </summary>
-	internal unsafe static cb* ConstructMatrix(cb* thisPtr)
+	internal unsafe static CMatrix* ConstructMatrix(CMatrix* thisPtr)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		*(int*)((byte*)thisPtr + 4) = 0;
 		*(int*)((byte*)thisPtr + 8) = 0;
 		return thisPtr;
 	}
 	
-	internal unsafe static cb* AssignMatrix(cb* left, cb* that)
+	internal unsafe static CMatrix* AssignMatrix(CMatrix* left, CMatrix* that)
 	{
 		Module1.ql(left, that);
 		return left;
@@ -2110,9 +2108,9 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool DoublesEqual(double* Value1, double* Value2, double* Tol)
 	{
-		double num = *Value1 - *Value2;
+		double difference = *Value1 - *Value2;
 		bool result;
-		if (num <= *Tol && num >= 0.0 - *Tol)
+		if (difference <= *Tol && difference >= 0.0 - *Tol)
 		{
 			result = true;
 		}
@@ -2127,26 +2125,26 @@ internal unsafe partial class Module1
 	/// A 3x3 double matrix stored by rows at 24-byte strides, the same layout GetMatrixRow uses.
 	/// The y and z results are computed into locals before x is written, so result may alias that.
 	/// </summary>
-	internal unsafe static bi* MultiplyDoubleMatrixVector(bh* left, bi* result, bi* that)
+	internal unsafe static CDoubleVector* MultiplyDoubleMatrixVector(CDoubleMatrix* left, CDoubleVector* result, CDoubleVector* that)
 	{
-		double value = *(double*)((byte*)left + 56) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 48) * *(double*)that + *(double*)((byte*)left + 64) * *(double*)((byte*)that + 16);
-		double value2 = *(double*)((byte*)left + 32) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 24) * *(double*)that + *(double*)((byte*)left + 40) * *(double*)((byte*)that + 16);
+		double z = *(double*)((byte*)left + 56) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 48) * *(double*)that + *(double*)((byte*)left + 64) * *(double*)((byte*)that + 16);
+		double y = *(double*)((byte*)left + 32) * *(double*)((byte*)that + 8) + *(double*)((byte*)left + 24) * *(double*)that + *(double*)((byte*)left + 40) * *(double*)((byte*)that + 16);
 		*(double*)result = *(double*)((byte*)left + 8) * *(double*)((byte*)that + 8) + *(double*)that * *(double*)left + *(double*)((byte*)left + 16) * *(double*)((byte*)that + 16);
-		*(double*)((byte*)result + 8) = value2;
-		*(double*)((byte*)result + 16) = value;
+		*(double*)((byte*)result + 8) = y;
+		*(double*)((byte*)result + 16) = z;
 		return result;
 	}
 	
 	[SpecialName]
-	internal unsafe static bi* AssignDoubleVector(bi* left, bi* that)
+	internal unsafe static CDoubleVector* AssignDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
-		*(double*)((void*)left) = *(double*)that;
+		*(double*)left = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)that + 16);
 		return left;
 	}
 	
-	internal unsafe static bi* AddDoubleVectors(bi* left, bi* result, bi* that)
+	internal unsafe static CDoubleVector* AddDoubleVectors(CDoubleVector* left, CDoubleVector* result, CDoubleVector* that)
 	{
 		*(double*)result = *(double*)that + *(double*)left;
 		*(double*)((byte*)result + 8) = *(double*)((byte*)that + 8) + *(double*)((byte*)left + 8);
@@ -2154,31 +2152,31 @@ internal unsafe partial class Module1
 		return result;
 	}
 	
-	internal unsafe static double DoubleVectorLengthSquared(bi* thisPtr)
+	internal unsafe static double DoubleVectorLengthSquared(CDoubleVector* thisPtr)
 	{
 		return *(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16);
 	}
 	
 	[SpecialName]
-	internal unsafe static bx* AssignDoublePoint(bx* left, bx* that)
+	internal unsafe static CDoublePoint* AssignDoublePoint(CDoublePoint* left, CDoublePoint* that)
 	{
-		*(double*)((void*)left) = *(double*)that;
+		*(double*)left = *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)that + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)that + 16);
 		return left;
 	}
 	
-	internal unsafe static bi* SubtractFromDoubleVector(bi* left, bi* that)
+	internal unsafe static CDoubleVector* SubtractFromDoubleVector(CDoubleVector* left, CDoubleVector* that)
 	{
-		*(double*)((void*)left) = *(double*)left - *(double*)that;
+		*(double*)left = *(double*)left - *(double*)that;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)left + 8) - *(double*)((byte*)that + 8);
 		*(double*)((byte*)left + 16) = *(double*)((byte*)left + 16) - *(double*)((byte*)that + 16);
 		return left;
 	}
 	
-	internal unsafe static bi* DivideDoubleVector(bi* left, double* Scalar)
+	internal unsafe static CDoubleVector* DivideDoubleVector(CDoubleVector* left, double* Scalar)
 	{
-		*(double*)((void*)left) = *(double*)left / *Scalar;
+		*(double*)left = *(double*)left / *Scalar;
 		*(double*)((byte*)left + 8) = *(double*)((byte*)left + 8) / *Scalar;
 		*(double*)((byte*)left + 16) = *(double*)((byte*)left + 16) / *Scalar;
 		return left;
@@ -2188,9 +2186,9 @@ internal unsafe partial class Module1
 	/// The first field is zeroed before qo runs, so qo starts from an empty matrix and not from
 	/// leftover memory.
 	/// </summary>
-	internal unsafe static cb* ConstructMatrix(cb* thisPtr, uint M, uint N)
+	internal unsafe static CMatrix* ConstructMatrix(CMatrix* thisPtr, uint M, uint N)
 	{
-		*(int*)((void*)thisPtr) = 0;
+		*(int*)thisPtr = 0;
 		Module1.qo(thisPtr, M, N);
 		return thisPtr;
 	}
@@ -2200,9 +2198,9 @@ internal unsafe partial class Module1
 	/// uninitialized memory.
 	/// </summary>
 	[SpecialName]
-	internal unsafe static cb* CopyConstructMatrix(cb* left, cb* that)
+	internal unsafe static CMatrix* CopyConstructMatrix(CMatrix* left, CMatrix* that)
 	{
-		*(int*)((void*)left) = 0;
+		*(int*)left = 0;
 		Module1.ql(left, that);
 		return left;
 	}
@@ -2214,18 +2212,18 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static double Hypotenuse(double* A, double* B)
 	{
-		double num = Math.Abs(*A);
-		double num2 = Math.Abs(*B);
+		double absA = Math.Abs(*A);
+		double absB = Math.Abs(*B);
 		double result = 0.0;
-		if (num > num2)
+		if (absA > absB)
 		{
-			double num3 = num2 / num;
-			result = Math.Sqrt(num3 * num3 + 1.0) * num;
+			double ratio = absB / absA;
+			result = Math.Sqrt(ratio * ratio + 1.0) * absA;
 		}
-		else if (num2 != 0.0)
+		else if (absB != 0.0)
 		{
-			double num3 = num / num2;
-			result = Math.Sqrt(num3 * num3 + 1.0) * num2;
+			double ratio = absA / absB;
+			result = Math.Sqrt(ratio * ratio + 1.0) * absB;
 		}
 		return result;
 	}
@@ -2328,10 +2326,10 @@ internal unsafe partial class Module1
 	}
 	
 	[DebuggerStepThrough]
-	internal unsafe static DotNetScannerObserverWrapper* SetScannerObserver(DotNetScannerObserverWrapper* thisPtr, IScannerControllerObserver messageString)
+	internal unsafe static DotNetScannerObserverWrapper* SetScannerObserver(DotNetScannerObserverWrapper* thisPtr, IScannerControllerObserver observer)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)thisPtr);
-		gCHandle.Target = messageString;
+		gCHandle.Target = observer;
 		return thisPtr;
 	}
 	
@@ -2342,17 +2340,17 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// Same convention as DeleteScannerObserverConv: bit 0 of param1 decides whether the storage is
+	/// Same convention as DeleteScannerObserverConv: bit 0 of flags decides whether the storage is
 	/// freed after destruction.
 	/// </summary>
-	internal unsafe static void* DeleteStylusDetails(CStylusDetails* thisPtr, uint param1)
+	internal unsafe static void* DeleteStylusDetails(CStylusDetails* thisPtr, uint flags)
 	{
 		Module1.DestroyStylusDetails(thisPtr);
-		if ((param1 & 1u) != 0u)
+		if ((flags & 1u) != 0u)
 		{
-			Module1.delete((void*)thisPtr);
+			Module1.delete(thisPtr);
 		}
-		return (void*)thisPtr;
+		return thisPtr;
 	}
 	
 	/// <summary>
@@ -2393,10 +2391,10 @@ internal unsafe partial class Module1
 	}
 	
 	[DebuggerStepThrough]
-	internal unsafe static DotNetSurfacingObserverWrapper* SetSurfacingObserver(DotNetSurfacingObserverWrapper* thisPtr, ISurfacingObserver messageString)
+	internal unsafe static DotNetSurfacingObserverWrapper* SetSurfacingObserver(DotNetSurfacingObserverWrapper* thisPtr, ISurfacingObserver observer)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)thisPtr);
-		gCHandle.Target = messageString;
+		gCHandle.Target = observer;
 		return thisPtr;
 	}
 	
