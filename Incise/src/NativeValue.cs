@@ -9,6 +9,6 @@ internal struct NativeValue
 {
 	public static unsafe void CopyConstruct(NativeValue* destination, NativeValue* source)
 	{
-		Module1.mo(destination, source);
+		Module1.CopyNativeValue(destination, source);
 	}
 }

@@ -798,7 +798,7 @@ internal unsafe partial class Module1
 	internal unsafe static bool NeedsNativeInitialization()
 	{
 		int result;
-		if (iw() && !dh || ix() && !dj && __native_startup_state == __enative_startup_state.uninitialized)
+		if (IsNativeDllMainReasonSet() && !__initialized_in_dllmain || IsNativeVcclritReasonSet() && !__initialized_in_vcclrit && __native_startup_state == __enative_startup_state.uninitialized)
 		{
 			result = 1;
 		}
@@ -851,13 +851,13 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// The message is set before ja runs, so a failure there is reported with the default-appdomain
+	/// The message is set before InitializeDefaultAppDomain runs, so a failure there is reported with the default-appdomain
 	/// text.
 	/// </summary>
 	internal unsafe static void InitializeDefaultDomain(LanguageSupport* nativeHandle)
 	{
 		SetHandleMessage((_LanguageSupportHandle*)nativeHandle, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		ja();
+		InitializeDefaultAppDomain();
 	}
 	
 	/// <summary>
@@ -877,20 +877,20 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// _cexit runs only when dt is set, and the startup state is reset afterwards so a later load
+	/// _cexit runs only when __native_crt_initialized is set, and the startup state is reset afterwards so a later load
 	/// starts from uninitialized.
 	/// </summary>
 	internal unsafe static int NativeExitCallback(void* cookie)
 	{
 		_exit_callback();
-		dh = false;
-		if (dt)
+		__initialized_in_dllmain = false;
+		if (__native_crt_initialized)
 		{
 			_cexit();
 			__native_startup_state = __enative_startup_state.uninitialized;
-			dt = false;
+			__native_crt_initialized = false;
 		}
-		dj = false;
+		__initialized_in_vcclrit = false;
 		return 0;
 	}
 	
@@ -906,20 +906,20 @@ internal unsafe partial class Module1
 		{
 			if (Interlocked.Exchange(ref unloadStarted, 1) == 0)
 			{
-				// The decrement result is captured before the callback, so jr runs only for the
+				// The decrement result is captured before the callback, so TearDownProcess runs only for the
 				// domain that drops domainCount to zero.
 				bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 				_app_exit_callback();
 				if (lastDomain)
 				{
-					jr();
+					TearDownProcess();
 				}
 			}
 		}
 	}
 	
 	/// <summary>
-	/// Undoes the domainCount increment from Initialize, and when it was the last reference also runs jr.
+	/// Undoes the domainCount increment from Initialize, and when it was the last reference also runs TearDownProcess.
 	/// Any exception here is reported together with the original failure instead of replacing it.
 	/// </summary>
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -932,7 +932,7 @@ internal unsafe partial class Module1
 			CallAppExitCallback();
 			if (lastDomain)
 			{
-				jr();
+				TearDownProcess();
 			}
 		}
 		catch (Exception exception)
@@ -970,7 +970,7 @@ internal unsafe partial class Module1
 				Interlocked.Increment(ref domainCount);
 				incremented = true;
 			}
-			jo(managedHandle);
+			InitializeLanguageSupport(managedHandle);
 		}
 		catch (Exception exception)
 		{
@@ -1057,20 +1057,20 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// lockHandle is cleared before ke stores the new object.
+	/// lockHandle is cleared before StoreLockObject stores the new object.
 	/// </summary>
 	[DebuggerStepThrough]
 	internal unsafe static void SetLockObject(object value)
 	{
 		lockHandle = null;
-		ke(value);
+		StoreLockObject(value);
 	}
 	
 	[DebuggerStepThrough]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsLockCreated()
 	{
-		return kf() != null;
+		return GetLockObject() != null;
 	}
 	
 	/// <summary>
@@ -1085,14 +1085,14 @@ internal unsafe partial class Module1
 		{
 			object value = new object();
 			lockHandle = null;
-			ke(value);
+			StoreLockObject(value);
 			lockCount = 0;
 		}
 		lockCount++;
 	}
 	
 	/// <summary>
-	/// When the count reaches 0, kg releases the lock object. The next AddLockReference then
+	/// When the count reaches 0, FreeLockObject releases the lock object. The next AddLockReference then
 	/// creates a new one.
 	/// </summary>
 	[DebuggerStepThrough]
@@ -1101,20 +1101,20 @@ internal unsafe partial class Module1
 		lockCount--;
 		if (lockCount == 0)
 		{
-			kg();
+			FreeLockObject();
 		}
 	}
 	
 	[DebuggerStepThrough]
 	internal static void EnterLock()
 	{
-		Monitor.Enter(kf());
+		Monitor.Enter(GetLockObject());
 	}
 	
 	[DebuggerStepThrough]
 	internal static void ExitLock()
 	{
-		Monitor.Exit(kf());
+		Monitor.Exit(GetLockObject());
 	}
 	
 	/// <summary>
@@ -1128,7 +1128,7 @@ internal unsafe partial class Module1
 		bool result = false;
 		if (IsLockCreated())
 		{
-			Monitor.Enter(kf());
+			Monitor.Enter(GetLockObject());
 			result = true;
 		}
 		return result;
@@ -1144,7 +1144,7 @@ internal unsafe partial class Module1
 		bool result = false;
 		if (IsLockCreated())
 		{
-			Monitor.Exit(kf());
+			Monitor.Exit(GetLockObject());
 			result = true;
 		}
 		return result;
@@ -1164,7 +1164,7 @@ internal unsafe partial class Module1
 		lockCount--;
 		if (lockCount == 0)
 		{
-			kg();
+			FreeLockObject();
 		}
 	}
 	
@@ -1360,7 +1360,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void* DeleteScannerObserverConv(CScannerObserverConv* thisPtr, uint flags)
 	{
-		Module1.qq(thisPtr);
+		Module1.DestructScannerObserverConv(thisPtr);
 		if ((flags & 1u) != 0u)
 		{
 			Module1.delete(thisPtr);
@@ -2098,7 +2098,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static CMatrix* AssignMatrix(CMatrix* left, CMatrix* that)
 	{
-		Module1.ql(left, that);
+		Module1.CopyMatrix(left, that);
 		return left;
 	}
 	
@@ -2183,25 +2183,25 @@ internal unsafe partial class Module1
 	}
 	
 	/// <summary>
-	/// The first field is zeroed before qo runs, so qo starts from an empty matrix and not from
+	/// The first field is zeroed before ResizeMatrix runs, so ResizeMatrix starts from an empty matrix and not from
 	/// leftover memory.
 	/// </summary>
 	internal unsafe static CMatrix* ConstructMatrix(CMatrix* thisPtr, uint M, uint N)
 	{
 		*(int*)thisPtr = 0;
-		Module1.qo(thisPtr, M, N);
+		Module1.ResizeMatrix(thisPtr, M, N);
 		return thisPtr;
 	}
 	
 	/// <summary>
-	/// The first field is zeroed before ql copies, so ql starts from an empty matrix and not from
+	/// The first field is zeroed before CopyMatrix copies, so CopyMatrix starts from an empty matrix and not from
 	/// uninitialized memory.
 	/// </summary>
 	[SpecialName]
 	internal unsafe static CMatrix* CopyConstructMatrix(CMatrix* left, CMatrix* that)
 	{
 		*(int*)left = 0;
-		Module1.ql(left, that);
+		Module1.CopyMatrix(left, that);
 		return left;
 	}
 	

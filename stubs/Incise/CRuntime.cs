@@ -17,37 +17,37 @@ internal unsafe partial class Module1
 	internal static uint __native_vcclrit_reason;
 	internal static __enative_startup_state __native_startup_state;
 	internal static int domainCount;
-	internal static bool dh;
+	internal static bool __initialized_in_dllmain;
 	internal static bool defaultDomainReady;
-	internal static bool dj;
-	internal static bool dt;
+	internal static bool __initialized_in_vcclrit;
+	internal static bool __native_crt_initialized;
 	internal static uint __exit_list_size_m;
 	internal static void* __onexitbegin_m;
 	internal static void* __onexitend_m;
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern bool iw();
+	internal static extern bool IsNativeDllMainReasonSet();
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern bool ix();
+	internal static extern bool IsNativeVcclritReasonSet();
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern void ja();
+	internal static extern void InitializeDefaultAppDomain();
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern void jo(LanguageSupport* p0);
+	internal static extern void InitializeLanguageSupport(LanguageSupport* languageSupport);
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern void jr();
+	internal static extern void TearDownProcess();
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern void ke(object p0);
+	internal static extern void StoreLockObject(object value);
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern object kf();
+	internal static extern object GetLockObject();
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern void kg();
+	internal static extern void FreeLockObject();
 
 	[DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl)]
 	internal static extern void _app_exit_callback();

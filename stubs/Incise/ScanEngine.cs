@@ -93,17 +93,17 @@ internal enum UserInstruction
 internal unsafe partial class Module1
 {
 	[DllImport("InciseScanEngine.dll", CallingConvention = CallingConvention.ThisCall)]
-	internal static extern void ql(CMatrix* p0, CMatrix* p1);
+	internal static extern void CopyMatrix(CMatrix* left, CMatrix* that);
 
 	[DllImport("InciseScanEngine.dll", CallingConvention = CallingConvention.ThisCall)]
-	internal static extern void qo(CMatrix* p0, uint p1, uint p2);
+	internal static extern void ResizeMatrix(CMatrix* thisPtr, uint M, uint N);
 
 	[DllImport("InciseScanEngine.dll", CallingConvention = CallingConvention.ThisCall)]
-	internal static extern void qq(CScannerObserverConv* p0);
+	internal static extern void DestructScannerObserverConv(CScannerObserverConv* thisPtr);
 
 	[DllImport("InciseScanEngine.dll", CallingConvention = CallingConvention.ThisCall)]
 	internal static extern void pa(bw* p0, uint p1, uint p2);
 
 	[DllImport("InciseScanEngine.dll", CallingConvention = CallingConvention.Cdecl)]
-	internal static extern void mo(NativeValue* p0, NativeValue* p1);
+	internal static extern void CopyNativeValue(NativeValue* destination, NativeValue* source);
 }
