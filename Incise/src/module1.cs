@@ -1492,14 +1492,12 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static float VectorLength(CVector* thisPtr)
 	{
-		float result = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
-		return result;
+		return (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
 	}
 	
 	internal unsafe static float VectorLengthSquared(CVector* thisPtr)
 	{
-		float result = (float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8)));
-		return result;
+		return (float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8)));
 	}
 	
 	/// <summary>
@@ -1916,8 +1914,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static float DotProduct(CVector* left, CVector* that)
 	{
-		float result = (float)((double)(*(float*)((byte*)that + 4)) * (double)(*(float*)((byte*)left + 4)) + (double)(*(float*)that) * (double)(*(float*)left) + (double)(*(float*)((byte*)that + 8)) * (double)(*(float*)((byte*)left + 8)));
-		return result;
+		return (float)((double)(*(float*)((byte*)that + 4)) * (double)(*(float*)((byte*)left + 4)) + (double)(*(float*)that) * (double)(*(float*)left) + (double)(*(float*)((byte*)that + 8)) * (double)(*(float*)((byte*)left + 8)));
 	}
 	
 	/// <summary>
@@ -2025,8 +2022,7 @@ internal unsafe partial class Module1
 	
 	internal unsafe static double DoubleVectorLength(CDoubleVector* thisPtr)
 	{
-		double result = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
-		return result;
+		return Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
 	}
 	
 	/// <summary>
