@@ -797,16 +797,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool NeedsNativeInitialization()
 	{
-		int result;
-		if (IsNativeDllMainReasonSet() && !__initialized_in_dllmain || IsNativeVcclritReasonSet() && !__initialized_in_vcclrit && __native_startup_state == __enative_startup_state.uninitialized)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return result != 0;
+		return IsNativeDllMainReasonSet() && !__initialized_in_dllmain || IsNativeVcclritReasonSet() && !__initialized_in_vcclrit && __native_startup_state == __enative_startup_state.uninitialized;
 	}
 	
 	[return: MarshalAs(UnmanagedType.U1)]
