@@ -1497,7 +1497,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void NormalizeVector(CVector* thisPtr)
 	{
-		float length = (float)Math.Sqrt((double)(float)((double)(*(float*)thisPtr) * (double)(*(float*)thisPtr) + (double)(*(float*)((byte*)thisPtr + 4)) * (double)(*(float*)((byte*)thisPtr + 4)) + (double)(*(float*)((byte*)thisPtr + 8)) * (double)(*(float*)((byte*)thisPtr + 8))));
+		float length = VectorLength(thisPtr);
 		*(float*)thisPtr = (float)((double)(*(float*)thisPtr) / (double)length);
 		*(float*)((byte*)thisPtr + 4) = (float)((double)(*(float*)((byte*)thisPtr + 4)) / (double)length);
 		*(float*)((byte*)thisPtr + 8) = (float)((double)(*(float*)((byte*)thisPtr + 8)) / (double)length);
@@ -2021,7 +2021,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void NormalizeDoubleVector(CDoubleVector* thisPtr)
 	{
-		double length = Math.Sqrt(*(double*)thisPtr * *(double*)thisPtr + *(double*)((byte*)thisPtr + 8) * *(double*)((byte*)thisPtr + 8) + *(double*)((byte*)thisPtr + 16) * *(double*)((byte*)thisPtr + 16));
+		double length = DoubleVectorLength(thisPtr);
 		*(double*)thisPtr = *(double*)thisPtr / length;
 		*(double*)((byte*)thisPtr + 8) = *(double*)((byte*)thisPtr + 8) / length;
 		*(double*)((byte*)thisPtr + 16) = *(double*)((byte*)thisPtr + 16) / length;
